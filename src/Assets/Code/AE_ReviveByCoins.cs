@@ -1,0 +1,22 @@
+using Assets.Code.Screens.PlayUI;
+using com.beltelor.LORVARELGame.Analytics;
+using com.beltelor.LORVARELGame.beltarix;
+using com.beltelor.LORVARELLib.Extensions;
+
+namespace Assets.Code
+{
+    /// <summary>
+    /// Revive paid with coins; params come entirely from the race and mission base.
+    /// </summary>
+    public class AE_ReviveByCoins : AE_RaceMissionEvent
+    {   
+        public override string eventName
+        {
+            get { return "Revive_By_Coins"; }
+        }
+
+        public AE_ReviveByCoins(RaceEventData raceEventData, MissionData missionData) : base(raceEventData, missionData)
+        {
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
+using Assets.Code.Models;
+using com.beltelor.LORVARELLib.Logger;
+using com.beltelor.LORVARELLib.Reactive;
+using com.beltelor.LORVARELGame;
+
+namespace Assets.Code.Screens {
+  /// <summary>
+  /// Split into three interfaces so an element implements only the hooks it needs.
+  /// </summary>
+  public interface IScreenElement {
+    void init(WorldModel world);
+  }
+
+  public interface IAdvancedScreenElement {
+    void initAdvanced(AdvancedGameModel world);
+  }
+
+  public interface IScreenElementTick {
+    void tick();
+  }
+}

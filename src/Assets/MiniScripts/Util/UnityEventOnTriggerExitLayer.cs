@@ -1,0 +1,14 @@
+using Assets.modules.code_events.Triggers;
+using com.beltelor.TLPLib.Components.Interfaces;
+using UnityEngine;
+
+
+namespace Assets.MiniScripts.Util {
+  public class UnityEventOnTriggerExitLayer 
+  : UnityEventOnTriggerLayerBase, IMB_OnTriggerExit2D {
+    /// <summary>
+    /// Reacts to colliders leaving, using the base class's layer handling.
+    /// </summary>
+    public void OnTriggerExit2D(Collider2D collision) => triggerEvent(collision);
+  }
+}

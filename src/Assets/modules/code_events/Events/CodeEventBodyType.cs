@@ -1,0 +1,17 @@
+using JetBrains.Annotations;
+using UnityEngine;
+
+namespace Assets.modules.code_events.Events
+{
+    [AddComponentMenu("")]
+    public sealed class CodeEventBodyType : CodeEventBodyTypeBase
+    {
+        [SerializeField, NotNull]
+        private Rigidbody2D body;
+
+        /// <summary>
+        /// Sets the body type of a single Rigidbody2D.
+        /// </summary>
+        protected override void changeBody() => body.bodyType = type;
+    }
+}

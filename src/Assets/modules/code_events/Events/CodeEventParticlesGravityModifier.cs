@@ -1,0 +1,22 @@
+using JetBrains.Annotations;
+using UnityEngine;
+
+namespace Assets.modules.code_events.Events
+{
+    [AddComponentMenu("")]
+    public class CodeEventParticlesGravityModifier : CodeEvent
+    {
+        [SerializeField, NotNull]
+        private ParticleSystem target;
+        [SerializeField]
+        private float value;
+
+        public override void onEvent()
+        {
+            // main is a struct view, so setting a property on it still changes the particle
+            // system.
+            var particleSystem = target.main;
+            particleSystem.gravityModifierMultiplier = value;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+namespace Assets.modules.code_events.Events
+{
+    [AddComponentMenu("")]
+    public class EnableDisableCollider : CodeEvent
+    {
+        public Collider Collider = null;
+        public bool Enable = false;
+
+        /// <summary>
+        /// Sets the enabled state of a 3D collider.
+        /// </summary>
+        public override void onEvent() => Collider.enabled = Enable;
+    }
+}

@@ -1,0 +1,6 @@
+namespace Spine {
+
+public enum AttachmentType {
+	Region, Boundingbox, Mesh, Linkedmesh, Path
+}
+}
