@@ -1,5 +1,5 @@
 using System;
-using com.tinylabproductions.TLPLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.Components.Interfaces;
 using UnityEngine;
 
 public class RandomSelectObject : MonoBehaviour, IMB_OnEnable {

@@ -1,5 +1,5 @@
 using AdvancedInspector;
-using com.tinylabproductions.TLPLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.Components.Interfaces;
 using UnityEngine;
 
 [AdvancedInspector]

@@ -1,6 +1,6 @@
 using AdvancedInspector;
-using com.tinylabproductions.TLPLib.Components.Interfaces;
-using com.tinylabproductions.TLPLib.Concurrent;
+using com.beltelor.LORVARELLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.Concurrent;
 using UnityEngine;
 
 [AdvancedInspector]

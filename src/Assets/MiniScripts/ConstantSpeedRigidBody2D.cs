@@ -1,6 +1,6 @@
 using JetBrains.Annotations;
 using UnityEngine;
-using com.tinylabproductions.TLPLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.Components.Interfaces;
 
 namespace Assets.MiniScripts {
   /// <summary> Change constantSpeed on runtime to change return to origin speed. </summary>

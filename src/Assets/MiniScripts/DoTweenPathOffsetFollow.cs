@@ -1,6 +1,6 @@
 using JetBrains.Annotations;
 using UnityEngine;
-using com.tinylabproductions.TLPLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.Components.Interfaces;
 
 /// <summary> Used to follow DoPath on some child object and set a static offset for that position (x,y). </summary>
 namespace Assets.MiniScripts {

@@ -1,6 +1,6 @@
 using JetBrains.Annotations;
 using UnityEngine;
-using com.tinylabproductions.TLPLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.Components.Interfaces;
 using Spine.Unity;
 
 namespace Assets.MiniScripts {

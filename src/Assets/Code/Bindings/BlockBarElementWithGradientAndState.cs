@@ -1,7 +1,7 @@
 using System;
 using Assets.modules.legacy_block_bar;
-using com.beltelor.TLPLib.Components.gradient;
-using com.beltelor.TLPLib.Data;
+using com.beltelor.LORVARELLib.Components.gradient;
+using com.beltelor.LORVARELLib.Data;
 using UnityEngine;
 using UnityEngine.UI;
 

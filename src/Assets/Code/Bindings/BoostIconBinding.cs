@@ -1,4 +1,4 @@
-using Assets.Code.Screens.PlayUI.DrasatorPlayUI;
+using static Assets.Code.Screens.PlayUI.DrasatorPlayUI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -6,17 +6,17 @@ namespace Assets.Code.Cars {
   using Assets.Code.Screens;
   using Assets.Code.Spawners;
   using BFSWP8Goodies;
-  using com.beltelor.TLPLib.Components.Interfaces;
-  using com.beltelor.TLPLib.Concurrent;
-  using com.beltelor.TLPLib.Data;
-  using com.beltelor.TLPLib.Extensions;
-  using com.beltelor.TLPLib.Functional;
-  using com.beltelor.TLPLib.Logger;
-  using com.beltelor.TLPLib.Reactive;
-  using com.beltelor.TLPLib.unity_serialization;
-  using com.beltelor.TLPLib.UnityInspector;
-  using com.beltelor.TLPLib.validations;
-  using com.beltelor.TLPLib.validations.attributes;
+  using com.beltelor.LORVARELLib.Components.Interfaces;
+  using com.beltelor.LORVARELLib.Concurrent;
+  using com.beltelor.LORVARELLib.Data;
+  using com.beltelor.LORVARELLib.Extensions;
+  using com.beltelor.LORVARELLib.Functional;
+  using com.beltelor.LORVARELLib.Logger;
+  using com.beltelor.LORVARELLib.Reactive;
+  using com.beltelor.LORVARELLib.unity_serialization;
+  using com.beltelor.LORVARELLib.UnityInspector;
+  using com.beltelor.LORVARELLib.validations;
+  using com.beltelor.LORVARELLib.validations.attributes;
   using DoozyUI;
   using DG.Tweening;
   using DG.Tweening.Core.Easing;
@@ -24,7 +24,7 @@ namespace Assets.Code.Cars {
   using Rackspace.Threading;
   using UnityEngine;
   using JetBrains.Annotations;
-  using com.beltelor.TLPLib.Components;
+  using com.beltelor.LORVARELLib.Components;
   using TypeSafe;
   using UnityEngine.Serialization;
 

@@ -1,8 +1,8 @@
 namespace Assets.Code.Cars {
-  using com.beltelor.TLPLib.Components.Interfaces;
-  using com.beltelor.TLPLib.Concurrent;
-  using com.beltelor.TLPLib.Functional;
-  using com.beltelor.TLPLib.Reactive;
+  using com.beltelor.LORVARELLib.Components.Interfaces;
+  using com.beltelor.LORVARELLib.Concurrent;
+  using com.beltelor.LORVARELLib.Functional;
+  using com.beltelor.LORVARELLib.Reactive;
   using UnityEngine;
 
   /// <summary>

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using com.tinylabproductions.TLPLib.Components;
-using com.tinylabproductions.TLPLib.validations;
+using com.beltelor.LORVARELLib.Components;
+using com.beltelor.LORVARELLib.validations;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;

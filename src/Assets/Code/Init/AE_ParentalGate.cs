@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using com.beltelor.GoogleAnalytics;
-using com.beltelor.TLPGame.Analytics;
-using com.beltelor.TLPLib.Android.Bindings.com.google.firebase.analytics;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Functional;
+using com.beltelor.LORVARELGame.Analytics;
+using com.beltelor.LORVARELLib.Android.Bindings.com.google.firebase.analytics;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
 
 namespace Assets.Code.Init {
   // parental_gate

@@ -177,8 +177,8 @@ namespace Assets.Code.Init {
                         currentIap, screens, dialogFactory)
                         .onComplete(success => {
                             var iapAction = success
-                                ? AE_StoreIAP.IAPAction.SUCCESS
-                                : AE_StoreIAP.IAPAction.FAIL;
+                                ? AE_StoreIAP.IAPAction.PurchaseComplete
+                                : AE_StoreIAP.IAPAction.PurchaseFailed;
 
                             if (success) {
                                 // Bought coins go to savedCoins at once; the visible count

@@ -7,17 +7,17 @@ using Assets.Code.Screens.PlayUI;
 using Assets.Code.Utils;
 using DG.Tweening;
 using Rackspace.Collections.Immutable;
-using com.tinylabproductions.TLPLib.Components;
-using com.tinylabproductions.TLPLib.Concurrent;
-using com.tinylabproductions.TLPLib.Data;
-using com.tinylabproductions.TLPLib.Extensions;
-using com.tinylabproductions.TLPLib.Functional;
-using com.tinylabproductions.TLPLib.Reactive;
+using com.beltelor.LORVARELLib.Components;
+using com.beltelor.LORVARELLib.Concurrent;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
 using UnityEngine;
 using UnityEngine.UI;
-using F = com.tinylabproductions.TLPLib.Functional.F;
+using F = com.beltelor.LORVARELLib.Functional.F;
 using Object = UnityEngine.Object;
-using ObservableOps = com.tinylabproductions.TLPLib.Reactive.ObservableOps;
+using ObservableOps = com.beltelor.LORVARELLib.Reactive.ObservableOps;
 
 namespace Assets.Code.Screens {
   /// <summary>

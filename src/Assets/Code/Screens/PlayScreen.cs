@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Assets.Code.Advanced;
 using Assets.Code.Cars;
 using Assets.Code.Endless;
-using Assets.Code.Endless.PlayerMissions;
+using static Assets.Code.Endless.PlayerMissions;
 using Assets.Code.GamePlugins;
 using Assets.Code.Models;
 using Assets.Code.Modules.Puzzle;
@@ -395,7 +395,7 @@ namespace Assets.Code.Screens
                 var cameraFinalPos = currentCameraPos + currentCameraOffset;
                 // An active chase replaces the follow position, and the chase controller blends
                 // from the current camera position.
-                var newCamPosition = chaseController.state == CameraChaseController.State.Inactive ? cameraFinalPos : chaseController.getCameraPos(camera.transform.position, cameraFinalPos);
+                var newCamPosition = chaseController.state == CameraChaseController.ChaseState.None ? cameraFinalPos : chaseController.getCameraPos(camera.transform.position, cameraFinalPos);
                 camera.transform.position = newCamPosition;
             }
 
@@ -538,7 +538,7 @@ namespace Assets.Code.Screens
                             analytics.report(AE_FirstRace.Action.CutSceneStarts);
                             break;
                         case LevelEvent.CutSceneEnds:
-                            analytics.report(AE_FirstRace.Action.CutSceneStarts);
+                            analytics.report(AE_FirstRace.Action.CutSceneEnds);
                             break;
                         case LevelEvent.FirstBankRobberyPlay:
                             analytics.report(AE_FirstRace.Action.FirstBankRobberyPlay);

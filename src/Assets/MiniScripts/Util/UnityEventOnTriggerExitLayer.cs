@@ -1,5 +1,5 @@
 using Assets.modules.code_events.Triggers;
-using com.beltelor.TLPLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.Components.Interfaces;
 using UnityEngine;
 
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using com.beltelor.TLPLib.Concurrent;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Logger;
+using com.beltelor.LORVARELLib.Concurrent;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Logger;
 using GreedyGame.Runtime;
 using UnityEngine;
 

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
-using com.beltelor.TLPLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.Components.Interfaces;
 using GreedyGame.Runtime;
 using UnityEngine;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.Logger;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Logger;
 
 namespace Assets.Code.Ads.GreedyGame {
   /**

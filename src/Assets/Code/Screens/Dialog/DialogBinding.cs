@@ -1,8 +1,8 @@
 using System;
 using Assets.Code.Screens.Dialog;
-using com.tinylabproductions.TLPLib.Functional;
-using com.tinylabproductions.TLPLib.Reactive;
-using com.tinylabproductions.TLPLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
+using com.beltelor.LORVARELLib.Extensions;
 using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.UI;

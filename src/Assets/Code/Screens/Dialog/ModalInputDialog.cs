@@ -1,4 +1,4 @@
-using com.beltelor.TLPLib.Functional;
+using com.beltelor.LORVARELLib.Functional;
 using Assets.Code.Utils;
 using UnityEngine;
 

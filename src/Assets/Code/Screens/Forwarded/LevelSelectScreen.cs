@@ -16,8 +16,8 @@ using LorbeNix;
 using combinators;
 using Assets.Code.UI;
 using Assets.Code.Utilities;
-using com.tinylabproductions.TLPLib.Functional;
-using com.tinylabproductions.TLPLib.Logger;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Logger;
 using DG.Tweening;
 using TypeSafe.Snowflake.Ids;
 using UnityEngine;
@@ -36,7 +36,7 @@ namespace Assets.Code.Screens.Forwarded {
         /// must be assigned before anyone subscribes. Subclasses may override to supply another
         /// source.
         /// </summary>
-        public virtual com.tinylabproductions.TLPLib.Reactive.Observable<LevelId> levelStart {
+        public virtual com.beltelor.LORVARELLib.Reactive.Observable<LevelId> levelStart {
             get { return levelSelectPanel.levelButtonClick; }
         }
     }

@@ -1,10 +1,10 @@
-using com.tinylabproductions.TLPLib.Extensions;
+using com.beltelor.LORVARELLib.Extensions;
 using DG.Tweening;
 using UnityEngine;
 
 namespace Assets.Code.Screens.PlayUI
 {
-    public class RCTurboParticles : MonoBehaviour, com.tinylabproductions.TLPLib.Components.Interfaces.IMB_Awake
+    public class RCTurboParticles : MonoBehaviour, com.beltelor.LORVARELLib.Components.Interfaces.IMB_Awake
     {
         [SerializeField]
         ParticleSystem[] particles;

@@ -1,6 +1,6 @@
 using AdvancedInspector;
-using com.tinylabproductions.TLPLib.Tween.fun_tween;
-using com.tinylabproductions.TLPLib.Tween.fun_tween.serialization.tween_callbacks;
+using com.beltelor.LORVARELLib.Tween.fun_tween;
+using com.beltelor.LORVARELLib.Tween.fun_tween.serialization.tween_callbacks;
 using JetBrains.Annotations;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-using com.tinylabproductions.TLPLib.Extensions;
+using com.beltelor.LORVARELLib.Extensions;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.Events;

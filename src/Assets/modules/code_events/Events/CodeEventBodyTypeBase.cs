@@ -1,5 +1,5 @@
 using AdvancedInspector;
-using com.tinylabproductions.TLPLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.Components.Interfaces;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.Serialization;

@@ -1,6 +1,6 @@
-using com.tinylabproductions.TLPLib.Extensions;
-using com.tinylabproductions.TLPLib.Functional;
-using com.tinylabproductions.TLPLib.unity_serialization;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.unity_serialization;
 using JetBrains.Annotations;
 using UnityEngine;
 

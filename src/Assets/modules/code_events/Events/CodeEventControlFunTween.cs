@@ -1,4 +1,4 @@
-using com.tinylabproductions.TLPLib.Tween.fun_tween.serialization.manager;
+using com.beltelor.LORVARELLib.Tween.fun_tween.serialization.manager;
 using JetBrains.Annotations;
 using UnityEngine;
 

@@ -1,5 +1,5 @@
 using AdvancedInspector;
-using com.tinylabproductions.TLPLib.Concurrent;
+using com.beltelor.LORVARELLib.Concurrent;
 using JetBrains.Annotations;
 using UnityEngine;
 

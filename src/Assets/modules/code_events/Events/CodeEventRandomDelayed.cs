@@ -1,6 +1,6 @@
 using System;
 using AdvancedInspector;
-using com.tinylabproductions.TLPLib.Concurrent;
+using com.beltelor.LORVARELLib.Concurrent;
 using JetBrains.Annotations;
 using UnityEngine;
 

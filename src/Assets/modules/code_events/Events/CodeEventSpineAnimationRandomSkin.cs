@@ -1,7 +1,7 @@
 using System;
 using AdvancedInspector;
-using com.tinylabproductions.TLPLib.Extensions;
-using com.tinylabproductions.TLPLib.validations;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.validations;
 using Spine;
 using Spine.Unity;
 using UnityEngine;

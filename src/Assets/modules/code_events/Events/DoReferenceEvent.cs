@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using com.tinylabproductions.TLPLib.Logger;
+using com.beltelor.LORVARELLib.Logger;
 using Assets.modules.code_events.Triggers;
 using Smooth.Pools;
 using UnityEngine;

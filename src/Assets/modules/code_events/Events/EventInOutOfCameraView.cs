@@ -1,9 +1,9 @@
 using AdvancedInspector;
-using com.tinylabproductions.TLPLib.Components.Forwarders;
-using com.tinylabproductions.TLPLib.Components.Interfaces;
-using com.tinylabproductions.TLPLib.dispose;
-using com.tinylabproductions.TLPLib.Extensions;
-using com.tinylabproductions.TLPLib.Logger;
+using com.beltelor.LORVARELLib.Components.Forwarders;
+using com.beltelor.LORVARELLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.dispose;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Logger;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.Serialization;

@@ -1,6 +1,6 @@
 using UnityEngine;
-using com.beltelor.TLPLib.Functional;
-using com.beltelor.TLPLib.Logger;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Logger;
 
 
 namespace Assets.modules.code_events.Events {

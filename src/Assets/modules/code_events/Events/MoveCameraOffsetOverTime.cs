@@ -3,7 +3,7 @@ using AdvancedInspector;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.Serialization;
-using com.beltelor.TLPLib.Reactive;
+using com.beltelor.LORVARELLib.Reactive;
 
 
 namespace Assets.modules.code_events.Events {

@@ -1,6 +1,6 @@
 using AdvancedInspector;
-using com.beltelor.TLPLib.Extensions;
-using com.beltelor.TLPLib.validations;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.validations;
 using JetBrains.Annotations;
 using UnityEngine;
 

@@ -1,10 +1,10 @@
 using AdvancedInspector;
 using Smooth.Pools;
-using com.tinylabproductions.TLPLib.Components;
-using com.tinylabproductions.TLPLib.Data;
-using com.tinylabproductions.TLPLib.Extensions;
-using com.tinylabproductions.TLPLib.Functional;
-using com.tinylabproductions.TLPLib.validations;
+using com.beltelor.LORVARELLib.Components;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Extensions;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.validations;
 using JetBrains.Annotations;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using AdvancedInspector;
-using com.beltelor.TLPLib.Components.Interfaces;
-using com.beltelor.TLPLib.unity_serialization;
+using com.beltelor.LORVARELLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.unity_serialization;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.Serialization;

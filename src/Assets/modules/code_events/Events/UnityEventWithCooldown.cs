@@ -1,4 +1,4 @@
-using com.beltelor.TLPLib.Concurrent;
+using com.beltelor.LORVARELLib.Concurrent;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.Events;

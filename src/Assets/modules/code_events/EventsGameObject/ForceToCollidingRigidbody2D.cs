@@ -1,7 +1,7 @@
 using AdvancedInspector;
 using Assets.modules.code_events.Events;
-using com.tinylabproductions.TLPLib.Data;
-using com.tinylabproductions.TLPLib.unity_serialization;
+using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.unity_serialization;
 using UnityEngine;
 
 namespace Assets.modules.code_events.EventsGameObject

@@ -1,4 +1,4 @@
-using com.tinylabproductions.TLPLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.Components.Interfaces;
 using UnityEngine;
 
 namespace Assets.modules.code_events.MoveTowards

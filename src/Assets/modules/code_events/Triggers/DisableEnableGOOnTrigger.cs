@@ -1,4 +1,4 @@
-using com.tinylabproductions.TLPLib.Logger;
+using com.beltelor.LORVARELLib.Logger;
 using UnityEngine;
 
 namespace Assets.modules.code_events.Triggers
@@ -34,8 +34,8 @@ namespace Assets.modules.code_events.Triggers
 
             if
             (
-                collision.gameObject.layer == (int) unity_setting_handles.Layers.Body ||
-                collision.gameObject.layer == (int) unity_setting_handles.Layers.Wheel
+                collision.gameObject.layer == (int) SRLayers.Body ||
+                collision.gameObject.layer == (int) SRLayers.Wheel
             )
             {
                 if (go != null) go.SetActive(enable);

@@ -1,8 +1,8 @@
 using System.Runtime.CompilerServices;
 using AdvancedInspector;
 using Assets.modules.code_events.Events;
-using com.tinylabproductions.TLPLib.Components.Interfaces;
-using com.tinylabproductions.TLPLib.Tween;
+using com.beltelor.LORVARELLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.Tween;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,4 +1,4 @@
-using com.beltelor.TLPLib.Components.Interfaces;
+using com.beltelor.LORVARELLib.Components.Interfaces;
 using Spine.Unity;
 using UnityEngine;
 
