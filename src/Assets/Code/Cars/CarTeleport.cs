@@ -1,6 +1,5 @@
 using UnityEngine;
 using com.beltelor.LORVARELLib.Components.Interfaces;
-using Assets.map.scripts;
 
 namespace Assets.Code.Cars {
     class CarTeleport : MonoBehaviour, IMB_OnTriggerEnter2D {

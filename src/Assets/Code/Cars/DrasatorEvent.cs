@@ -2,10 +2,7 @@ namespace Assets.Code.Cars {
   using System;
   using System.Collections.Immutable;
   using AdvancedInspector;
-  using Assets.Code.Controllers;
   using Assets.Code.Screens;
-  using Assets.Code.Spawners;
-  using BFSWP8Goodies;
   using com.beltelor.LORVARELLib.Components.Interfaces;
   using com.beltelor.LORVARELLib.Concurrent;
   using com.beltelor.LORVARELLib.Data;
@@ -14,18 +11,12 @@ namespace Assets.Code.Cars {
   using com.beltelor.LORVARELLib.Logger;
   using com.beltelor.LORVARELLib.Reactive;
   using com.beltelor.LORVARELLib.unity_serialization;
-  using com.beltelor.LORVARELLib.UnityInspector;
   using com.beltelor.LORVARELLib.validations;
-  using com.beltelor.LORVARELLib.validations.attributes;
-  using DoozyUI;
   using DG.Tweening;
-  using DG.Tweening.Core.Easing;
   using Assets.modules.code_events.Events;
-  using Rackspace.Threading;
   using UnityEngine;
   using JetBrains.Annotations;
   using com.beltelor.LORVARELLib.Components;
-  using TypeSafe;
   using UnityEngine.Serialization;
 
   /// <summary>

@@ -4,7 +4,6 @@ namespace Assets.Code.Cars {
   using System.Collections.Generic;
   using System.Collections.Immutable;
   using System.Linq;
-  using Assets.Code.Controllers;
   using Assets.Code.Screens;
   using Assets.Code.Screens.PlayUI;
   using Assets.Code.Utils;
@@ -16,7 +15,6 @@ namespace Assets.Code.Cars {
   using com.beltelor.LORVARELLib.Logger;
   using com.beltelor.LORVARELLib.Reactive;
   using com.beltelor.LORVARELLib.Utilities;
-  using DarkTonic.MasterAudio;
   using DG.Tweening;
   using Assets.modules.code_events.Events;
   using UnityEngine;

@@ -10,7 +10,6 @@ using com.beltelor.LORVARELLib.Logger;
 using com.beltelor.LORVARELLib.Reactive;
 using System.Text;
 using UnityEngine;
-using Assets.Code.Models.Binding;
 using UnityEngine.Networking;
 
 namespace Assets.Code.Endless {

@@ -1,5 +1,4 @@
 using Assets.Code.Ads.GreedyGame;
-using Assets.Code.Common.cur_user.definition;
 using Assets.Code.Models;
 using com.beltelor.LORVARELGame.AdNetworks;
 using com.beltelor.LORVARELGame.Analytics;

@@ -6,7 +6,6 @@ using Assets.Code.Models;
 using Assets.Code.Screens.PlayUI;
 using Assets.Code.Utils;
 using DG.Tweening;
-using Rackspace.Collections.Immutable;
 using com.beltelor.LORVARELLib.Components;
 using com.beltelor.LORVARELLib.Concurrent;
 using com.beltelor.LORVARELLib.Data;

@@ -1,16 +1,12 @@
-using Assets.Code.IAPGUI;
 using Assets.Code.Models;
 using Assets.Code.Screens.Events;
 using Assets.Code.Screens.Factories;
-using Assets.Code.Screens.ScreenStacking;
 using com.beltelor.LORVARELGame.Analytics;
 using com.beltelor.LORVARELLib.Components;
 using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
-using com.beltelor.LORVARELLib.Rx;
-using Common.Models;
 using System;
 using UnityEngine;
 using Assets.Code.Screens.Forwarded;

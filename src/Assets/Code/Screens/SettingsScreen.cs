@@ -9,7 +9,6 @@ using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
 using com.beltelor.LORVARELLib.Utilities;
 using JetBrains.Annotations;
-using UI_2;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,8 +1,7 @@
 using Assets.Code.Endless;
 using Assets.Code.Screens.Dialog;
 using Assets.Code.Screens.Factories;
-using Assets.Code.SpecialLogic;
-using Common.Models;
+using Assets.Code.Models;
 using com.beltelor.LORVARELGame.Analytics;
 using com.beltelor.LORVARELGame.Purchases;
 using com.beltelor.LORVARELLib.Concurrent;
@@ -10,22 +9,17 @@ using Assets.Code.Screens.Events;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
-using com.beltelor.LORVARELLib.Rx;
 using com.beltelor.LORVARELLib.Utilities;
 using System.Collections.Generic;
 using System.Collections.Immutable;
-using Assets.Code.IAPGUI;
-using UI_2;
 using UnityEngine;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
 using Sequence = DG.Tweening.Sequence;
 using DG.Tweening;
-using Assets.Code.Maths;
 using Assets.Code.Screens;
 using System;
 using JetBrains.Annotations;
-using Assets.Code.Screens.ScreenStacking;
 
 namespace Assets.Code.Screens {
   public class WorldSelectScreen : Screen {

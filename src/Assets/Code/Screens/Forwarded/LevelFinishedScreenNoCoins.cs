@@ -1,6 +1,5 @@
 using System;
 using Assets.Code.Currency;
-using Assets.Code.Garage;
 using AdvancedInspector;
 using Assets.Code.Models;
 using Assets.Code.Screens.Events;
@@ -8,7 +7,6 @@ using com.beltelor.LORVARELLib.Concurrent;
 using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Logger;
-using combinators;
 using DG.Tweening;
 using UnityEngine;
 

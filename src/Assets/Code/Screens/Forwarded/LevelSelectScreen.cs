@@ -1,25 +1,11 @@
 using AdvancedInspector;
-using Assets.Code.Common.Inventory;
-using Assets.Code.Data;
 using Assets.Code.Endless;
-using Assets.Code.Garage.ScreenElements;
 using Assets.Code.Models;
 using Assets.Code.Screens.Events;
-using Assets.Code.Screens.ScreenElements;
-using Assets.Code.Authentication;
-using Assets.Code.ExternalUtilities;
-using Assets.Code.Monetization.Services;
-using Assets.Code.Screens.Forwarded.LevelSelectAchievements;
-using Assets.Code.Services;
-using Assets.Code.Wallet;
-using LorbeNix;
-using combinators;
 using Assets.Code.UI;
-using Assets.Code.Utilities;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Logger;
 using DG.Tweening;
-using TypeSafe.Snowflake.Ids;
 using UnityEngine;
 
 namespace Assets.Code.Screens.Forwarded {

@@ -1,0 +1,59 @@
+using System.Collections.Generic;
+using System.Collections.Immutable;
+using Assets.Code.Currency;
+using Assets.Code.Daily;
+using Assets.Code.Models;
+using Assets.Code.Screens;
+using Assets.Code.Screens.Coins;
+using Assets.Code.Screens.Factories;
+using Assets.Code.Screens.PlayUI;
+using Assets.Code.Screens.Unlock;
+using com.beltelor.LORVARELGame.Analytics;
+using com.beltelor.LORVARELGame.Configuration;
+using com.beltelor.LORVARELGame.Init;
+using com.beltelor.LORVARELGame.LocalNotifications;
+using com.beltelor.LORVARELGame.tlpiab;
+using com.beltelor.LORVARELLib.Concurrent;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
+using UnityEngine;
+
+namespace Assets.Code.Init {
+  /// <summary>
+  /// The Drasator screens: boosts reach the play screen, world buttons show the current mission
+  /// and the coin and energy counters hide during a race.
+  /// </summary>
+  public class ScreensInitPartDrasator : ScreensInitPartFKR {
+    readonly GameType.DataForGameTypeDrasator gameData;
+    readonly RectTransform additionalButtonsPanel;
+    readonly Dictionary<DrasatorPlayUI.BoostType, DrasatorBoostModel> boostModels;
+
+    public ScreensInitPartDrasator(
+      GameType.DataForGameTypeDrasator gameData, ImmutableArray<WorldModel> wModels, ScreensBinding screens,
+      Option<RateUs> rateUs, RectTransform additionalButtonsPanel, IRxRef<WorldModel> selectedWorld,
+      bool isLevelTestMode, AdsInitPartFKRs ads, Ferr2DT_PathTerrain menuTerrain,
+      ImmutableArray<IHasBuyWholeGameButton> buyWholeGameScreens, LORVARELAnalytics analytics,
+      Option<ITLPIAB> iabOpt, DialogFactory dialogFactory, GameCoinsModel gameCoins,
+      GameCoinsView gameCoinsView, ShopScreen buyCoinsScreen, Promise<IRxVal<bool>> inBuyCoinsScreenPromise,
+      AdvancedGameModel fuelGameModel, LocalNotifications notifications, GameEnergyView gameEnergyView,
+      Future<Texture2D> mainLogoTextureReplacement,
+      Dictionary<DrasatorPlayUI.BoostType, DrasatorBoostModel> boostModels,
+      DailyRewards dailyRewards, DailyRewardsModel dailyRewardsModel,
+      IDelayedInitSubsystem<LORVARELConfig> lorvarelConfig
+    ) : base(
+      screens, wModels, selectedWorld, ads, analytics, iabOpt, dialogFactory, gameCoins, buyCoinsScreen,
+      inBuyCoinsScreenPromise, rateUs, mainLogoTextureReplacement, lorvarelConfig
+    ) {
+      this.gameData = gameData;
+      this.additionalButtonsPanel = additionalButtonsPanel;
+      this.boostModels = boostModels;
+    }
+
+    protected override void initScreens() {
+      base.initScreens();
+      screens.play.initDrasator(boostModels);
+      screens.worldSelect.initMission(gameData.playerMissions.currentMission(highestLevel(), wModels), highestLevel());
+      sc.active.subscribe(tracker, screen => additionalButtonsPanel.gameObject.SetActive(!(screen is PlayScreen)));
+    }
+  }
+}

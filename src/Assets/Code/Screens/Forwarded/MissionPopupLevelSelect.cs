@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Assets.Code.Screens.Forwarded {
+  /// <summary>
+  /// The current mission's popup on the level select screen.
+  /// </summary>
+  public class MissionPopupLevelSelect : MonoBehaviour {
+    public Text description;
+  }
+}

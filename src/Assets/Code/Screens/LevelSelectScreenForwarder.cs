@@ -1,0 +1,19 @@
+using Assets.Code.Models;
+using Assets.Code.Screens.Forwarded;
+using com.beltelor.LORVARELLib.Reactive;
+
+namespace Assets.Code.Screens {
+  /// <summary>
+  /// Level select of the selected world. levelStart outlives the per-world child screens, so it
+  /// is subscribed once.
+  /// </summary>
+  public class LevelSelectScreenForwarder : WorldScreenForwarder<LevelSelectScreen> {
+    readonly Subject<LevelId> _levelStart = new Subject<LevelId>();
+    public Observable<LevelId> levelStart => _levelStart;
+
+    protected override string screenName => "Level Select";
+
+    protected override ISubscription initScreen() =>
+      currentScreen.levelStart.subscribe(level => _levelStart.push(level));
+  }
+}

@@ -1,0 +1,4 @@
+// Scene build indices.
+public enum SRScenes {
+    Empty = 0
+}

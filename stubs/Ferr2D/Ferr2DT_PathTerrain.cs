@@ -1,0 +1,6 @@
+// Stand-in for Ferr2D: the path terrain component.
+using UnityEngine;
+
+public class Ferr2DT_PathTerrain : MonoBehaviour
+{
+}

@@ -1,0 +1,15 @@
+// Stand-in for the outside library's UIClickForwarder: turns pointer clicks on a UI object into an observable.
+using com.beltelor.LORVARELLib.Functional;
+using System;
+using com.beltelor.LORVARELLib.Reactive;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace com.beltelor.LORVARELLib.Components {
+  public class UIClickForwarder : MonoBehaviour, IPointerClickHandler {
+    readonly Subject<Unit> _onClick = new Subject<Unit>();
+    public IObservable<Unit> onClick => _onClick;
+
+    public void OnPointerClick(PointerEventData eventData) => _onClick.push(F.unit);
+  }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the outside library's PathStr: a file system path held as a string.
+namespace com.beltelor.LORVARELLib.Filesystem {
+  public struct PathStr {
+    public readonly string path;
+
+    public PathStr(string path) { this.path = path.Replace('\\', '/'); }
+
+    public static implicit operator string(PathStr p) => p.path;
+    public override string ToString() => path;
+  }
+}

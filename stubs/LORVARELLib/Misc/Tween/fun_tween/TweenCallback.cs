@@ -1,0 +1,24 @@
+// Stand-in for the outside library's tween timeline callback: runs when the timeline passes its point.
+using System;
+using com.beltelor.LORVARELLib.Functional;
+
+namespace com.beltelor.LORVARELLib.Tween.fun_tween {
+  public class TweenCallback {
+    public struct Event {
+      public readonly bool playingForwards;
+      public Event(bool playingForwards) { this.playingForwards = playingForwards; }
+    }
+
+    public readonly Act<Event> callback;
+
+    public TweenCallback(Act<Event> callback) { this.callback = callback; }
+
+    /// Times are relative to the callback's point: it runs when the time reaches or crosses 0.
+    public void setRelativeTimePassed(float previousTimePassed, float timePassed) {
+      if (previousTimePassed == timePassed) return;
+      var forwards = timePassed > previousTimePassed;
+      if (forwards ? previousTimePassed <= 0 && timePassed >= 0 : previousTimePassed >= 0 && timePassed <= 0)
+        callback(new Event(forwards));
+    }
+  }
+}

@@ -1,0 +1,147 @@
+// Stand-in for the Spine runtime: skeleton data, skeleton, skins and the animation state with its tracks.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Spine {
+	/// <summary>A list whose backing array is open to callers.</summary>
+	public class ExposedList<T> : IEnumerable<T> {
+		public T[] Items;
+		public int Count;
+
+		public ExposedList(int capacity = 4) { Items = new T[capacity]; }
+
+		public void Add(T item) {
+			if (Count == Items.Length) Array.Resize(ref Items, Math.Max(4, Count * 2));
+			Items[Count++] = item;
+		}
+
+		public void Clear() {
+			Array.Clear(Items, 0, Count);
+			Count = 0;
+		}
+
+		public IEnumerator<T> GetEnumerator() {
+			for (var i = 0; i < Count; i++) yield return Items[i];
+		}
+
+		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+	}
+
+	public class AtlasPage {
+		public string name;
+		public object rendererObject;
+	}
+
+	public abstract class Attachment {
+		public string Name { get; }
+		protected Attachment(string name) { Name = name; }
+		public override string ToString() => Name;
+	}
+
+	public class Slot {
+		public string Name { get; }
+		public Slot(string name) { Name = name; }
+	}
+
+	public class Event {
+		public readonly string Name;
+		public readonly float Time;
+		public Event(float time, string name) { Time = time; Name = name; }
+		public override string ToString() => Name;
+	}
+
+	public class Skin {
+		public string Name { get; }
+		public Skin(string name) { Name = name; }
+		public override string ToString() => Name;
+	}
+
+	public class Animation {
+		public string Name { get; }
+		public float Duration { get; }
+		public Animation(string name, float duration) { Name = name; Duration = duration; }
+		public override string ToString() => Name;
+	}
+
+	/// <summary>
+	/// Shared data of a skeleton: its skins and its animation durations in seconds; an animation
+	/// not listed lasts 1 second.
+	/// </summary>
+	public class SkeletonData {
+		public readonly List<Skin> skins = new List<Skin>();
+		public readonly Dictionary<string, float> animationDurations = new Dictionary<string, float>();
+
+		public Skin FindSkin(string name) => skins.Find(s => s.Name == name);
+
+		public Animation FindAnimation(string name) =>
+			new Animation(name, animationDurations.TryGetValue(name, out var duration) ? duration : 1);
+	}
+
+	public class Skeleton {
+		public readonly SkeletonData data;
+		public Skin Skin;
+		public float R = 1, G = 1, B = 1, A = 1;
+
+		public Skeleton(SkeletonData data) { this.data = data; }
+
+		public void SetSkin(string skinName) {
+			var skin = data.FindSkin(skinName);
+			if (skin == null) throw new ArgumentException("Skin not found: " + skinName, nameof(skinName));
+			Skin = skin;
+		}
+	}
+
+	public class TrackEntry {
+		public readonly Animation animation;
+		public bool loop;
+		/// <summary>Seconds played on this track, already scaled.</summary>
+		public float time;
+
+		public TrackEntry(Animation animation, bool loop) {
+			this.animation = animation;
+			this.loop = loop;
+		}
+	}
+
+	/// <summary>
+	/// Plays one animation per track. Complete fires each time a looping animation passes the end
+	/// of a loop, and once when a non-looping one reaches its end; loopCount is the number of
+	/// whole durations played.
+	/// </summary>
+	public class AnimationState {
+		public delegate void CompleteDelegate(AnimationState state, int trackIndex, int loopCount);
+
+		public event CompleteDelegate Complete;
+
+		readonly SkeletonData data;
+		readonly List<TrackEntry> tracks = new List<TrackEntry>();
+
+		public AnimationState(SkeletonData data) { this.data = data; }
+
+		public TrackEntry GetCurrent(int trackIndex) => trackIndex < tracks.Count ? tracks[trackIndex] : null;
+
+		public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop) {
+			while (tracks.Count <= trackIndex) tracks.Add(null);
+			return tracks[trackIndex] = new TrackEntry(data.FindAnimation(animationName), loop);
+		}
+
+		public void ClearTrack(int trackIndex) {
+			if (trackIndex < tracks.Count) tracks[trackIndex] = null;
+		}
+
+		public void Update(float delta) {
+			for (var i = 0; i < tracks.Count; i++) {
+				var entry = tracks[i];
+				if (entry == null) continue;
+				var duration = entry.animation.Duration;
+				var lastTime = entry.time;
+				entry.time += delta;
+				var completed = entry.loop
+					? Math.Floor(entry.time / duration) > Math.Floor(lastTime / duration)
+					: lastTime < duration && entry.time >= duration;
+				if (completed) Complete?.Invoke(this, i, (int) (entry.time / duration));
+			}
+		}
+	}
+}

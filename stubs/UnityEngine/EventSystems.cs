@@ -1,0 +1,24 @@
+// Stand-in for the Unity engine: pointer event data and handler interfaces (pointers are driven by Engine.click).
+namespace UnityEngine.EventSystems {
+  public interface IEventSystemHandler { }
+  public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+  public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+  public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+
+  public class EventSystem : UIBehaviour {
+    public static EventSystem current { get; set; }
+  }
+  public class BaseEventData {
+    public BaseEventData(EventSystem eventSystem) { }
+    public bool used { get; private set; }
+    public void Use() => used = true;
+  }
+  public class PointerEventData : BaseEventData {
+    public enum InputButton { Left, Right, Middle }
+    public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+    public Vector2 position { get; set; }
+    public InputButton button { get; set; }
+    public int clickCount { get; set; } = 1;
+    public GameObject pointerPress { get; set; }
+  }
+}

@@ -1,0 +1,105 @@
+// Stand-in for the Unity engine: Debug, PlayerPrefs, Application, Handheld, Input and the script attributes.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+
+namespace UnityEngine {
+  public enum LogType { Error, Assert, Warning, Log, Exception }
+
+  /// Logs are printed and recorded in Debug.logs, which tests read.
+  public static class Debug {
+    public static readonly List<(LogType type, string message)> logs = new List<(LogType type, string message)>();
+    public static bool isDebugBuild { get; set; } = true;
+    static void log(LogType type, object message, Object context) {
+      var text = message?.ToString() ?? "Null";
+      logs.Add((type, text));
+      Console.WriteLine($"[{type}] {text}");
+      Application.raise(text, type);
+    }
+    public static void Log(object message, Object context = null) => log(LogType.Log, message, context);
+    public static void LogWarning(object message, Object context = null) => log(LogType.Warning, message, context);
+    public static void LogError(object message, Object context = null) => log(LogType.Error, message, context);
+    public static void LogException(Exception exception, Object context = null) => log(LogType.Exception, exception, context);
+    public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
+    public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
+    public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
+    public static void Assert(bool condition, object message = null) { if (!condition) log(LogType.Assert, message ?? "Assertion failed", null); }
+    public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0) { }
+  }
+
+  /// Preferences kept in memory.
+  public static class PlayerPrefs {
+    static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+    public static void SetInt(string key, int value) => values[key] = value;
+    public static void SetFloat(string key, float value) => values[key] = value;
+    public static void SetString(string key, string value) => values[key] = value;
+    public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
+    public static float GetFloat(string key, float defaultValue = 0) => values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
+    public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
+    public static bool HasKey(string key) => values.ContainsKey(key);
+    public static void DeleteKey(string key) => values.Remove(key);
+    public static void DeleteAll() => values.Clear();
+    public static void Save() { }
+  }
+
+  public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
+  public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+
+  /// Application state; tests may set platform, isEditor and internetReachability.
+  public static class Application {
+    public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
+    public static bool isEditor { get; set; }
+    public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
+    public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+    public static string version { get; set; } = "1.0";
+    public static string identifier { get; set; } = "com.example.game";
+    public static int targetFrameRate { get; set; } = -1;
+    public static bool isPlaying => true;
+    /// Every URL the game asked to open, in order.
+    public static readonly List<string> openedUrls = new List<string>();
+    public static void OpenURL(string url) => openedUrls.Add(url);
+    public static event LogCallback logMessageReceived;
+    public delegate void LogCallback(string condition, string stackTrace, LogType type);
+    internal static void raise(string text, LogType type) => logMessageReceived?.Invoke(text, "", type);
+    public static void Quit() { }
+  }
+
+  /// Vibrations are counted in Handheld.vibrations.
+  public static class Handheld {
+    public static int vibrations;
+    public static void Vibrate() => vibrations++;
+  }
+
+  public enum KeyCode { None = 0, Escape = 27, Space = 32, A = 97, B = 98, D = 100, F = 102, R = 114, S = 115, W = 119 }
+
+  /// Keys and mouse buttons that tests press for the current frame.
+  public static class Input {
+    public static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
+    public static readonly HashSet<int> mouseButtons = new HashSet<int>();
+    public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
+    public static bool GetMouseButton(int button) => mouseButtons.Contains(button);
+  }
+
+  [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+  [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
+  [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+  public sealed class RequireComponent : Attribute {
+    public Type m_Type0, m_Type1, m_Type2;
+    public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+    public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+    public RequireComponent(Type a, Type b, Type c) { m_Type0 = a; m_Type1 = b; m_Type2 = c; }
+  }
+  [AttributeUsage(AttributeTargets.Class)]
+  public sealed class AddComponentMenu : Attribute {
+    public AddComponentMenu(string menuName, int order = 0) { }
+  }
+  [AttributeUsage(AttributeTargets.Class)]
+  public sealed class CreateAssetMenuAttribute : Attribute {
+    public string menuName { get; set; }
+    public string fileName { get; set; }
+    public int order { get; set; }
+  }
+  public abstract class PropertyAttribute : Attribute { }
+  [AttributeUsage(AttributeTargets.Field)]
+  public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute(int minLines = 3, int maxLines = 3) { } }
+}

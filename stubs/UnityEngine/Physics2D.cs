@@ -1,0 +1,205 @@
+// Stand-in for the Unity engine: simple 2D physics (bodies integrated each fixed step, box overlaps for contacts, no solver).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine {
+  public enum ForceMode2D { Force = 0, Impulse = 1 }
+  public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
+  public enum RigidbodyInterpolation2D { None, Interpolate, Extrapolate }
+  public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
+
+  public static class Physics2D {
+    public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
+    public static bool queriesHitTriggers { get; set; } = true;
+    /// Pairs of colliders that overlapped at the last physics step.
+    static readonly HashSet<(Collider2D a, Collider2D b)> contacts = new HashSet<(Collider2D, Collider2D)>();
+
+    internal static void clear() { contacts.Clear(); gravity = new Vector2(0, -9.81f); }
+
+    internal static IEnumerable<Collider2D> touching(Collider2D c) =>
+      contacts.Where(p => ReferenceEquals(p.a, c) || ReferenceEquals(p.b, c)).Select(p => ReferenceEquals(p.a, c) ? p.b : p.a).Where(o => o);
+
+    static T[] live<T>() where T : Component =>
+      Engine.objects.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToArray();
+
+    internal static void step(float dt) {
+      foreach (var joint in live<HingeJoint2D>()) if (joint.enabled) joint.drive();
+      foreach (var body in live<Rigidbody2D>()) body.integrate(dt);
+      var colliders = live<Collider2D>().Where(c => c.enabled && (c.attachedRigidbody == null || c.attachedRigidbody.simulated)).ToArray();
+      var now = new HashSet<(Collider2D, Collider2D)>();
+      for (var i = 0; i < colliders.Length; i++)
+        for (var j = i + 1; j < colliders.Length; j++) {
+          Collider2D a = colliders[i], b = colliders[j];
+          Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+          if (ra == null && rb == null || ra != null && ReferenceEquals(ra, rb)) continue;
+          if ((ra == null || ra.bodyType == RigidbodyType2D.Static) && (rb == null || rb.bodyType == RigidbodyType2D.Static)) continue;
+          if (overlap(a.bounds, b.bounds)) now.Add((a, b));
+        }
+      var previous = contacts.ToArray();
+      contacts.Clear();
+      contacts.UnionWith(now);
+      foreach (var p in previous) if (!now.Contains(p)) notify(p.a, p.b, "Exit");
+      foreach (var p in now) notify(p.Item1, p.Item2, previous.Contains(p) ? "Stay" : "Enter");
+    }
+
+    static bool overlap(Bounds a, Bounds b) =>
+      a.min.x <= b.max.x && a.max.x >= b.min.x && a.min.y <= b.max.y && a.max.y >= b.min.y;
+
+    static void notify(Collider2D a, Collider2D b, string phase) {
+      if (a.isTrigger || b.isTrigger) {
+        sendTo(a, "OnTrigger" + phase + "2D", b);
+        sendTo(b, "OnTrigger" + phase + "2D", a);
+      } else {
+        sendTo(a, "OnCollision" + phase + "2D", new Collision2D(b, a));
+        sendTo(b, "OnCollision" + phase + "2D", new Collision2D(a, b));
+      }
+    }
+
+    /// Sends to the collider's object and to its body's object, if that is another one.
+    static void sendTo(Collider2D c, string message, object arg) {
+      if (!c || !c.gameObject.activeInHierarchy) return;
+      var targets = new List<GameObject> { c.gameObject };
+      var body = c.attachedRigidbody;
+      if (body != null && body.gameObject != c.gameObject) targets.Add(body.gameObject);
+      foreach (var go in targets)
+        foreach (var comp in go.components.ToArray()) Engine.send(comp, message, arg);
+    }
+
+  }
+
+  public class Collision2D {
+    public Collider2D collider { get; }
+    public Collider2D otherCollider { get; }
+    public Rigidbody2D rigidbody => collider.attachedRigidbody;
+    public Rigidbody2D otherRigidbody => otherCollider.attachedRigidbody;
+    public GameObject gameObject => collider.gameObject;
+    public Transform transform => collider.transform;
+    public Vector2 relativeVelocity { get; }
+    public bool enabled => true;
+    public Collision2D(Collider2D collider, Collider2D otherCollider) {
+      this.collider = collider; this.otherCollider = otherCollider;
+      relativeVelocity = (rigidbody ? rigidbody.velocity : Vector2.zero) - (otherRigidbody ? otherRigidbody.velocity : Vector2.zero);
+    }
+  }
+
+  public sealed class PhysicsMaterial2D : Object {
+    public float bounciness, friction = 0.4f;
+  }
+
+  /// A body moved each fixed step: dynamic ones by gravity, forces and velocity, kinematic ones by velocity.
+  public sealed class Rigidbody2D : Component {
+    public Vector2 velocity;
+    public float angularVelocity, mass = 1, gravityScale = 1, drag, angularDrag = 0.05f, inertia = 1;
+    public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
+    public bool simulated = true, freezeRotation;
+    public RigidbodyConstraints2D constraints;
+    public RigidbodyInterpolation2D interpolation;
+    public PhysicsMaterial2D sharedMaterial;
+    Vector2 force;
+    float torque;
+    Vector2? moveTo;
+    float? rotateTo;
+
+    public bool isKinematic {
+      get => bodyType == RigidbodyType2D.Kinematic;
+      set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic;
+    }
+    public Vector2 position { get => transform.position; set { var p = transform.position; transform.position = new Vector3(value.x, value.y, p.z); } }
+    public float rotation { get => transform.eulerAngles.z; set { var e = transform.eulerAngles; transform.eulerAngles = new Vector3(e.x, e.y, value); } }
+
+    public void AddForce(Vector2 f, ForceMode2D mode = ForceMode2D.Force) {
+      if (bodyType != RigidbodyType2D.Dynamic) return;
+      if (mode == ForceMode2D.Impulse) velocity += f / mass; else force += f;
+    }
+    public void AddTorque(float t, ForceMode2D mode = ForceMode2D.Force) {
+      if (bodyType != RigidbodyType2D.Dynamic) return;
+      if (mode == ForceMode2D.Impulse) angularVelocity += t / inertia * Mathf.Rad2Deg; else torque += t;
+    }
+    public void MovePosition(Vector2 p) => moveTo = p;
+    public void MoveRotation(float angle) => rotateTo = angle;
+    public bool IsTouching(Collider2D c) => colliders().Any(own => own.IsTouching(c));
+    public bool IsTouchingLayers(int layerMask = -1) => colliders().Any(own => own.IsTouchingLayers(layerMask));
+    IEnumerable<Collider2D> colliders() => gameObject.GetComponentsInChildren<Collider2D>().Where(c => c.attachedRigidbody == this);
+
+    internal void integrate(float dt) {
+      if (!simulated || bodyType == RigidbodyType2D.Static) return;
+      if (bodyType == RigidbodyType2D.Dynamic) {
+        velocity += (Physics2D.gravity * gravityScale + force / mass) * dt;
+        velocity *= 1 / (1 + drag * dt);
+        angularVelocity += torque / inertia * Mathf.Rad2Deg * dt;
+        angularVelocity *= 1 / (1 + angularDrag * dt);
+      }
+      force = Vector2.zero; torque = 0;
+      if ((constraints & RigidbodyConstraints2D.FreezePositionX) != 0) velocity.x = 0;
+      if ((constraints & RigidbodyConstraints2D.FreezePositionY) != 0) velocity.y = 0;
+      if (freezeRotation || (constraints & RigidbodyConstraints2D.FreezeRotation) != 0) angularVelocity = 0;
+      position = moveTo ?? position + velocity * dt;
+      rotation = rotateTo ?? rotation + angularVelocity * dt;
+      moveTo = null; rotateTo = null;
+    }
+  }
+
+  public class Collider2D : Behaviour {
+    public bool isTrigger, usedByEffector;
+    public Vector2 offset;
+    public PhysicsMaterial2D sharedMaterial;
+    public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>(true);
+    /// Size of the shape in local space, before offset and scale.
+    internal virtual Bounds shape => new Bounds(Vector3.zero, Vector3.zero);
+    /// Axis-aligned world bounds of the shape (rotation not taken into account).
+    public Bounds bounds {
+      get {
+        var l = shape; var s = transform.lossyScale;
+        var center = transform.TransformPoint(l.center + (Vector3) offset);
+        var size = Vector3.Scale(l.size, new Vector3(Math.Abs(s.x), Math.Abs(s.y), 0));
+        return new Bounds(center, size);
+      }
+    }
+    public bool IsTouching(Collider2D other) => Physics2D.touching(this).Any(o => ReferenceEquals(o, other));
+    public bool IsTouchingLayers(int layerMask = -1) => Physics2D.touching(this).Any(o => ((1 << o.gameObject.layer) & layerMask) != 0);
+  }
+  public sealed class BoxCollider2D : Collider2D {
+    public Vector2 size = Vector2.one;
+    internal override Bounds shape => new Bounds(Vector3.zero, size);
+  }
+  public sealed class CircleCollider2D : Collider2D {
+    public float radius = 0.5f;
+    internal override Bounds shape => new Bounds(Vector3.zero, new Vector3(radius * 2, radius * 2));
+  }
+  /// 3D collider: only enabled is used.
+  public class Collider : Behaviour {
+    public bool isTrigger;
+  }
+}
+
+namespace UnityEngine {
+  [Serializable]
+  public struct JointMotor2D {
+    public float motorSpeed, maxMotorTorque;
+  }
+  public class Joint2D : Behaviour {
+    public Rigidbody2D connectedBody;
+    public bool enableCollision;
+    public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
+  }
+  public class AnchoredJoint2D : Joint2D {
+    public Vector2 anchor, connectedAnchor;
+  }
+  /// A hinge whose motor turns its body at motorSpeed relative to the connected body (no torque limit).
+  public sealed class HingeJoint2D : AnchoredJoint2D {
+    public JointMotor2D motor;
+    public bool useMotor, useLimits;
+    float? referenceAngleRaw;
+    float relative => (attachedRigidbody ? attachedRigidbody.rotation : 0) - (connectedBody ? connectedBody.rotation : 0);
+    public float referenceAngle => referenceAngleRaw ?? (float) (referenceAngleRaw = relative);
+    public float jointAngle => Mathf.DeltaAngle(referenceAngle, relative);
+    public float jointSpeed => (attachedRigidbody ? attachedRigidbody.angularVelocity : 0) - (connectedBody ? connectedBody.angularVelocity : 0);
+    internal void drive() {
+      var body = attachedRigidbody;
+      if (!useMotor || !body) return;
+      var _ = referenceAngle;
+      body.angularVelocity = (connectedBody ? connectedBody.angularVelocity : 0) + motor.motorSpeed;
+    }
+  }
+}

@@ -1,0 +1,218 @@
+// Stand-in for the Unity engine: cameras, renderers, sprites, textures, fog, particles, curves and audio (no drawing).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine {
+  public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
+
+  public static class RenderSettings {
+    public static bool fog { get; set; }
+    public static Color fogColor { get; set; }
+    public static FogMode fogMode { get; set; }
+    public static float fogDensity { get; set; }
+    public static float fogStartDistance { get; set; }
+    public static float fogEndDistance { get; set; }
+    public static Color ambientLight { get; set; }
+    internal static void reset() {
+      fog = false; fogColor = new Color(0.5f, 0.5f, 0.5f); fogMode = FogMode.ExponentialSquared;
+      fogDensity = 0.01f; fogStartDistance = 0; fogEndDistance = 300; ambientLight = new Color(0.2f, 0.2f, 0.2f);
+    }
+    static RenderSettings() { reset(); }
+  }
+
+  public enum TransparencySortMode { Default, Perspective, Orthographic, CustomAxis }
+  public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+  /// A camera sees what lies in its view box (looking along +z, rotation not taken into account).
+  public sealed class Camera : Behaviour {
+    public float farClipPlane = 1000, nearClipPlane = 0.3f, orthographicSize = 5, fieldOfView = 60, aspect = 16f / 9f, depth;
+    public bool orthographic;
+    public int cullingMask = -1;
+    public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0);
+    public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
+    public TransparencySortMode transparencySortMode;
+
+    /// The first enabled camera tagged "MainCamera", as in the engine.
+    public static Camera main => all().FirstOrDefault(c => c.CompareTag("MainCamera"));
+    /// The camera rendering right now (set during OnWillRenderObject).
+    public static Camera current { get; private set; }
+    public static Camera[] allCameras => all().ToArray();
+    static IEnumerable<Camera> all() =>
+      Engine.objects.ToArray().Where(g => g.activeInHierarchy)
+        .SelectMany(g => g.GetComponents<Camera>()).Where(c => c.enabled).OrderBy(c => c.depth);
+
+    Vector2 halfSize(float distance) {
+      var h = orthographic ? orthographicSize : distance * Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2);
+      return new Vector2(h * aspect, h);
+    }
+
+    /// Whether bounds lie within the view box of this camera.
+    public bool sees(Bounds b) {
+      var p = transform.position;
+      float zMin = p.z + nearClipPlane, zMax = p.z + farClipPlane;
+      if (b.max.z < zMin || b.min.z > zMax) return false;
+      var half = halfSize(Mathf.Clamp(b.center.z - p.z, nearClipPlane, farClipPlane));
+      return b.max.x >= p.x - half.x && b.min.x <= p.x + half.x && b.max.y >= p.y - half.y && b.min.y <= p.y + half.y;
+    }
+
+    /// The render pass of a frame: OnWillRenderObject per camera that draws a renderer, then visibility changes.
+    internal static void renderAll() {
+      var renderers = Engine.objects.ToArray().Where(g => g.activeInHierarchy)
+        .SelectMany(g => g.GetComponents<Renderer>()).ToArray();
+      var seen = new HashSet<Renderer>();
+      foreach (var cam in all().ToArray())
+        foreach (var r in renderers)
+          if (r && r.enabled && r.gameObject.activeInHierarchy && r.drawable && (cam.cullingMask & (1 << r.gameObject.layer)) != 0 && cam.sees(r.bounds)) {
+            seen.Add(r);
+            current = cam;
+            foreach (var c in r.gameObject.components.ToArray()) Engine.send(c, "OnWillRenderObject");
+            current = null;
+          }
+      foreach (var r in Engine.objects.ToArray().SelectMany(g => g.GetComponents<Renderer>())) {
+        var visible = seen.Contains(r);
+        if (visible == r.isVisible) continue;
+        r.isVisible = visible;
+        if (r.gameObject.activeInHierarchy)
+          foreach (var c in r.gameObject.components.ToArray()) Engine.send(c, visible ? "OnBecameVisible" : "OnBecameInvisible");
+      }
+    }
+  }
+
+  public class Renderer : Component {
+    public bool enabled = true;
+    public int sortingOrder;
+    public string sortingLayerName = "Default";
+    public Material sharedMaterial;
+    public Material material { get => sharedMaterial ?? (sharedMaterial = new Material((Shader) null)); set => sharedMaterial = value; }
+    public Material[] sharedMaterials { get => sharedMaterial == null ? new Material[0] : new[] { sharedMaterial }; set => sharedMaterial = value.FirstOrDefault(); }
+    public bool isVisible { get; internal set; }
+    internal override bool isEnabled => enabled;
+    internal virtual bool drawable => true;
+    /// Bounds of the drawn content in local space.
+    internal virtual Bounds localBounds => new Bounds(Vector3.zero, Vector3.one);
+    public Bounds bounds {
+      get {
+        var l = localBounds; var s = transform.lossyScale;
+        return new Bounds(transform.TransformPoint(l.center), Vector3.Scale(l.size, new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z))));
+      }
+    }
+  }
+  public sealed class MeshRenderer : Renderer { }
+  public sealed class SpriteRenderer : Renderer {
+    public Sprite sprite;
+    public Color color = Color.white;
+    public bool flipX, flipY;
+    internal override bool drawable => sprite != null;
+    internal override Bounds localBounds => sprite == null ? new Bounds() : sprite.bounds;
+  }
+  public sealed class MeshFilter : Component {
+    public Mesh sharedMesh;
+    public Mesh mesh { get => sharedMesh ?? (sharedMesh = new Mesh()); set => sharedMesh = value; }
+  }
+
+  public class Shader : Object {
+  }
+  public class Material : Object {
+    public Shader shader;
+    public Color color = Color.white;
+    public Texture mainTexture;
+    public Material(Shader shader) { this.shader = shader; }
+    public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; }
+  }
+  public class Mesh : Object {
+    public Vector3[] vertices = new Vector3[0];
+    public int[] triangles = new int[0];
+    public Vector2[] uv = new Vector2[0];
+    public Color[] colors = new Color[0];
+    public Bounds bounds;
+    public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors = new Color[0]; }
+  }
+  public class Texture : Object {
+    public virtual int width { get; set; }
+    public virtual int height { get; set; }
+  }
+  public sealed class Texture2D : Texture {
+    public Texture2D(int width, int height) { this.width = width; this.height = height; }
+  }
+  public sealed class Sprite : Object {
+    public Texture2D texture { get; private set; }
+    public Rect rect { get; private set; }
+    public Vector2 pivot { get; private set; }
+    public float pixelsPerUnit { get; private set; }
+    /// Local bounds: the rect in units, placed around the pivot.
+    public Bounds bounds {
+      get {
+        var size = rect.size / pixelsPerUnit;
+        return new Bounds((Vector3) ((rect.size / 2 - pivot) / pixelsPerUnit), new Vector3(size.x, size.y, 0));
+      }
+    }
+    public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100) =>
+      new Sprite { texture = texture, rect = rect, pivot = Vector2.Scale(pivot, rect.size), pixelsPerUnit = pixelsPerUnit, name = texture?.name ?? "" };
+  }
+
+  public static class Gizmos {
+    public static Color color { get; set; } = Color.white;
+    public static void DrawWireCube(Vector3 center, Vector3 size) { }
+    public static void DrawLine(Vector3 from, Vector3 to) { }
+  }
+
+  [Serializable]
+  public struct Keyframe {
+    public float time, value, inTangent, outTangent;
+    public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0; }
+    public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
+  }
+
+  /// A curve through keys, evaluated with Hermite interpolation between them.
+  [Serializable]
+  public class AnimationCurve {
+    public Keyframe[] keys;
+    public AnimationCurve(params Keyframe[] keys) { this.keys = keys.OrderBy(k => k.time).ToArray(); }
+    public int length => keys.Length;
+    public static AnimationCurve Linear(float t0, float v0, float t1, float v1) {
+      var s = (v1 - v0) / (t1 - t0);
+      return new AnimationCurve(new Keyframe(t0, v0, 0, s), new Keyframe(t1, v1, s, 0));
+    }
+    public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) =>
+      new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
+    public float Evaluate(float time) {
+      if (keys.Length == 0) return 0;
+      if (time <= keys[0].time) return keys[0].value;
+      for (var i = 1; i < keys.Length; i++) {
+        Keyframe a = keys[i - 1], b = keys[i];
+        if (time > b.time) continue;
+        float dt = b.time - a.time, t = (time - a.time) / dt, t2 = t * t, t3 = t2 * t;
+        return (2 * t3 - 3 * t2 + 1) * a.value + (t3 - 2 * t2 + t) * dt * a.outTangent
+          + (-2 * t3 + 3 * t2) * b.value + (t3 - t2) * dt * b.inTangent;
+      }
+      return keys[keys.Length - 1].value;
+    }
+  }
+
+  public sealed class AudioClip : Object {
+    public float length { get; private set; }
+    public int samples { get; private set; }
+    public int channels { get; private set; }
+    public int frequency { get; private set; }
+  }
+
+  /// Plays clips in time: isPlaying until the clip's length has passed (or forever when looping).
+  public sealed class AudioSource : Behaviour {
+    public AudioClip clip;
+    public float volume = 1, pitch = 1;
+    public bool loop, mute, playOnAwake = true;
+    public Audio.AudioMixerGroup outputAudioMixerGroup;
+    double startedAt = double.NaN;
+    /// Every clip started on this source, in order.
+    public readonly List<AudioClip> played = new List<AudioClip>();
+    public float time => isPlaying ? (float) (Time.unscaledTimeD - startedAt) : 0;
+    public bool isPlaying =>
+      !double.IsNaN(startedAt) && clip != null && (loop || Time.unscaledTimeD - startedAt < clip.length / Math.Max(pitch, 1e-3f));
+    public void Play() { startedAt = Time.unscaledTimeD; played.Add(clip); }
+    public void Stop() => startedAt = double.NaN;
+    public void Pause() => startedAt = double.NaN;
+    public void PlayOneShot(AudioClip c, float volumeScale = 1) => played.Add(c);
+    void Awake() { if (playOnAwake && clip != null) Play(); }
+  }
+}

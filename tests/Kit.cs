@@ -1,0 +1,34 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in is one static world: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests {
+  /// <summary>What a scene file would hold: serialized fields set as the editor would.</summary>
+  public static class Kit {
+    const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+    static FieldInfo field(System.Type t, string name) {
+      for (; t != null; t = t.BaseType) {
+        var f = t.GetField(name, Fields | BindingFlags.DeclaredOnly);
+        if (f != null) return f;
+      }
+      throw new MissingFieldException(name);
+    }
+
+    public static A set<A>(this A obj, string name, object value) {
+      field(obj.GetType(), name).SetValue(obj, value);
+      return obj;
+    }
+
+    public static B get<B>(this object obj, string name) => (B) field(obj.GetType(), name).GetValue(obj);
+
+    /// <summary>A new object holding a new component, named as given.</summary>
+    public static C make<C>(string name = null) where C : Component =>
+      new GameObject(name ?? typeof(C).Name).AddComponent<C>();
+  }
+
+  class MissingFieldException : System.Exception { public MissingFieldException(string n) : base(n) { } }
+}
