@@ -1,6 +1,4 @@
-using System;
 using com.beltelor.LORVARELLib.Components;
-using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
 using UnityEngine;

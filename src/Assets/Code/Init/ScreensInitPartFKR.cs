@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Collections.Immutable;
-using Assets.Code.Currency;
 using Assets.Code.Models;
 using Assets.Code.Screens;
 using Assets.Code.Screens.Coins;

@@ -2,7 +2,6 @@ using System;
 using Assets.Code.Utils;
 using com.beltelor.LORVARELLib.dispose;
 using com.beltelor.LORVARELLib.Functional;
-using com.beltelor.LORVARELLib.Reactive;
 using UnityEngine;
 
 namespace Assets.Code.Screens.Dialog {
