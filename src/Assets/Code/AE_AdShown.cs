@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Assets.Code.Models;
 using Assets.Code.Screens;
-using com.beltelor.LORVARELGame.Analytics;
 using com.beltelor.LORVARELGame.beltarix;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;

@@ -1,7 +1,3 @@
-using Assets.Code.Screens.PlayUI;
-using com.beltelor.LORVARELGame.Analytics;
-using com.beltelor.LORVARELGame.beltarix;
-using com.beltelor.LORVARELLib.Extensions;
 
 namespace Assets.Code
 {

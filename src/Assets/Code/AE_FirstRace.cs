@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Immutable;
-using Assets.Code.Screens;
 using com.beltelor.LORVARELGame.Analytics;
 using com.beltelor.LORVARELGame.beltarix;
 using com.beltelor.LORVARELLib.Data;

@@ -1,5 +1,4 @@
 using System.Collections.Immutable;
-using Assets.Code.Screens.PlayUI;
 using com.beltelor.LORVARELGame.Analytics;
 using com.beltelor.LORVARELGame.beltarix;
 using com.beltelor.LORVARELLib.Extensions;

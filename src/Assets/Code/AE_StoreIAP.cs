@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.Code.Models;
-using com.beltelor.LORVARELGame.Analytics;
 using com.beltelor.LORVARELGame.beltarix;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;

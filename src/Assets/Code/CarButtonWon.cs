@@ -1,5 +1,4 @@
 using Assets.Code.Models;
-using UnityEngine;
 using UnityEngine.UI;
 
 namespace Assets.Code {

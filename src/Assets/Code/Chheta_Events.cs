@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Assets.Code.Endless;
-using Assets.Code.Models;
 using Assets.Code.Screens;
-using com.beltelor.LORVARELGame.Analytics;
 using com.beltelor.LORVARELGame.beltarix;
 using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.Extensions;
-using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Logger;
 using UnityEngine;
 

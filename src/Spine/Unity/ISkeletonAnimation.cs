@@ -1,5 +1,3 @@
-using UnityEngine;
-using Spine;
 
 namespace Spine.Unity {
 	/// <summary>

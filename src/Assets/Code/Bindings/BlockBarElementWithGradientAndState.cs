@@ -1,7 +1,6 @@
 using System;
 using Assets.modules.legacy_block_bar;
 using com.beltelor.LORVARELLib.Components.gradient;
-using com.beltelor.LORVARELLib.Data;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,19 +1,13 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
-using Assets.Code.Screens.PlayUI;
 using Assets.modules.module_sounds;
 using com.beltelor.LORVARELLib.Concurrent;
 using com.beltelor.LORVARELLib.Data;
-using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Logger;
 using com.beltelor.LORVARELLib.Reactive;
 using JetBrains.Annotations;
-using Spine;
 using Spine.Unity;
 using UnityEngine;
-using AnimationState = Spine.AnimationState;
-using Random = UnityEngine.Random;
 
 namespace Assets.Code.Cars {
     public class DrasatorAnimations : MonoBehaviour {

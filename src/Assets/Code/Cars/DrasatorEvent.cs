@@ -1,22 +1,13 @@
 namespace Assets.Code.Cars {
   using System;
-  using System.Collections.Immutable;
   using AdvancedInspector;
   using Assets.Code.Screens;
   using com.beltelor.LORVARELLib.Components.Interfaces;
-  using com.beltelor.LORVARELLib.Concurrent;
-  using com.beltelor.LORVARELLib.Data;
-  using com.beltelor.LORVARELLib.Extensions;
-  using com.beltelor.LORVARELLib.Functional;
-  using com.beltelor.LORVARELLib.Logger;
-  using com.beltelor.LORVARELLib.Reactive;
   using com.beltelor.LORVARELLib.unity_serialization;
   using com.beltelor.LORVARELLib.validations;
-  using DG.Tweening;
   using Assets.modules.code_events.Events;
   using UnityEngine;
   using JetBrains.Annotations;
-  using com.beltelor.LORVARELLib.Components;
   using UnityEngine.Serialization;
 
   /// <summary>

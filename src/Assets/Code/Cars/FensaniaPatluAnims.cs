@@ -1,6 +1,5 @@
 using JetBrains.Annotations;
 using System;
-using UnityEngine;
 
 namespace Assets.Code.Cars {
 	[Serializable]

@@ -4,7 +4,6 @@ using System.Linq;
 using com.beltelor.LORVARELGame.AdNetworks;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
-using UnityEngine;
 using Assets.Code.Screens.enums;
 using System.Collections.Immutable;
 

@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Code.Endless;
 using Assets.Code.Models;
 using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Logger;
-using com.beltelor.LORVARELLib.Reactive;
-using System.Text;
 using UnityEngine;
 using UnityEngine.Networking;
 

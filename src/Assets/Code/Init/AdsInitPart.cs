@@ -9,7 +9,6 @@ using com.beltelor.LORVARELGame.Init;
 using com.beltelor.LORVARELGame.beltarix;
 using com.beltelor.LORVARELLib.Components.DebugConsole;
 using com.beltelor.LORVARELLib.Concurrent;
-using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.dispose;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;

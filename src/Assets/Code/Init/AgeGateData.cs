@@ -1,6 +1,4 @@
 using System;
-using com.beltelor.LORVARELLib.Data;
-using com.beltelor.LORVARELLib.Functional;
 
 namespace Assets.Code.Init {
   /// All information provided by the user in the age gate.

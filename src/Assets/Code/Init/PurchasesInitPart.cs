@@ -15,8 +15,6 @@ using com.beltelor.LORVARELGame.tlpiab;
 using com.beltelor.LORVARELLib.Concurrent;
 using com.beltelor.LORVARELLib.dispose;
 using com.beltelor.LORVARELLib.Components;
-using com.beltelor.LORVARELLib.Data;
-using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Logger;
 using com.beltelor.LORVARELLib.Reactive;

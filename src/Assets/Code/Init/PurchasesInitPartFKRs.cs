@@ -17,12 +17,9 @@ using com.beltelor.LORVARELGame.Purchases;
 using com.beltelor.LORVARELGame.tlpiab;
 using com.beltelor.LORVARELLib.Components;
 using com.beltelor.LORVARELLib.Concurrent;
-using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.dispose;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
-using UnityEngine;
-using UnityEngine.UI;
 
 namespace Assets.Code.Init {
     public class PurchasesInitPartFKRs : 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using com.beltelor.LORVARELGame.Analytics;
 using com.beltelor.LORVARELGame.tlpiab;
-using com.beltelor.LORVARELLib.Concurrent;
 using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.Data.scenes;
 using com.beltelor.LORVARELLib.dispose;
@@ -13,7 +12,6 @@ using System.Collections.Immutable;
 using System.Linq;
 using com.beltelor.LORVARELLib.Logger;
 using Assets.Code.Endless;
-using Assets.Code.Init;
 using System.Collections.Specialized;
 
 namespace Assets.Code.Models {

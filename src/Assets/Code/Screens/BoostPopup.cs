@@ -8,15 +8,12 @@ using Assets.Code.Utils;
 using DG.Tweening;
 using com.beltelor.LORVARELLib.Components;
 using com.beltelor.LORVARELLib.Concurrent;
-using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
-using com.beltelor.LORVARELLib.Reactive;
 using UnityEngine;
 using UnityEngine.UI;
 using F = com.beltelor.LORVARELLib.Functional.F;
 using Object = UnityEngine.Object;
-using ObservableOps = com.beltelor.LORVARELLib.Reactive.ObservableOps;
 
 namespace Assets.Code.Screens {
   /// <summary>

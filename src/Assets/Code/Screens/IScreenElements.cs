@@ -1,9 +1,4 @@
-using com.beltelor.LORVARELLib.Extensions;
-using com.beltelor.LORVARELLib.Functional;
 using Assets.Code.Models;
-using com.beltelor.LORVARELLib.Logger;
-using com.beltelor.LORVARELLib.Reactive;
-using com.beltelor.LORVARELGame;
 
 namespace Assets.Code.Screens {
   /// <summary>

@@ -1,14 +1,7 @@
 using Assets.Code.Models;
-using Assets.Code.Screens.Events;
-using Assets.Code.Screens.Factories;
-using com.beltelor.LORVARELGame.Analytics;
-using com.beltelor.LORVARELLib.Components;
-using com.beltelor.LORVARELLib.Data;
-using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
 using System;
-using UnityEngine;
 using Assets.Code.Screens.Forwarded;
 
 namespace Assets.Code.Screens {

@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using Assets.Code.Endless;
-using JetBrains.Annotations;
 using UnityEngine;
 
 namespace Assets.Code.Screens {

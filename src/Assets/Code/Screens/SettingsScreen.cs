@@ -1,14 +1,9 @@
-using Assets.Code.Init;
-using com.beltelor.LORVARELGame.Analytics;
 using com.beltelor.LORVARELGame.tlpiab;
 using com.beltelor.LORVARELLib.Components;
 using com.beltelor.LORVARELLib.Concurrent;
 using Assets.Code.Screens.Events;
-using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
-using com.beltelor.LORVARELLib.Reactive;
 using com.beltelor.LORVARELLib.Utilities;
-using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,13 +1,10 @@
-using Assets.Code.Init;
 using Assets.Code.Models;
 using Assets.Code.Screens.Dialog;
 using Assets.Code.Screens.Events;
-using Assets.Code.Screens.Factories;
 using Assets.Code.UI;
 using com.beltelor.LORVARELGame.Analytics;
 using com.beltelor.LORVARELGame.Configuration;
 using com.beltelor.LORVARELGame.beltarix;
-using com.beltelor.LORVARELGame.Purchases;
 using com.beltelor.LORVARELLib.Components;
 using com.beltelor.LORVARELLib.Concurrent;
 

@@ -2,24 +2,14 @@ using Assets.Code.Endless;
 using Assets.Code.Screens.Dialog;
 using Assets.Code.Screens.Factories;
 using Assets.Code.Models;
-using com.beltelor.LORVARELGame.Analytics;
 using com.beltelor.LORVARELGame.Purchases;
-using com.beltelor.LORVARELLib.Concurrent;
-using Assets.Code.Screens.Events;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
-using com.beltelor.LORVARELLib.Utilities;
 using System.Collections.Generic;
 using System.Collections.Immutable;
 using UnityEngine;
 using UnityEngine.UI;
-using Random = UnityEngine.Random;
-using Sequence = DG.Tweening.Sequence;
-using DG.Tweening;
-using Assets.Code.Screens;
-using System;
-using JetBrains.Annotations;
 
 namespace Assets.Code.Screens {
   public class WorldSelectScreen : Screen {

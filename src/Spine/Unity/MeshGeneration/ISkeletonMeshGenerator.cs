@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Spine;
 using UnityEngine;
 
 namespace Spine.Unity.MeshGeneration {

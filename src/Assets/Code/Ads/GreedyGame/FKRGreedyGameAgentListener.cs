@@ -2,7 +2,6 @@ using GreedyGame.Runtime;
 using com.beltelor.LORVARELLib.Logger;
 using com.beltelor.LORVARELLib.Concurrent;
 using com.beltelor.LORVARELLib.Extensions;
-using UnityEngine;
 using com.beltelor.LORVARELGame;
 
 namespace Assets.Code.Ads.GreedyGame {

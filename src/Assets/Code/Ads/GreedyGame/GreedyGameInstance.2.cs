@@ -1,5 +1,4 @@
 using com.beltelor.LORVARELLib.Logger;
-using GreedyGame.Runtime;
 
 namespace Assets.Code.Ads.GreedyGame {
   public struct GreedyGameInstance {

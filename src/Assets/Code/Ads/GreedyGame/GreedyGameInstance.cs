@@ -1,5 +1,4 @@
 using com.beltelor.LORVARELLib.Concurrent;
-using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Logger;
 using com.beltelor.LORVARELLib.Functional;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using com.beltelor.LORVARELLib.Components.Interfaces;
-using GreedyGame.Runtime;
 using UnityEngine;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Logger;

@@ -1,5 +1,4 @@
 using System;
-using Assets.Code.Screens.Dialog;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
 using com.beltelor.LORVARELLib.Extensions;

@@ -1,13 +1,9 @@
 using System;
 using Assets.Code.Currency;
-using AdvancedInspector;
 using Assets.Code.Models;
 using Assets.Code.Screens.Events;
 using com.beltelor.LORVARELLib.Concurrent;
-using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.Functional;
-using com.beltelor.LORVARELLib.Logger;
-using DG.Tweening;
 using UnityEngine;
 
 namespace Assets.Code.Screens.Forwarded {

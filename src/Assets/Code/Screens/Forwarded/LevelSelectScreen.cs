@@ -1,11 +1,5 @@
 using AdvancedInspector;
-using Assets.Code.Endless;
 using Assets.Code.Models;
-using Assets.Code.Screens.Events;
-using Assets.Code.UI;
-using com.beltelor.LORVARELLib.Functional;
-using com.beltelor.LORVARELLib.Logger;
-using DG.Tweening;
 using UnityEngine;
 
 namespace Assets.Code.Screens.Forwarded {

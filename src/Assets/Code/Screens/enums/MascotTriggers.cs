@@ -1,8 +1,3 @@
-using System;
-using System.Runtime.CompilerServices;
-using UnityEngine;
-using GameObject = UnityEngine.GameObject;
-using Object = UnityEngine.Object;
 
 namespace Assets.Code.Screens.enums {
   public enum MascotTriggers {

@@ -1,7 +1,5 @@
 using com.beltelor.LORVARELLib.Extensions;
-using JetBrains.Annotations;
 using UnityEngine;
-using UnityEngine.Events;
 
 namespace Assets.modules.code_events.Events
 {

@@ -1,8 +1,5 @@
-using AdvancedInspector;
-using com.beltelor.LORVARELLib.Components.Interfaces;
 using JetBrains.Annotations;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 namespace Assets.modules.code_events.Events
 {

@@ -1,4 +1,3 @@
-using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.unity_serialization;
 using JetBrains.Annotations;

@@ -1,4 +1,3 @@
-using System;
 using AdvancedInspector;
 using com.beltelor.LORVARELLib.Concurrent;
 using JetBrains.Annotations;

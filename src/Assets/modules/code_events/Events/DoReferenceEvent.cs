@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using com.beltelor.LORVARELLib.Logger;
 using Assets.modules.code_events.Triggers;
 using Smooth.Pools;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.validations;
 using JetBrains.Annotations;

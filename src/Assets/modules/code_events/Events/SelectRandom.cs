@@ -1,7 +1,4 @@
 using AdvancedInspector;
-using Smooth.Pools;
-using com.beltelor.LORVARELLib.Components;
-using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.validations;

@@ -1,6 +1,5 @@
 using AdvancedInspector;
 using Assets.modules.code_events.Events;
-using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.unity_serialization;
 using UnityEngine;
 

@@ -1,8 +1,6 @@
-using System.Runtime.CompilerServices;
 using AdvancedInspector;
 using Assets.modules.code_events.Events;
 using com.beltelor.LORVARELLib.Components.Interfaces;
-using com.beltelor.LORVARELLib.Tween;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.Events;
