@@ -124,6 +124,7 @@ namespace Tests {
       light.DoLightening();
       Engine.frame();
       Assert.Equal(0.1f, alpha.color.a, 4);
+      noExceptions();
     }
 
     [Fact]
@@ -206,6 +207,8 @@ namespace Tests {
       select.objects = Enumerable.Range(0, 4).Select(_ => new GameObject("o")).ToArray();
       select.gameObject.SetActive(true);
       Assert.Single(select.objects, o => o.activeSelf);
+      select.EnableOnlyOne(-1);
+      Assert.DoesNotContain(select.objects, o => o.activeSelf);
 
       var kept = Enumerable.Range(0, 200).Count(_ => {
         var t = off().AddComponent<RandomToggle>();
@@ -262,6 +265,11 @@ namespace Tests {
       Assert.Null(lone.GetComponent<DisableEnableGOOnTrigger>());
       Assert.True(lone.gameObject);
       body(new Vector3(20, -0.2f, 0), (int) SRLayers.Wheel);
+      Engine.frame(0.02f);
+      Assert.True(shown.activeSelf);
+      var disabled = trigger(new Vector3(25, 0, 0)).AddComponent<DisableEnableGOOnTrigger>();
+      disabled.go = shown; disabled.enabled = false;
+      body(new Vector3(25, 0, 0), (int) SRLayers.Body);
       Engine.frame(0.02f);
       Assert.True(shown.activeSelf);
 
