@@ -1,6 +1,9 @@
 using System.Reflection;
+using Code.Ads.GreedyGame;
+using com.beltelor.LORVARELLib.Concurrent;
 using UnityEngine;
 using Xunit;
+using FloatUnit = Assets.Code.Ads.GreedyGame.GreedyGameLORVARELManager.FloatUnit;
 
 // The engine stand-in is one static world: tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -24,6 +27,16 @@ namespace Tests {
     }
 
     public static B get<B>(this object obj, string name) => (B) field(obj.GetType(), name).GetValue(obj);
+
+    /// <summary>A new run of the game: the engine reset, and fresh float unit promises (static: one a run).</summary>
+    public static Future<FloatUnit>[] newRun() {
+      Engine.reset();
+      return new[] {
+        Future<FloatUnit>.async(out GreedyGameFloatUnitStart.fetched),
+        Future<FloatUnit>.async(out GreedyGameFloatUnitLevelSelect.fetched),
+        Future<FloatUnit>.async(out GreedyGameFloatUnitCarSelect.fetched),
+        Future<FloatUnit>.async(out GreedyGameFloatUnitLevelFinish.fetched) };
+    }
 
     /// <summary>A new object holding a new component, named as given.</summary>
     public static C make<C>(string name = null) where C : Component =>

@@ -89,6 +89,8 @@ namespace UnityEngine {
     public static void validate(Component c) => send(c, "OnValidate");
     /// Sends Reset as the editor does when the component is reset.
     public static void resetComponent(Component c) => send(c, "Reset");
+    /// The app going to the background (true) or coming back (false): OnApplicationPause to every active component.
+    public static void applicationPause(bool paused) { foreach (var c in allComponents()) send(c, "OnApplicationPause", paused); }
 
     static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
     internal static MethodInfo findMethod(Type type, string name, int args) {

@@ -1,4 +1,6 @@
+using Assets.Code.Cars;
 using Assets.Code.Screens.PlayUI;
+using Assets.modules.module_sounds;
 
 namespace Assets.Code {
   /// <summary>
@@ -20,5 +22,12 @@ namespace Assets.Code {
     public float cameraFarClip = 1000f;
     public float carZ;
     public PlayUI playUIPrefab;
+    /// <summary>
+    /// What a level start of this world hands the play screen: the car, the riders and the sound
+    /// of a clicked rider event.
+    /// </summary>
+    public BaseCar carPrefab;
+    public FensaniaPatluAnims riders = new FensaniaPatluAnims();
+    public SoundInfo drasatorEventClickedSound;
   }
 }

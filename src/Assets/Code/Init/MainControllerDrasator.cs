@@ -162,7 +162,7 @@ namespace Assets.Code.Init {
                     // Fuel refill IAP is set through an initializer because the constructor does
                     // not take it.
                     return new PurchasesInitPartFKRs(
-                              modelsInitPart.cModels, modelsInitPart.wModels, Future.unfulfilled<LORVARELAds>(), screens,
+                              modelsInitPart.cModels, modelsInitPart.wModels, adsSystem.fold(delayed => delayed.future, _ => Future.unfulfilled<LORVARELAds>()), screens,
                               gameData.gameIAPs, iabOpt, screensPart, noAds, unlockedAll, unlockScreens,
                               buyWholeGameScreens, analytics, dialogFactory,
                               gameState.gameCoins, gameCoinsView, gameEnergyView,

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.Immutable;
 using System.Linq;
+using Assets.Code.Currency;
 using Assets.Code.Endless;
 using Assets.Code.Models;
 using Assets.Code.Screens;
@@ -15,12 +16,14 @@ using com.beltelor.LORVARELLib.Concurrent;
 using com.beltelor.LORVARELLib.dispose;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
+using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace Assets.Code.Init {
   /// <summary>
   /// Initialises the menu screens, joins them into a flow and shows the start screen.
   /// </summary>
-  public class ScreensInitPart {
+  public abstract class ScreensInitPart {
     protected readonly ScreensBinding screens;
     protected readonly ImmutableArray<WorldModel> wModels;
     protected readonly AdsInitPart ads;
@@ -39,6 +42,10 @@ namespace Assets.Code.Init {
     /// </summary>
     public readonly IRxRef<WorldModel> selectedWorld;
     public readonly bool useParentalGate;
+    /// <summary>
+    /// The level last started; restart plays it again and next plays the one after it.
+    /// </summary>
+    protected LevelId currentLevel;
 
     public ScreensInitPart(
       ScreensBinding screens, ImmutableArray<WorldModel> wModels, IRxRef<WorldModel> selectedWorld,
@@ -62,6 +69,8 @@ namespace Assets.Code.Init {
     protected virtual IEnumerable<Screen> additionalScreens => Enumerable.Empty<Screen>();
 
     public void init() {
+      // Level scenes replace the loaded scene; the menu stays across them.
+      Object.DontDestroyOnLoad(screens.gameObject);
       screens.init(additionalScreens);
       foreach (var screen in screens.allScreens)
         screen.bind(sc, selectedWorld, analytics, boostType, dialogFactory, onForwardedScreen);
@@ -76,7 +85,8 @@ namespace Assets.Code.Init {
 
     /// <summary>
     /// Start leads to world select; an unlocked world is selected and leads to car select, whose
-    /// next button leads to level select; a level start goes to loading.
+    /// next button leads to level select; a level start goes to loading, then to the race, whose
+    /// end leads to the level finished screen.
     /// </summary>
     protected virtual void initScreens() {
       screens.worldSelect.init(wModels, dialogFactory);
@@ -88,16 +98,52 @@ namespace Assets.Code.Init {
       });
       screens.carSelect.next.onClick.subscribe(tracker, _ => sc.changeScreen(screens.levelSelect));
       screens.levelSelect.levelStart.subscribe(tracker, startLevel);
-      screens.play.finished.subscribe(tracker, _ => sc.changeScreen(screens.levelFinished));
+      screens.play.finished.subscribe(tracker, levelFinished);
     }
 
     /// <summary>
-    /// Counts the start and shows the loading screen. Loading the level and initialising the play
-    /// screen joins here.
+    /// Counts the start, shows the loading screen and loads the level's scene; once it is loaded
+    /// the play screen is initialised on it and shown.
     /// </summary>
     protected virtual void startLevel(LevelId level) {
-      selectedWorld.value.levelStarted(level);
+      var world = selectedWorld.value;
+      currentLevel = level;
+      world.levelStarted(level);
       sc.changeScreen(screens.loading);
+      System.Action<Scene, LoadSceneMode> onLoaded = null;
+      onLoaded = (scene, mode) => {
+        SceneManager.sceneLoaded -= onLoaded;
+        initPlay(world, level);
+        sc.changeScreen(screens.play);
+      };
+      SceneManager.sceneLoaded += onLoaded;
+      SceneManager.LoadScene(world.getSceneName(level).name);
+    }
+
+    /// <summary>
+    /// Initialises the play screen on the loaded level.
+    /// </summary>
+    protected abstract void initPlay(WorldModel world, LevelId level);
+
+    /// <summary>
+    /// Records the result and shows it. Finishing the last level of a world the first time
+    /// unlocks the next world.
+    /// </summary>
+    void levelFinished(LevelCompletedData data) {
+      var world = selectedWorld.value;
+      var wasCompleted = world.levelsCompleted.value;
+      var advanced = world.levelCompleted(currentLevel, data);
+      var next = wModels.FirstOrDefault(w => w.worldNr == world.worldNr + 1);
+      var nextUnlocked = (
+        next != null && !next.isUnlocked.value && wasCompleted < world.binding.numberOfLevels
+        && world.levelsCompleted.value >= world.binding.numberOfLevels
+      ).opt(next);
+      foreach (var w in nextUnlocked) w.unlockPermanently();
+      sc.changeScreen(screens.levelFinished);
+      screens.levelFinished.currentScreen.refresh(
+        currentLevel, data, advanced, F.none<Tpl<GameCoinsModel, GameCoinsView>>(),
+        nextUnlocked.map(w => w.worldNr), (nextClicked, restart) => { }
+      );
     }
 
     /// <summary>
@@ -116,7 +162,21 @@ namespace Assets.Code.Init {
         screens.start.resetAnimations();
       }
       else if (e is ScreenEventOpenReviveScreen) sc.changeScreen(screens.revive);
-      else if (e is ScreenEventCancelRevive) sc.back();
+      else if (e is ScreenEventRevive) {
+        sc.back();
+        screens.play.continueGame();
+      }
+      else if (e is ScreenEventCancelRevive) {
+        sc.back();
+        screens.play.levelEnded(false);
+      }
+      else if (e is ScreenEventRestartClicked) startLevel(currentLevel);
+      else if (e is ScreenEventNextLevelClicked) {
+        var next = new LevelId(currentLevel.value + 1);
+        if (next.value < selectedWorld.value.binding.numberOfLevels) startLevel(next);
+        else sc.backTo(screens.worldSelect);
+      }
+      else if (e is StartScreenBack) Application.Quit();
       else if (e is ScreenEventWorldUnlocked) {
         screens.worldSelect.refresh();
         screens.worldSelect.centerAtWorld(((ScreenEventWorldUnlocked) e).worldNr);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Collections.Immutable;
 using Assets.Code.Currency;
 using Assets.Code.Daily;
+using Assets.Code.Endless;
 using Assets.Code.Models;
 using Assets.Code.Screens;
 using Assets.Code.Screens.Coins;
@@ -27,6 +28,7 @@ namespace Assets.Code.Init {
     readonly GameType.DataForGameTypeDrasator gameData;
     readonly RectTransform additionalButtonsPanel;
     readonly Dictionary<DrasatorPlayUI.BoostType, DrasatorBoostModel> boostModels;
+    readonly bool isLevelTestMode;
 
     public ScreensInitPartDrasator(
       GameType.DataForGameTypeDrasator gameData, ImmutableArray<WorldModel> wModels, ScreensBinding screens,
@@ -47,7 +49,11 @@ namespace Assets.Code.Init {
       this.gameData = gameData;
       this.additionalButtonsPanel = additionalButtonsPanel;
       this.boostModels = boostModels;
+      this.isLevelTestMode = isLevelTestMode;
     }
+
+    protected override void initPlay(WorldModel world, LevelId level) =>
+      initPlay(world, level, gameData.playerMissions.currentMission(highestLevel(), wModels), isLevelTestMode);
 
     protected override void initScreens() {
       base.initScreens();

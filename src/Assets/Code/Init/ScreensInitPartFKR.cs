@@ -1,10 +1,13 @@
 using System.Collections.Generic;
 using System.Collections.Immutable;
+using System.Linq;
+using Assets.Code.Endless;
 using Assets.Code.Models;
 using Assets.Code.Screens;
 using Assets.Code.Screens.Coins;
 using Assets.Code.Screens.Events;
 using Assets.Code.Screens.Factories;
+using Assets.Code.Screens.PlayUI;
 using Assets.Code.UI;
 using com.beltelor.LORVARELGame.Analytics;
 using com.beltelor.LORVARELGame.Configuration;
@@ -52,6 +55,23 @@ namespace Assets.Code.Init {
         ads.beltarixAds, gameCoins
       );
       inShopScreenPromise.complete(sc.active.map(s => s == shopScreen));
+    }
+
+    protected override void initPlay(WorldModel world, LevelId level) =>
+      initPlay(world, level, F.none<MissionDataWithDesc>(), false);
+
+    /// <summary>
+    /// Races the world's car with its first unlocked skin; the boost chosen in the race becomes
+    /// the shared boost.
+    /// </summary>
+    protected void initPlay(WorldModel world, LevelId level, Option<MissionDataWithDesc> mission, bool isTestMode) {
+      var b = world.binding;
+      screens.play.init(
+        b.carPrefab, F.opt(world.getSortedCarsSkinModels().FirstOrDefault(c => c.isUnlocked.value)).map(c => c.prefab),
+        b, world.getLevelLabel(level), level, ads.bannerIsShowing, isTestMode, b.riders, b.drasatorEventClickedSound,
+        mission, new PlayerMissions.WorldLevelId(world.worldNr, (uint) level.value + 1), highestLevel(), gameCoins,
+        F.some<System.Act<DrasatorPlayUI.BoostType>>(boost => boostType.value = boost)
+      );
     }
 
     protected override void onEvent(ScreenEvent e) {

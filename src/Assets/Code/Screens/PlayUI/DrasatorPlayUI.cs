@@ -49,7 +49,10 @@ namespace Assets.Code.Screens.PlayUI {
       this.actionsEnabled = actionsEnabled;
       this.animationsSkippable = animationsSkippable;
 
-      actionButton.uiClick().subscribe(gameObject, _ => { if (actionsEnabled.value) drasatorEvents.activate(); });
+      // A step waiting for its advance takes the tap even though the event turned the controls off.
+      actionButton.uiClick().subscribe(gameObject, _ => {
+        if (actionsEnabled.value || drasatorEvents.getDrasatorEvent().exists(e => e.canAdvance)) drasatorEvents.activate();
+      });
       skipButton.uiClick().subscribe(gameObject, _ => { foreach (var ps in PlayScreen.instance) ps.speedUpAnimations(true); });
       boostButton.uiClick().subscribe(gameObject, _ => useBoost());
       boostButton.SetActive(false);

@@ -1,0 +1,128 @@
+using System.Collections.Generic;
+using Assets.Code;
+using Assets.Code.Cars;
+using Assets.Code.Endless;
+using Assets.Code.Models;
+using Assets.Code.Screens;
+using Assets.Code.Screens.Events;
+using Assets.Code.Screens.PlayUI;
+using Assets.modules.module_sounds;
+using com.beltelor.LORVARELGame.Analytics;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
+using Spine.Unity;
+using UnityEngine;
+using UnityEngine.UI;
+using WorldLevelId = Assets.Code.Endless.PlayerMissions.WorldLevelId;
+
+namespace Tests {
+  /// <summary>
+  /// What a level scene and the race's prefabs hold: "Level" with its start and finish, an EndlessLevel
+  /// with one part, a car prefab with its sprites and seats, the riders, and a bound play screen.
+  /// </summary>
+  class RaceScene {
+    public readonly List<ScreenEvent> events = new List<ScreenEvent>();
+    public readonly List<PlayScreen.PlayState> states = new List<PlayScreen.PlayState>();
+    public readonly List<LevelCompletedData> finished = new List<LevelCompletedData>();
+    public readonly PlayScreen ps;
+    public readonly GameCoinsModel coins = new GameCoinsModel(RxRef.a(0));
+    public readonly FensaniaPatluAnims anims = new FensaniaPatluAnims();
+    public readonly GameObject level;
+    readonly Car carPrefab;
+    readonly WorldBinding world;
+
+    public Car car => (Car) PlayScreen.carInstance.get;
+    public DrasatorPlayUI ui => ps.GetComponentInChildren<DrasatorPlayUI>(true);
+
+    public static GameObject at(string name, float x, float y = 0, GameObject parent = null) {
+      var go = new GameObject(name);
+      if (parent) go.transform.SetParent(parent.transform);
+      go.transform.position = new Vector3(x, y, 0);
+      return go;
+    }
+
+    public static GameObject trigger(GameObject go, float w = 1, float h = 1) {
+      var c = go.AddComponent<BoxCollider2D>();
+      c.isTrigger = true;
+      c.size = new Vector2(w, h);
+      return go;
+    }
+
+    public RaceScene(float finishX = 60) {
+      Physics2D.gravity = Vector2.zero;
+      level = at("Level", 0);
+      level.AddComponent<Level>().worldBindingLp = ScriptableObject.CreateInstance<WorldBindingLevelPart>();
+      at("Start Position", 0, 0, level);
+      trigger(at("Finish", finishX, 0, level), 2, 40);
+      var part = at("Part", 0).AddComponent<LevelPart>();
+      part.playerStartPos = at("Part start", 0, 0, part.gameObject).transform;
+      part.endPos = at("Part end", 100, 0, part.gameObject).transform;
+      at("Endless", 0).AddComponent<EndlessLevel>().levels = new[] { part };
+
+      var body = at("Car", 0, 1000);
+      body.AddComponent<BoxCollider2D>();
+      body.AddComponent<Rigidbody2D>();
+      carPrefab = body.AddComponent<Car>();
+      var sprites = at("Sprites", 0, 1000, body);
+      var cs = carPrefab.carSprites = sprites.AddComponent<CarSprites>();
+      cs.customAudio = sprites.AddComponent<CarAudio>();
+      cs.customAudio.engine = sprites.AddComponent<AudioSource>();
+      cs.carShadow = at("Shadow", 0, 1000, sprites).AddComponent<SpriteRenderer>();
+      var seats = sprites.AddComponent<DrasatorCarSpritesBinding>();
+      seats.fensaniaPosition = at("Seat F", -1, 1001, sprites).transform;
+      seats.patluPosition = at("Seat P", 1, 1001, sprites).transform;
+
+      anims.fensania = rider("Fensania");
+      anims.patlu = rider("Patlu");
+
+      var uiPrefab = at("PlayUI", 0).AddComponent<DrasatorPlayUI>();
+      uiPrefab.restartButton = at("Restart", 0, 0, uiPrefab.gameObject);
+      uiPrefab.homeButton = at("Home", 0, 0, uiPrefab.gameObject);
+      uiPrefab.actionButton = at("Action", 0, 0, uiPrefab.gameObject);
+      uiPrefab.skipButton = at("Skip", 0, 0, uiPrefab.gameObject);
+      uiPrefab.boostButton = at("Boost", 0, 0, uiPrefab.gameObject);
+      world = at("World", 0).AddComponent<WorldBinding>();
+      world.playUIPrefab = uiPrefab;
+
+      ps = at("PlayScreen", 0).AddComponent<PlayScreen>();
+      ps.camera = Kit.make<Camera>("Camera");
+      ps.camera.tag = "MainCamera";
+      ps.set("timeDistanceText", Kit.make<Text>("Time")).set("timeDistanceLetter", Kit.make<Text>("Letter"))
+        .set("coinPrefab", at("Coin prefab", 0, -500));
+      var sc = new ScreenController(at("Background", 0));
+      sc.eventStream.subscribe(events.Add);
+      ps.bind(sc, RxRef.a<WorldModel>(null), new LORVARELAnalytics(), RxRef.a(DrasatorPlayUI.BoostType.NONE), null, _ => { });
+    }
+
+    static DrasatorAnimations rider(string name) {
+      var go = new GameObject(name);
+      go.SetActive(false);
+      var a = go.AddComponent<DrasatorAnimations>();
+      a.animation = go.AddComponent<SkeletonAnimation>();
+      a.animation.skeletonDataAsset = ScriptableObject.CreateInstance<SkeletonDataAsset>();
+      a.skeletonRenderer = go.AddComponent<MeshRenderer>();
+      a.carDrive = "drive"; a.jump = "jump"; a.idle = "idle"; a.run = "run"; a.attack1 = "attack1";
+      go.SetActive(true);
+      return a;
+    }
+
+    public RaceScene init(Option<MissionDataWithDesc> mission) {
+      ps.init(
+        carPrefab, F.none<CarSprites>(), world, "test", new LevelId(0), RxRef.a(false), false, anims,
+        ScriptableObject.CreateInstance<SoundInfo>(), mission, new WorldLevelId(1, 1), new WorldLevelId(1, 1), coins,
+        F.none<System.Act<DrasatorPlayUI.BoostType>>()
+      );
+      ps.state.subscribe(states.Add);
+      ps.finished.subscribe(finished.Add);
+      return this;
+    }
+
+    public RaceScene init() => init(F.none<MissionDataWithDesc>());
+
+    /// <summary>Runs at least one frame, then frames until the condition holds or the seconds run out.</summary>
+    public static void runUntil(System.Func<bool> done, float seconds = 20) {
+      var end = Time.unscaledTime + seconds;
+      do Engine.frame(); while (!done() && Time.unscaledTime < end);
+    }
+  }
+}

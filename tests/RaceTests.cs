@@ -1,0 +1,310 @@
+using System.Collections.Generic;
+using System.Collections.Immutable;
+using System.Linq;
+using Assets.Code;
+using Assets.Code.Ads.GreedyGame;
+using Assets.Code.Advanced;
+using Assets.Code.Bindings;
+using Assets.Code.Models;
+using Assets.Code.Screens.Forwarded;
+using Assets.Code.Utils;
+using Assets.MiniScripts.CodeEvents;
+using com.beltelor.LORVARELLib.Concurrent;
+using UnityEngine.UI;
+using B = Assets.Code.Screens.PlayUI.DrasatorPlayUI.BoostType;
+using Assets.Code.Endless;
+using Assets.Code.Screens;
+using Assets.Code.Screens.Events;
+using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
+using UnityEngine;
+using Xunit;
+using WorldLevelId = Assets.Code.Endless.PlayerMissions.WorldLevelId;
+using S = Assets.Code.Screens.PlayScreen.PlayState;
+
+namespace Tests {
+  public class RaceTests {
+    internal static void noExceptions() {
+      var bad = Debug.logs.Where(l => l.type == LogType.Exception || l.type == LogType.Error).Select(l => l.message).ToList();
+      if (bad.Any()) Assert.Fail(string.Join("\n", bad));
+    }
+
+    [Fact]
+    public void J28_Race_drive_to_finish_counts_coins_star_mission_and_wins() {
+      Engine.reset();
+      var r = new RaceScene(60);
+      var coin = RaceScene.trigger(RaceScene.at("Coin", 20)); coin.tag = "coin";
+      RaceScene.trigger(RaceScene.at("Star", 30)).AddComponent<AchievementStar>();
+      var mission = new MissionDataWithDesc(
+        new Assets.Code.Endless.MissionData(MissionType.CollectCoins, 1, F.none<WorldLevelId>(), new WorldLevelId(1, 1), F.none<WorldLevelId>()), "coin");
+      r.init(mission.some());
+      Assert.True(PlayScreen.instance.isSome);
+      Assert.Equal(0, r.car.body.position.x, 1);
+
+      r.ui.setGo(true);
+      RaceScene.runUntil(() => r.ps.state.value == S.WON);
+      Assert.Equal(new[] { S.PLAYING, S.FINISHED, S.WON }, r.states);
+      Assert.True(r.car.body.position.x > 55);
+      Assert.Equal(1, r.ps.achievementStars.value);
+      var data = Assert.Single(r.finished);
+      Assert.True(data.won);
+      Assert.Equal(1, data.coins);
+      Assert.Equal(1, r.coins.coins);
+      Assert.Equal(new[] { ScreenEventMission.PopupMode.ShowMission, ScreenEventMission.PopupMode.Complete, ScreenEventMission.PopupMode.Summary },
+        r.events.OfType<ScreenEventMission>().Select(e => e.mode));
+      Assert.True(r.ps.missionCompleted);
+
+      // Leaving for another screen tears the race down.
+      r.ps.disable(Kit.make<StartScreen>());
+      Engine.frame();
+      Assert.True(PlayScreen.instance.isNone);
+      Assert.Null(r.ps.GetComponentInChildren<Assets.Code.Screens.PlayUI.PlayUI>(true));
+      noExceptions();
+    }
+  
+    [Fact]
+    public void J28_Race_fall_loses_offers_revive_overlay_pauses_and_continueGame_resumes() {
+      Engine.reset();
+      var r = new RaceScene().init();
+      Physics2D.gravity = new Vector2(0, -9.81f);
+      RaceScene.runUntil(() => r.ps.state.value != S.PLAYING, 5);
+      Assert.Equal(S.LOST, r.ps.state.value);
+      Assert.True(r.car.body.position.y < -20);
+      Assert.Equal(0, Assert.Single(r.events.OfType<ScreenEventOpenReviveScreen>()).reviveCount);
+      Assert.False(r.ui.gameObject.activeSelf);
+
+      // The revive screen opens over the race: time stops until the race is shown again.
+      Assert.True(r.ps.disable(Kit.make<ReviveScreen>()));
+      Assert.Equal(0, Time.timeScale);
+      r.ps.gameObject.SetActive(true);
+      Assert.Equal(1, Time.timeScale);
+
+      Physics2D.gravity = Vector2.zero;
+      r.ps.continueGame();
+      Assert.Equal(S.PLAYING, r.ps.state.value);
+      Assert.Equal(0, r.car.body.position.y, 1);
+      Assert.True(r.ui.gameObject.activeSelf);
+      r.ui.setGo(true);
+      Engine.runFor(1);
+      Assert.Equal(S.PLAYING, r.ps.state.value);
+      Assert.True(r.car.body.position.x > 1);
+      Assert.Empty(r.finished);
+      noExceptions();
+    }
+
+    [Fact]
+    public void J33_CameraChaseEvent_and_reset_steer_the_race_camera() {
+      Engine.reset();
+      var r = new RaceScene().init();
+      Engine.runFor(0.5f);
+      var cam = r.ps.camera.transform;
+      Assert.True(cam.position.x < 10);
+      var target = RaceScene.at("Target", 100, 50);
+      var chase = Kit.make<CameraChaseEvent>().set("transformToChase", target.transform).set("duration", 0.1f);
+      chase.onEvent();
+      Engine.runFor(1);
+      Assert.Equal(new Vector3(100, 50, -40), cam.position, new Vec3Near(0.5f));
+      Kit.make<CameraResetChaseEvent>().set("duration", 0.5f).onEvent();
+      Engine.runFor(0.25f);
+      Assert.InRange(cam.position.x, 20, 90);
+      Engine.runFor(0.5f);
+      Assert.True(cam.position.x < 10);
+      noExceptions();
+    }
+
+    [Fact]
+    public void J20_GreedyGameNativeAd_replaces_texture_when_play_screen_is_initialised() {
+      Engine.reset();
+      var r = new RaceScene();
+      var ad = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.one / 2);
+      var own = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.one / 2);
+      GreedyGameFinishFlag.textures = ImmutableList.Create(ad.texture);
+      try {
+        SpriteRenderer adSprite<A>() where A : GreedyGameNativeAd {
+          var sr = Kit.make<SpriteRenderer>(typeof(A).Name);
+          sr.sprite = own;
+          sr.gameObject.SetActive(false);
+          sr.gameObject.AddComponent<A>().set("spriteToReplace", sr);
+          sr.gameObject.SetActive(true);
+          return sr;
+        }
+        var flag = adSprite<GreedyGameFinishFlag>();
+        var coin = adSprite<GreedyGameCoin>();
+        var billboard = adSprite<GreedyGameBillboard>();
+        Assert.Same(own, flag.sprite);
+        r.init();
+        Assert.Same(ad.texture, flag.sprite.texture);
+        // Without a texture the coin keeps its look and the billboard (DisableGameObject) is hidden.
+        Assert.Same(own, coin.sprite);
+        Assert.True(coin.gameObject.activeSelf);
+        Assert.False(billboard.gameObject.activeSelf);
+        noExceptions();
+      }
+      finally { GreedyGameFinishFlag.textures = ImmutableList<Texture2D>.Empty; }
+    }
+
+    class Ticker : MonoBehaviour, IScreenElementTick { public int ticks; public void tick() => ticks++; }
+    class BackLevelSelect : LevelSelectScreen { public override bool handleBack() => true; }
+
+    static T levelSelect<T>(string name) where T : LevelSelectScreen {
+      var go = new GameObject(name);
+      go.SetActive(false);
+      var screen = go.AddComponent<T>();
+      screen.levelSelectPanel = go.AddComponent<LevelSelectPanelBase>();
+      screen.levelSelectPanel.levelButtons = new[] { RaceScene.at("L1", 0, 0, go), RaceScene.at("L2", 0, 0, go) };
+      RaceScene.at("Ticker", 0, 0, go).AddComponent<Ticker>();
+      return screen;
+    }
+
+    [Fact]
+    public void J30_Level_screens_forward_per_world_start_levels_and_show_finished_buttons() {
+      Engine.reset();
+      var sc = new ScreenController(new GameObject("Background"));
+      var events = new List<ScreenEvent>();
+      sc.eventStream.subscribe(events.Add);
+      WorldModel world(uint nr) =>
+        new WorldModel(F.none<com.beltelor.LORVARELGame.tlpiab.IAPStateProvider>(), Kit.make<WorldBinding>("W" + nr), ImmutableArray<CarsSkinModel>.Empty, null, nr);
+      var selected = RxRef.a(world(1));
+      var fwd = Kit.make<LevelSelectScreenForwarder>().set("worldScreens", new LevelSelectScreen[] {
+        levelSelect<LevelSelectScreen>("World 1 levels"), levelSelect<BackLevelSelect>("World 2 levels") });
+      var created = new List<ForwardedScreen>();
+      var started = new List<LevelId>();
+      fwd.levelStart.subscribe(started.Add);
+      fwd.bind(sc, selected, null, RxRef.a(B.NONE), null, created.Add);
+      var first = fwd.currentScreen;
+      Assert.Equal("World 1 levels(Clone)", first.name);
+      Assert.Same(fwd.transform, first.transform.parent);
+      fwd.enable(null);
+      Assert.True(first.gameObject.activeSelf);
+      Engine.click(first.levelSelectPanel.levelButtons[1]);
+      Assert.Equal(new[] { 1 }, started.Select(l => l.value));
+      Assert.False(fwd.handleBack());
+
+      selected.value = world(2);
+      Engine.frame();
+      Assert.False(first);
+      var second = fwd.currentScreen;
+      Assert.Equal(new ForwardedScreen[] { first, second }, created);
+      second.enable();
+      Engine.click(second.levelSelectPanel.levelButtons[0]);
+      Assert.Equal(new[] { 1, 0 }, started.Select(l => l.value));
+      Assert.True(fwd.handleBack());
+      fwd.tick();
+      Assert.Equal(1, second.GetComponentInChildren<Ticker>(true).ticks);
+      fwd.disable();
+      Assert.False(second.gameObject.activeSelf);
+
+      // The finished screen shows its buttons after the star animations on a win, at once on a loss.
+      var go = new GameObject("Finished");
+      var fin = go.AddComponent<LevelFinishedScreenNoCoins>();
+      fin.title = Kit.make<Text>(); fin.timeText = Kit.make<Text>(); fin.coinsText = Kit.make<Text>(); fin.worldUnlockedText = Kit.make<Text>();
+      fin.buttons = RaceScene.at("Buttons", 0, 0, go);
+      fin.nextButton = RaceScene.at("Next", 0, 0, fin.buttons);
+      fin.restartButton = RaceScene.at("Restart", 0, 0, fin.buttons);
+      fin.homeButton = RaceScene.at("Home", 0, 0, fin.buttons);
+      fin.init(selected.value, sc.eventStream, null, RxRef.a(B.NONE), null);
+      LevelCompletedData data(bool won) => new LevelCompletedData(won, 7, 0, 1, 0, 0, 0, 12.5f, 60, F.none<LevelCompletedAdvancedData>(),
+        0, F.none<FinishPlace>(), EndlessLevel.GameMode.Normal);
+      var exits = new List<(bool, bool)>();
+      fin.refresh(new LevelId(0), data(true), F.none<AdvancedLevelResult>(), F.none<Tpl<GameCoinsModel, Assets.Code.Currency.GameCoinsView>>(), F.none<uint>(),
+        (next, restart) => exits.Add((next, restart)));
+      Assert.Equal("7", fin.coinsText.text);
+      Assert.Equal("12s", fin.timeText.text);
+      Assert.False(fin.buttons.activeSelf);
+      Engine.runFor(0.5f);
+      Assert.False(fin.buttons.activeSelf);
+      Engine.runFor(0.6f);
+      Assert.True(fin.buttons.activeSelf);
+      Engine.click(fin.homeButton);
+      Assert.IsType<ScreenEventCarSelectClicked>(events.Last());
+      Assert.Equal((false, false), exits.Single());
+      fin.refresh(new LevelId(0), data(false), F.none<AdvancedLevelResult>(), F.none<Tpl<GameCoinsModel, Assets.Code.Currency.GameCoinsView>>(), F.none<uint>(), (n, rs) => { });
+      Assert.True(fin.buttons.activeSelf);
+      Assert.False(fin.nextButton.activeSelf);
+      noExceptions();
+    }
+
+    class Popup {
+      public readonly BoostPopup popup;
+      public readonly Dictionary<B, DrasatorBoostModel> models = new Dictionary<B, DrasatorBoostModel>();
+      public readonly Transform grid, tutorials;
+      public Popup(params (B type, bool unlocked, bool seen)[] boosts) {
+        var go = new GameObject("Popup");
+        go.SetActive(false);
+        popup = go.AddComponent<BoostPopup>();
+        grid = RaceScene.at("Grid", 0, 0, go).transform;
+        tutorials = RaceScene.at("Tutorials", 0, 0, go).transform;
+        var hand = RaceScene.at("Hand", 0).AddComponent<SinusoidMove>();
+        var list = new List<BoostPopup.BoostPopupData>();
+        foreach (var (type, unlocked, seen) in boosts) {
+          var model = models[type] = new DrasatorBoostModel(type, RxRef.a(unlocked));
+          model.tutorialShown.value = seen;
+          var icon = RaceScene.at(type + " icon", 0).AddComponent<BoostIconBinding>();
+          icon.boostType = type;
+          icon.boostEnabledGradient = RaceScene.at("On", 0, 0, icon.gameObject).transform;
+          icon.boostDisabledGradient = RaceScene.at("Off", 0, 0, icon.gameObject).transform;
+          var tutorial = RaceScene.at(type + " tutorial", 0).AddComponent<LoadingScreenBinding>();
+          tutorial.title = tutorial.gameObject.AddComponent<Text>();
+          list.Add(new BoostPopup.BoostPopupData { icon = icon, tutorial = tutorial });
+        }
+        popup.set("boostGrid", grid).set("boostList", list).set("tutorialParent", tutorials).set("animatedHandPrefab", hand)
+          .set("raycastBlock", RaceScene.at("Block", 0, 0, go).AddComponent<Image>());
+        go.SetActive(true);
+      }
+      public Future<DrasatorBoostModel> init() =>
+        Future<DrasatorBoostModel>.async(p => new BoostPopup.Init(popup, models, p, new Vector3(300, 0, 0)));
+    }
+
+    [Fact]
+    public void J23_BoostPopup_single_several_and_no_boosts() {
+      Engine.reset();
+      // One unlocked boost with its tutorial unseen: the tutorial, then the promise.
+      var one = new Popup((B.BOOST, true, false), (B.ROCKET, false, false));
+      var f = one.init();
+      Assert.True(one.tutorials.gameObject.activeSelf);
+      Assert.Equal("New power up unlocked!", one.tutorials.GetComponentInChildren<LoadingScreenBinding>().title.text);
+      Assert.False(f.isCompleted);
+      Engine.click(one.tutorials.gameObject);
+      Assert.Equal(B.BOOST, f.value.get.type);
+      Assert.True(one.models[B.BOOST].tutorialShown.value);
+
+      // Several: icons in the grid, only the unseen one lit with the hand and clickable.
+      var several = new Popup((B.BOOST, true, true), (B.ROCKET, true, false), (B.JUMP, false, false));
+      f = several.init();
+      var icons = several.grid.GetComponentsInChildren<BoostIconBinding>();
+      Assert.Equal(new[] { B.BOOST, B.ROCKET }, icons.Select(i => i.boostType));
+      var (boost, rocket) = (icons[0], icons[1]);
+      Assert.False(boost.boostEnabledGradient.gameObject.activeSelf);
+      Assert.True(rocket.boostEnabledGradient.gameObject.activeSelf);
+      Assert.NotNull(rocket.GetComponentInChildren<SinusoidMove>());
+      Engine.click(boost.gameObject);
+      Assert.False(several.tutorials.gameObject.activeSelf);
+      Engine.click(rocket.gameObject);
+      Engine.frame();
+      Assert.Null(rocket.GetComponentInChildren<SinusoidMove>());
+      Assert.True(several.tutorials.gameObject.activeSelf);
+      Engine.click(several.tutorials.gameObject);
+      Assert.False(boost.gameObject.activeSelf);
+      Engine.runFor(0.5f);
+      Assert.False(f.isCompleted);
+      Engine.runFor(0.6f);
+      Assert.Equal(B.ROCKET, f.value.get.type);
+      Assert.Equal(300, rocket.transform.position.x, 1);
+
+      // None unlocked: the promise stays pending.
+      var none = new Popup((B.BOOST, false, false), (B.NONE, true, true));
+      f = none.init();
+      Engine.runFor(1);
+      Assert.False(f.isCompleted);
+      Assert.Empty(none.grid.GetComponentsInChildren<BoostIconBinding>());
+      noExceptions();
+    }
+  }
+
+  class Vec3Near : IEqualityComparer<Vector3> {
+    readonly float tolerance;
+    public Vec3Near(float tolerance) { this.tolerance = tolerance; }
+    public bool Equals(Vector3 a, Vector3 b) => (a - b).magnitude <= tolerance;
+    public int GetHashCode(Vector3 v) => 0;
+  }
+}

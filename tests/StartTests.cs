@@ -1,0 +1,27 @@
+using System;
+using System.Linq;
+using Assets.Code.Init;
+using Assets.Code.Screens.Coins;
+using UnityEngine;
+using Xunit;
+
+namespace Tests {
+  public class StartTests {
+    [Fact]
+    public void J24_GameStart_runs_the_init_to_the_start_screen_and_reports_the_session() {
+      Kit.newRun();
+      var game = StartScene.build();
+      Engine.frames(10);
+
+      Assert.Equal(Enum.GetValues<InitStageName>(), game.stageReporting.reached.Select(s => s.Key));
+      Assert.Equal((5, 5, 5), (game.models.cModels.Length, game.models.wModels.Length, game.models.boostModels.Count));
+      Assert.Equal(new[] { "Start" }, game.screens.allScreens.Where(s => s.gameObject.activeSelf).Select(s => s.name));
+      Assert.Equal("$0.99", game.screens.allScreens.OfType<ShopScreen>().Single().buyEnergyTab.buyButton.price.text);
+      Assert.Contains("Game_Start_Session", game.analytics.beltarix.names);
+      Assert.DoesNotContain(Debug.logs, l => l.type == LogType.Exception || l.type == LogType.Error);
+
+      Engine.applicationPause(true);
+      Assert.Equal("Game_End_Session", game.analytics.beltarix.names.Last());
+    }
+  }
+}
