@@ -62,8 +62,10 @@ public static class StartScene {
       .set("missions", new MissionDataEditor[0]);
 
     var currency = data.currencyModule;
-    currency.GameEnergyView = add<GameEnergyView>("Energy", assets).set("amount", text("Amount", assets)).set("buyButton", button("Buy", assets));
-    currency.gameCoinsView = add<GameCoinsView>("Coins", assets).set("amount", text("Amount", assets)).set("buyButton", button("Buy", assets));
+    var energy = add<GameEnergyView>("Energy", assets);
+    currency.GameEnergyView = energy.set("amount", text("Amount", energy.transform)).set("buyButton", button("Buy", energy.transform));
+    var coins = add<GameCoinsView>("Coins", assets);
+    currency.gameCoinsView = coins.set("amount", text("Amount", coins.transform)).set("buyButton", button("Buy", coins.transform));
     currency.dailyRewards = add<DailyRewards>("Daily rewards", assets);
     currency.buyCoinsPacks = new List<VirtualCurrencyIAP> {
       new VirtualCurrencyIAP { iap = new IAP("coins_100", IAP.Type.Standard, "100 coins", 99), amount = 100 },

@@ -90,8 +90,8 @@ namespace Tests {
     static string[] dialogs(GameStart game) =>
       game.dialogsParent.GetComponentsInChildren<DialogBinding>().Select(d => d.get<Text>("text").text).ToArray();
 
-    /// <summary>Clicks a counter's buy button (pressed directly: it may sit outside the counter).</summary>
-    static void press(Component view) => view.get<UIClickForwarder>("buyButton").OnPointerClick(null);
+    /// <summary>Clicks a counter's buy button.</summary>
+    static void press(Component view) => Engine.click(view.get<UIClickForwarder>("buyButton").gameObject);
 
     [Fact]
     public void J21_Purchases_unpaid_fails_paid_adds_coins_and_switches_ads_off() {
@@ -103,7 +103,6 @@ namespace Tests {
         .set("noAdsObjectsToDisable", new GameObject[0]);
       unlock.buyOneItem.gameObject.SetActive(false);
       game.unlockScreens = new[] { unlock };
-      game.dialogPrefab.gameObject.AddComponent<RectTransform>(); // a UI prefab's root, as in the editor
       Engine.frames(10);
       Assert.Contains(InitStageName.GC, game.stageReporting.reached.Select(s => s.Key));
       var shop = game.screens.allScreens.OfType<ShopScreen>().Single();
