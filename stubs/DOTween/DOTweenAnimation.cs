@@ -40,13 +40,5 @@ namespace DG.Tweening {
 				default: return null;
 			}
 		}
-
-		public void DOPlay() => tween?.Play();
-		public void DOPause() => tween?.Pause();
-		public void DORestart() => tween?.Restart();
-		public void DOKill() {
-			tween?.Kill();
-			tween = null;
-		}
 	}
 }

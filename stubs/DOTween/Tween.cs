@@ -43,15 +43,6 @@ namespace DG.Tweening {
 			if (complete) goTo(delay + Duration());
 			active = false;
 		}
-
-		/// <summary>Sends the tween back to its start and plays it again; a killed tween stays dead.</summary>
-		public void Restart() {
-			if (!active) return;
-			if (started) apply(Easing.evaluate(ease, 0));
-			completed = false;
-			playing = true;
-			goTo(0);
-		}
 	}
 
 	public abstract class Tweener : Tween {

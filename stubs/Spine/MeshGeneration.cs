@@ -21,7 +21,5 @@ namespace Spine.Unity.MeshGeneration {
 
 	/// <summary>The submeshes a whole skeleton mesh is built from, with the attachments they draw.</summary>
 	public class SubmeshedMeshInstruction {
-		public readonly ExposedList<SubmeshInstruction> submeshInstructions = new ExposedList<SubmeshInstruction>();
-		public readonly ExposedList<Attachment> attachmentList = new ExposedList<Attachment>();
 	}
 }

@@ -30,7 +30,6 @@ namespace Spine {
 
 	public class AtlasPage {
 		public string name;
-		public object rendererObject;
 	}
 
 	public abstract class Attachment {

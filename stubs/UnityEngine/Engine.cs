@@ -190,17 +190,13 @@ namespace UnityEngine {
     static float dt, unscaledDt;
     public static float timeScale { get; set; } = 1;
     public static float fixedDeltaTime { get; set; } = 0.02f;
-    public static float maximumDeltaTime { get; set; } = 0.3333333f;
     public static int frameCount { get; private set; }
     public static float time => (float) (inFixedStep ? fixedTimeD : timeD);
     public static float deltaTime => inFixedStep ? fixedDeltaTime : dt;
     public static float unscaledTime => (float) unscaledTimeD;
     public static float unscaledDeltaTime => unscaledDt;
     public static float fixedTime => (float) fixedTimeD;
-    public static float fixedUnscaledDeltaTime => timeScale == 0 ? fixedDeltaTime : fixedDeltaTime / timeScale;
     public static float realtimeSinceStartup => (float) realtimeD;
-    public static float timeSinceLevelLoad => (float) (timeD - SceneManager.loadedAt);
-    public static float smoothDeltaTime => dt;
 
     internal static void beginFrame(float delta) {
       frameCount++;
@@ -232,11 +228,6 @@ namespace UnityEngine {
     public object Current => null;
     public bool MoveNext() => keepWaiting;
     public void Reset() { }
-  }
-  public class WaitForSecondsRealtime : CustomYieldInstruction {
-    readonly double until;
-    public WaitForSecondsRealtime(float time) { until = Time.realtimeD + time; }
-    public override bool keepWaiting => Time.realtimeD + 1e-7 < until;
   }
   /// A running coroutine; yield it to wait until it ends.
   public sealed class Coroutine : YieldInstruction {
@@ -319,10 +310,6 @@ namespace UnityEngine {
 
     internal static void invoke(MonoBehaviour owner, string method, float time, float repeat) =>
       invocations.Add(new Invocation { owner = owner, method = method, at = Time.timeD + time, repeat = repeat });
-    internal static void cancelInvoke(MonoBehaviour owner, string method) =>
-      invocations.RemoveAll(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
-    internal static bool isInvoking(MonoBehaviour owner, string method) =>
-      invocations.Any(i => ReferenceEquals(i.owner, owner) && i.method == method);
 
     internal static void runInvokes() {
       foreach (var i in invocations.ToArray()) {

@@ -11,14 +11,12 @@ namespace UnityEngine.EventSystems {
   public class BaseEventData {
     public BaseEventData(EventSystem eventSystem) { }
     public bool used { get; private set; }
-    public void Use() => used = true;
   }
   public class PointerEventData : BaseEventData {
     public enum InputButton { Left, Right, Middle }
     public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
     public Vector2 position { get; set; }
     public InputButton button { get; set; }
-    public int clickCount { get; set; } = 1;
     public GameObject pointerPress { get; set; }
   }
 }

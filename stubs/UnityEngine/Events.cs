@@ -11,30 +11,24 @@ namespace UnityEngine.Events {
   public abstract class UnityEventBase {
     [NonSerialized] readonly List<Delegate> listeners = new List<Delegate>();
     protected void add(Delegate d) => listeners.Add(d);
-    protected void remove(Delegate d) => listeners.Remove(d);
     protected Delegate[] current => listeners.ToArray();
-    public void RemoveAllListeners() => listeners.Clear();
-    public int listenerCount => listeners.Count;
   }
 
   [Serializable]
   public class UnityEvent : UnityEventBase {
     public void AddListener(UnityAction call) => add(call);
-    public void RemoveListener(UnityAction call) => remove(call);
     public void Invoke() { foreach (UnityAction d in current) d(); }
   }
 
   [Serializable]
   public class UnityEvent<T0> : UnityEventBase {
     public void AddListener(UnityAction<T0> call) => add(call);
-    public void RemoveListener(UnityAction<T0> call) => remove(call);
     public void Invoke(T0 arg0) { foreach (UnityAction<T0> d in current) d(arg0); }
   }
 
   [Serializable]
   public class UnityEvent<T0, T1> : UnityEventBase {
     public void AddListener(UnityAction<T0, T1> call) => add(call);
-    public void RemoveListener(UnityAction<T0, T1> call) => remove(call);
     public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> d in current) d(arg0, arg1); }
   }
 }

@@ -16,8 +16,6 @@ namespace UnityEngine {
     public float magnitude => (float) Math.Sqrt(x * x + y * y);
     public float sqrMagnitude => x * x + y * y;
     public Vector2 normalized { get { var m = magnitude; return m > 1e-5f ? this / m : zero; } }
-    public void Normalize() { this = normalized; }
-    public void Set(float x, float y) { this.x = x; this.y = y; }
     public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
     public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
     public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
@@ -70,8 +68,6 @@ namespace UnityEngine {
     public float magnitude => (float) Math.Sqrt(x * x + y * y + z * z);
     public float sqrMagnitude => x * x + y * y + z * z;
     public Vector3 normalized { get { var m = magnitude; return m > 1e-5f ? this / m : zero; } }
-    public void Normalize() { this = normalized; }
-    public void Set(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
     public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
     public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
     public static Vector3 Cross(Vector3 a, Vector3 b) =>
@@ -168,10 +164,7 @@ namespace UnityEngine {
     public static Color black => new Color(0, 0, 0);
     public static Color red => new Color(1, 0, 0);
     public static Color green => new Color(0, 1, 0);
-    public static Color blue => new Color(0, 0, 1);
-    public static Color yellow => new Color(1, 0.92156863f, 0.015686275f);
     public static Color gray => new Color(0.5f, 0.5f, 0.5f);
-    public static Color grey => gray;
     public static Color clear => new Color(0, 0, 0, 0);
     public static Color Lerp(Color x, Color y, float t) { t = Mathf.Clamp01(t); return LerpUnclamped(x, y, t); }
     public static Color LerpUnclamped(Color x, Color y, float t) =>
@@ -213,8 +206,6 @@ namespace UnityEngine {
     public Vector3 max => center + extents;
     public bool Contains(Vector3 p) =>
       p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
-    public bool Intersects(Bounds o) =>
-      min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;
     public void Encapsulate(Vector3 p) => SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p));
     public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
     public void SetMinMax(Vector3 mn, Vector3 mx) { extents = (mx - mn) / 2; center = mn + extents; }
@@ -225,13 +216,7 @@ namespace UnityEngine {
     public int value;
     public static implicit operator int(LayerMask m) => m.value;
     public static implicit operator LayerMask(int v) => new LayerMask { value = v };
-    public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? layerNames[layer] : "";
     public static int NameToLayer(string name) => Array.IndexOf(layerNames, name);
-    public static int GetMask(params string[] names) {
-      var m = 0;
-      foreach (var n in names) { var l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-      return m;
-    }
     /// Layer names of the project: tests may set them.
     public static readonly string[] layerNames = {
       "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "", "", "", "", "", "", "", "",
@@ -257,7 +242,6 @@ namespace UnityEngine {
     public static float Clamp01(float v) => Clamp(v, 0, 1);
     public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
     public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
-    public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0;
     public static float MoveTowards(float c, float t, float d) => Math.Abs(t - c) <= d ? t : c + Math.Sign(t - c) * d;
     public static float Sign(float f) => f >= 0 ? 1 : -1;
     public static float Sqrt(float f) => (float) Math.Sqrt(f);
@@ -275,10 +259,6 @@ namespace UnityEngine {
     public static int RoundToInt(float f) => (int) Math.Round(f, MidpointRounding.ToEven);
     public static float Floor(float f) => (float) Math.Floor(f);
     public static int FloorToInt(float f) => (int) Math.Floor(f);
-    public static float Ceil(float f) => (float) Math.Ceiling(f);
-    public static int CeilToInt(float f) => (int) Math.Ceiling(f);
-    public static bool Approximately(float a, float b) =>
-      Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8);
     public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0, length);
     public static float DeltaAngle(float c, float t) { var d = Repeat(t - c, 360); return d > 180 ? d - 360 : d; }
     public static float SmoothDamp(float current, float target, ref float velocity, float smoothTime, float maxSpeed = Infinity) =>
@@ -306,9 +286,6 @@ namespace UnityEngine {
     public static float value => (float) rng.NextDouble();
     public static float Range(float min, float max) => min + (max - min) * (float) rng.NextDouble();
     public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
-    public static Vector2 insideUnitCircle {
-      get { var a = Range(0, 2 * Mathf.PI); var r = Mathf.Sqrt(value); return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r); }
-    }
     public static Vector3 onUnitSphere {
       get { var z = Range(-1f, 1f); var a = Range(0, 2 * Mathf.PI); var r = Mathf.Sqrt(1 - z * z); return new Vector3(r * Mathf.Cos(a), r * Mathf.Sin(a), z); }
     }

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: Debug, PlayerPrefs, Application, Handheld, Input and the script attributes.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 
 namespace UnityEngine {
   public enum LogType { Error, Assert, Warning, Log, Exception }
@@ -20,11 +19,7 @@ namespace UnityEngine {
     public static void LogWarning(object message, Object context = null) => log(LogType.Warning, message, context);
     public static void LogError(object message, Object context = null) => log(LogType.Error, message, context);
     public static void LogException(Exception exception, Object context = null) => log(LogType.Exception, exception, context);
-    public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-    public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
-    public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
     public static void Assert(bool condition, object message = null) { if (!condition) log(LogType.Assert, message ?? "Assertion failed", null); }
-    public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0) { }
   }
 
   /// Preferences kept in memory.
@@ -37,9 +32,7 @@ namespace UnityEngine {
     public static float GetFloat(string key, float defaultValue = 0) => values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
     public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
     public static bool HasKey(string key) => values.ContainsKey(key);
-    public static void DeleteKey(string key) => values.Remove(key);
     public static void DeleteAll() => values.Clear();
-    public static void Save() { }
   }
 
   public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
@@ -49,10 +42,8 @@ namespace UnityEngine {
   public static class Application {
     public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
     public static bool isEditor { get; set; }
-    public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
     public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
     public static string version { get; set; } = "1.0";
-    public static string identifier { get; set; } = "com.example.game";
     public static int targetFrameRate { get; set; } = -1;
     public static bool isPlaying => true;
     /// Every URL the game asked to open, in order.
@@ -96,8 +87,6 @@ namespace UnityEngine {
   [AttributeUsage(AttributeTargets.Class)]
   public sealed class CreateAssetMenuAttribute : Attribute {
     public string menuName { get; set; }
-    public string fileName { get; set; }
-    public int order { get; set; }
   }
   public abstract class PropertyAttribute : Attribute { }
   [AttributeUsage(AttributeTargets.Field)]

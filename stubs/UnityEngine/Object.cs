@@ -28,7 +28,6 @@ namespace UnityEngine {
     public override string ToString() => $"{name} ({GetType().FullName})";
 
     public static void Destroy(Object obj, float t = 0) { if (obj) Engine.destroyLater(obj, t); }
-    public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false) { if (obj) Engine.destroyNow(obj); }
     public static void DontDestroyOnLoad(Object target) {
       var go = target as GameObject ?? (target as Component)?.gameObject;
       if (go) go.transform.root.gameObject.keepOnLoad = true;
@@ -178,7 +177,6 @@ namespace UnityEngine {
 
     public bool activeSelf => activeSelfRaw;
     public bool activeInHierarchy => !destroyed && activeSelfRaw && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-    public bool isStatic { get; set; }
 
     public void SetActive(bool value) {
       if (activeSelfRaw == value) return;
@@ -252,8 +250,6 @@ namespace UnityEngine {
       }
       return null;
     }
-    public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-    public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
     public static GameObject[] FindGameObjectsWithTag(string tag) =>
       Engine.objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
   }
@@ -294,7 +290,6 @@ namespace UnityEngine {
   }
 
   public class MonoBehaviour : Behaviour {
-    public bool useGUILayout { get; set; } = true;
 
     public Coroutine StartCoroutine(IEnumerator routine) {
       if (!gameObject.activeInHierarchy) {
@@ -310,12 +305,6 @@ namespace UnityEngine {
     public void StopAllCoroutines() => Coroutines.stopAll(this);
 
     public void Invoke(string methodName, float time) => Coroutines.invoke(this, methodName, time, -1);
-    public void InvokeRepeating(string methodName, float time, float repeatRate) => Coroutines.invoke(this, methodName, time, repeatRate);
-    public void CancelInvoke() => Coroutines.cancelInvoke(this, null);
-    public void CancelInvoke(string methodName) => Coroutines.cancelInvoke(this, methodName);
-    public bool IsInvoking(string methodName) => Coroutines.isInvoking(this, methodName);
-
-    public static void print(object message) => Debug.Log(message);
   }
 
   public class ScriptableObject : Object {

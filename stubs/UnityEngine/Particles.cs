@@ -30,7 +30,6 @@ namespace UnityEngine {
       internal EmissionModule(ParticleSystem ps) { this.ps = ps; }
       public bool enabled { get => ps.emissionEnabled; set => ps.emissionEnabled = value; }
       public MinMaxCurve rateOverTime { get => ps.rateOverTime; set => ps.rateOverTime = value; }
-      public float rateOverTimeMultiplier { get => ps.rateOverTime.constant; set => ps.rateOverTime = value; }
     }
 
     [SerializeField] MinMaxCurve gravityModifier, startSpeed = 5, rateOverTime = 10;
@@ -42,7 +41,6 @@ namespace UnityEngine {
     public MainModule main => new MainModule(this);
     public EmissionModule emission => new EmissionModule(this);
     public bool isPlaying => playing;
-    public bool isStopped => !playing;
     /// Particles emitted (by Emit) since the last Clear.
     public int particleCount { get; private set; }
 

@@ -11,7 +11,6 @@ namespace UnityEngine {
 
   public static class Physics2D {
     public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
-    public static bool queriesHitTriggers { get; set; } = true;
     /// Pairs of colliders that overlapped at the last physics step.
     static readonly HashSet<(Collider2D a, Collider2D b)> contacts = new HashSet<(Collider2D, Collider2D)>();
 
@@ -65,7 +64,6 @@ namespace UnityEngine {
       foreach (var go in targets)
         foreach (var comp in go.components.ToArray()) Engine.send(comp, message, arg);
     }
-
   }
 
   public class Collision2D {
@@ -101,10 +99,6 @@ namespace UnityEngine {
     Vector2? moveTo;
     float? rotateTo;
 
-    public bool isKinematic {
-      get => bodyType == RigidbodyType2D.Kinematic;
-      set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic;
-    }
     public Vector2 position { get => transform.position; set { var p = transform.position; transform.position = new Vector3(value.x, value.y, p.z); } }
     public float rotation { get => transform.eulerAngles.z; set { var e = transform.eulerAngles; transform.eulerAngles = new Vector3(e.x, e.y, value); } }
 
@@ -112,12 +106,7 @@ namespace UnityEngine {
       if (bodyType != RigidbodyType2D.Dynamic) return;
       if (mode == ForceMode2D.Impulse) velocity += f / mass; else force += f;
     }
-    public void AddTorque(float t, ForceMode2D mode = ForceMode2D.Force) {
-      if (bodyType != RigidbodyType2D.Dynamic) return;
-      if (mode == ForceMode2D.Impulse) angularVelocity += t / inertia * Mathf.Rad2Deg; else torque += t;
-    }
     public void MovePosition(Vector2 p) => moveTo = p;
-    public void MoveRotation(float angle) => rotateTo = angle;
     public bool IsTouching(Collider2D c) => colliders().Any(own => own.IsTouching(c));
     public bool IsTouchingLayers(int layerMask = -1) => colliders().Any(own => own.IsTouchingLayers(layerMask));
     IEnumerable<Collider2D> colliders() => gameObject.GetComponentsInChildren<Collider2D>().Where(c => c.attachedRigidbody == this);
@@ -163,10 +152,6 @@ namespace UnityEngine {
     public Vector2 size = Vector2.one;
     internal override Bounds shape => new Bounds(Vector3.zero, size);
   }
-  public sealed class CircleCollider2D : Collider2D {
-    public float radius = 0.5f;
-    internal override Bounds shape => new Bounds(Vector3.zero, new Vector3(radius * 2, radius * 2));
-  }
   /// 3D collider: only enabled is used.
   public class Collider : Behaviour {
     public bool isTrigger;
@@ -180,7 +165,6 @@ namespace UnityEngine {
   }
   public class Joint2D : Behaviour {
     public Rigidbody2D connectedBody;
-    public bool enableCollision;
     public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
   }
   public class AnchoredJoint2D : Joint2D {
@@ -194,7 +178,6 @@ namespace UnityEngine {
     float relative => (attachedRigidbody ? attachedRigidbody.rotation : 0) - (connectedBody ? connectedBody.rotation : 0);
     public float referenceAngle => referenceAngleRaw ?? (float) (referenceAngleRaw = relative);
     public float jointAngle => Mathf.DeltaAngle(referenceAngle, relative);
-    public float jointSpeed => (attachedRigidbody ? attachedRigidbody.angularVelocity : 0) - (connectedBody ? connectedBody.angularVelocity : 0);
     internal void drive() {
       var body = attachedRigidbody;
       if (!useMotor || !body) return;

@@ -22,22 +22,18 @@ namespace UnityEngine {
   }
 
   public enum TransparencySortMode { Default, Perspective, Orthographic, CustomAxis }
-  public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
   /// A camera sees what lies in its view box (looking along +z, rotation not taken into account).
   public sealed class Camera : Behaviour {
     public float farClipPlane = 1000, nearClipPlane = 0.3f, orthographicSize = 5, fieldOfView = 60, aspect = 16f / 9f, depth;
     public bool orthographic;
     public int cullingMask = -1;
-    public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0);
-    public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
     public TransparencySortMode transparencySortMode;
 
     /// The first enabled camera tagged "MainCamera", as in the engine.
     public static Camera main => all().FirstOrDefault(c => c.CompareTag("MainCamera"));
     /// The camera rendering right now (set during OnWillRenderObject).
     public static Camera current { get; private set; }
-    public static Camera[] allCameras => all().ToArray();
     static IEnumerable<Camera> all() =>
       Engine.objects.ToArray().Where(g => g.activeInHierarchy)
         .SelectMany(g => g.GetComponents<Camera>()).Where(c => c.enabled).OrderBy(c => c.depth);
@@ -81,11 +77,9 @@ namespace UnityEngine {
 
   public class Renderer : Component {
     public bool enabled = true;
-    public int sortingOrder;
     public string sortingLayerName = "Default";
     public Material sharedMaterial;
     public Material material { get => sharedMaterial ?? (sharedMaterial = new Material((Shader) null)); set => sharedMaterial = value; }
-    public Material[] sharedMaterials { get => sharedMaterial == null ? new Material[0] : new[] { sharedMaterial }; set => sharedMaterial = value.FirstOrDefault(); }
     public bool isVisible { get; internal set; }
     internal override bool isEnabled => enabled;
     internal virtual bool drawable => true;
@@ -154,7 +148,6 @@ namespace UnityEngine {
   public static class Gizmos {
     public static Color color { get; set; } = Color.white;
     public static void DrawWireCube(Vector3 center, Vector3 size) { }
-    public static void DrawLine(Vector3 from, Vector3 to) { }
   }
 
   [Serializable]
@@ -174,8 +167,6 @@ namespace UnityEngine {
       var s = (v1 - v0) / (t1 - t0);
       return new AnimationCurve(new Keyframe(t0, v0, 0, s), new Keyframe(t1, v1, s, 0));
     }
-    public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) =>
-      new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
     public float Evaluate(float time) {
       if (keys.Length == 0) return 0;
       if (time <= keys[0].time) return keys[0].value;
@@ -192,8 +183,6 @@ namespace UnityEngine {
 
   public sealed class AudioClip : Object {
     public float length { get; private set; }
-    public int samples { get; private set; }
-    public int channels { get; private set; }
     public int frequency { get; private set; }
   }
 

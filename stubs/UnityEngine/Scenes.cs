@@ -11,8 +11,6 @@ namespace UnityEngine.SceneManagement {
   public struct Scene {
     public int buildIndex { get; internal set; }
     public string name { get; internal set; }
-    public bool isLoaded => true;
-    public bool IsValid() => name != null;
     /// The root objects of the scene (objects kept with DontDestroyOnLoad are in none).
     public GameObject[] GetRootGameObjects() =>
       Engine.objects.Where(g => g.transform.parent == null && !g.keepOnLoad).ToArray();
@@ -27,7 +25,6 @@ namespace UnityEngine.SceneManagement {
     internal static double loadedAt;
     public static event Action<Scene, LoadSceneMode> sceneLoaded;
     public static event Action<Scene, Scene> activeSceneChanged;
-    public static int sceneCountInBuildSettings => scenesInBuild.Count;
 
     public static Scene GetActiveScene() => active;
     public static void LoadScene(int buildIndex) =>
@@ -67,9 +64,7 @@ namespace UnityEngine.Networking {
     public void Write(float v) => w.Write(v);
     public void Write(double v) => w.Write(v);
     public void Write(string v) { var b = Encoding.UTF8.GetBytes(v ?? ""); w.Write((ushort) b.Length); w.Write(b); }
-    public void WriteBytesFull(byte[] v) { w.Write((ushort) v.Length); w.Write(v); }
     public byte[] ToArray() => stream.ToArray();
-    public byte[] AsArray() => stream.ToArray();
   }
 
   /// Reads what NetworkWriter wrote.
@@ -92,14 +87,11 @@ namespace UnityEngine.Networking {
     public float ReadSingle() => r.ReadSingle();
     public double ReadDouble() => r.ReadDouble();
     public string ReadString() => Encoding.UTF8.GetString(r.ReadBytes(r.ReadUInt16()));
-    public byte[] ReadBytesAndSize() => r.ReadBytes(r.ReadUInt16());
   }
 }
 
 namespace UnityEngine.Audio {
-  public class AudioMixer : Object { }
   public class AudioMixerGroup : Object {
-    public AudioMixer audioMixer;
   }
 }
 

@@ -53,16 +53,12 @@ namespace UnityEngine {
       if (wasActive != gameObject.activeInHierarchy) Engine.refresh(gameObject);
     }
     static float div(float a, float b) => b == 0 ? a : a / b;
-    public void DetachChildren() { foreach (var c in children.ToArray()) c.parent = null; }
     public int GetSiblingIndex() => _parent == null ? 0 : _parent.children.IndexOf(this);
     public void SetSiblingIndex(int index) {
       if (_parent == null) return;
       _parent.children.Remove(this);
       _parent.children.Insert(Mathf.Clamp(index, 0, _parent.children.Count), this);
     }
-    public void SetAsFirstSibling() => SetSiblingIndex(0);
-    public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-    public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t._parent) if (t == p) return true; return false; }
     public Transform Find(string path) {
       var t = this;
       foreach (var part in path.Split('/')) {
@@ -106,8 +102,6 @@ namespace UnityEngine {
       return new Vector3(div(v.x, ls.x), div(v.y, ls.y), div(v.z, ls.z));
     }
     public Vector3 TransformDirection(Vector3 d) => rotation * d;
-    public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-    public Vector3 TransformVector(Vector3 v) => TransformPoint(v) - TransformPoint(Vector3.zero);
 
     public void Translate(Vector3 t, Space relativeTo = Space.Self) =>
       position += relativeTo == Space.World ? t : TransformDirection(t);
@@ -130,7 +124,6 @@ namespace UnityEngine {
   /// A transform with a rect: its size comes from the parent rect, the anchors and sizeDelta.
   public sealed class RectTransform : Transform {
     public enum Axis { Horizontal, Vertical }
-    public enum Edge { Left, Right, Top, Bottom }
     Vector2 _anchorMin = new Vector2(0.5f, 0.5f), _anchorMax = new Vector2(0.5f, 0.5f), _sizeDelta = new Vector2(100, 100);
     public Vector2 pivot = new Vector2(0.5f, 0.5f);
 
@@ -142,8 +135,6 @@ namespace UnityEngine {
     Rect parentRect => parent is RectTransform p ? p.rect : new Rect(0, 0, 0, 0);
     Vector2 size => Vector2.Scale(parentRect.size, _anchorMax - _anchorMin) + _sizeDelta;
     public Rect rect { get { var s = size; return new Rect(-Vector2.Scale(pivot, s), s); } }
-    public Vector2 anchorMin { get => _anchorMin; set => resize(() => _anchorMin = value); }
-    public Vector2 anchorMax { get => _anchorMax; set => resize(() => _anchorMax = value); }
     public Vector2 sizeDelta { get => _sizeDelta; set => resize(() => _sizeDelta = value); }
     Vector2 anchorRef {
       get { var r = parentRect; return r.position + Vector2.Scale(r.size, _anchorMin + Vector2.Scale(_anchorMax - _anchorMin, pivot)); }
@@ -151,16 +142,6 @@ namespace UnityEngine {
     public Vector2 anchoredPosition {
       get => (Vector2) localPosition - anchorRef;
       set { var a = anchorRef; localPosition = new Vector3(value.x + a.x, value.y + a.y, localPosition.z); }
-    }
-    public void SetSizeWithCurrentAnchors(Axis axis, float s) {
-      var d = _sizeDelta;
-      d[(int) axis] = s - parentRect.size[(int) axis] * (_anchorMax[(int) axis] - _anchorMin[(int) axis]);
-      sizeDelta = d;
-    }
-    public void GetWorldCorners(Vector3[] corners) {
-      var r = rect;
-      corners[0] = TransformPoint(new Vector3(r.xMin, r.yMin)); corners[1] = TransformPoint(new Vector3(r.xMin, r.yMax));
-      corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax)); corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin));
     }
 
     void resize(System.Action change) {

@@ -4,13 +4,8 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine {
-  public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
   [RequireComponent(typeof(RectTransform))]
   public sealed class Canvas : Behaviour {
-    public RenderMode renderMode;
-    public Camera worldCamera;
-    public int sortingOrder;
-    public bool overrideSorting;
     public float scaleFactor = 1;
     public string sortingLayerName = "Default";
   }
@@ -41,36 +36,26 @@ namespace UnityEngine.UI {
   public abstract class Graphic : UIBehaviour {
     [SerializeField] protected Color m_Color = Color.white;
     public virtual Color color { get => m_Color; set { if (m_Color == value) return; m_Color = value; SetVerticesDirty(); } }
-    public bool raycastTarget = true;
     public Material material;
     /// Counts the times the geometry was marked for rebuilding.
     public int verticesDirtied { get; private set; }
-    public RectTransform rectTransform => (RectTransform) transform;
     public Canvas canvas => GetComponentInParent<Canvas>();
     public virtual void SetVerticesDirty() => verticesDirtied++;
-    public virtual void SetAllDirty() => SetVerticesDirty();
   }
   public abstract class MaskableGraphic : Graphic {
-    public bool maskable = true;
   }
   public class Image : MaskableGraphic {
     public enum Type { Simple, Sliced, Tiled, Filled }
     public Sprite sprite;
-    public Sprite overrideSprite { get => sprite; set => sprite = value; }
     public Type type;
-    public float fillAmount = 1;
-    public bool preserveAspect;
   }
   public class Text : MaskableGraphic {
     [SerializeField] protected string m_Text = "";
     public virtual string text { get => m_Text; set { m_Text = value ?? ""; SetVerticesDirty(); } }
-    public int fontSize = 14;
-    public bool supportRichText = true;
   }
 
   public class Selectable : UIBehaviour {
     public bool interactable = true;
-    public Graphic targetGraphic;
     public bool IsInteractable() {
       if (!interactable) return false;
       for (var t = transform; t != null; t = t.parent) {
@@ -80,21 +65,12 @@ namespace UnityEngine.UI {
       return true;
     }
   }
-  public class Button : Selectable, IPointerClickHandler {
-    [Serializable] public class ButtonClickedEvent : UnityEvent { }
-    [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-    public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
-    public virtual void OnPointerClick(PointerEventData eventData) {
-      if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable()) m_OnClick.Invoke();
-    }
-  }
   public class InputField : Selectable, IPointerClickHandler {
     [Serializable] public class SubmitEvent : UnityEvent<string> { }
     [Serializable] public class OnChangeEvent : UnityEvent<string> { }
     public Text textComponent;
     public Graphic placeholder;
     public int characterLimit;
-    public SubmitEvent onEndEdit = new SubmitEvent();
     public OnChangeEvent onValueChanged = new OnChangeEvent();
     [SerializeField] string m_Text = "";
     public bool isFocused { get; private set; }
@@ -112,7 +88,6 @@ namespace UnityEngine.UI {
       }
     }
     public void ActivateInputField() => isFocused = true;
-    public void DeactivateInputField() { if (isFocused) { isFocused = false; onEndEdit.Invoke(m_Text); } }
     public void OnPointerClick(PointerEventData eventData) { if (IsActive() && IsInteractable()) ActivateInputField(); }
   }
   public class ScrollRect : UIBehaviour {
@@ -124,7 +99,5 @@ namespace UnityEngine.UI {
     [SerializeField] Vector2 m_NormalizedPosition;
     public Vector2 normalizedPosition { get => m_NormalizedPosition; set { m_NormalizedPosition = value; onValueChanged.Invoke(value); } }
     public float horizontalNormalizedPosition { get => m_NormalizedPosition.x; set => normalizedPosition = new Vector2(value, m_NormalizedPosition.y); }
-    public float verticalNormalizedPosition { get => m_NormalizedPosition.y; set => normalizedPosition = new Vector2(m_NormalizedPosition.x, value); }
-    public void StopMovement() => velocity = Vector2.zero;
   }
 }

@@ -1,9 +1,7 @@
 // Stand-in for the outside library's ad networks, offerwall descriptions and config names.
 using System;
-using System.Collections.Generic;
 using com.beltelor.LORVARELLib.Configuration;
 using com.beltelor.LORVARELLib.Functional;
-using UnityEngine;
 
 namespace com.beltelor.LORVARELGame.AdNetworks {
   public enum AdNetwork { Beltarix, Fyber, GreedyGame }
@@ -44,6 +42,5 @@ namespace com.beltelor.LORVARELGame.AdNetworks {
   /// Where the offerwall button may be placed on screen.
   [Serializable]
   public class OfferwallButtonPositions {
-    public List<Vector2> positions = new List<Vector2>();
   }
 }

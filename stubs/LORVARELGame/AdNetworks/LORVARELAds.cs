@@ -1,6 +1,5 @@
 // Stand-in for the outside library's ads front: banner and rewarded video, requests recorded, availability set by the caller.
 using System.Collections.Generic;
-using com.beltelor.LORVARELLib.Concurrent;
 using com.beltelor.LORVARELLib.dispose;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
@@ -33,12 +32,6 @@ namespace com.beltelor.LORVARELGame.AdNetworks {
     public void hideBanner() {
       requests.Add("hideBanner");
       _bannerShowing.value = F.none<AdNetwork>();
-    }
-
-    /// Completes with true when a rewarded video was available and ads are on.
-    public Future<bool> showRewarded() {
-      requests.Add("showRewarded");
-      return Future.successful(mode.value == OperationMode.ON && rewardedAvailable.value);
     }
   }
 }

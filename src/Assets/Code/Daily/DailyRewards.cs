@@ -4,9 +4,7 @@ namespace Assets.Code.Daily {
   /// <summary>
   /// The daily rewards panel, cloned under the screens at start.
   /// </summary>
-  public class DailyRewards : MonoBehaviour {
-    public DailyRewardBinding[] days = new DailyRewardBinding[0];
-  }
+  public class DailyRewards : MonoBehaviour {}
 
   /// <summary>
   /// The player's daily reward state.

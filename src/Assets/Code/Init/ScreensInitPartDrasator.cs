@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections.Immutable;
 using Assets.Code.Currency;
 using Assets.Code.Daily;
-using Assets.Code.Endless;
 using Assets.Code.Models;
 using Assets.Code.Screens;
 using Assets.Code.Screens.Coins;

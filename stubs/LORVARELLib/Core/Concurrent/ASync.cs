@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Concurrent;
 using System.Threading;
 using com.beltelor.LORVARELLib.Data;
-using com.beltelor.LORVARELLib.Functional;
 using UnityEngine;
 
 namespace com.beltelor.LORVARELLib.Concurrent {

@@ -1,5 +1,4 @@
 // Stand-in for the outside library's TimeScaleMultiplier: active multipliers make up Time.timeScale.
-using System;
 using com.beltelor.LORVARELLib.Data;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 // Stand-in for the outside library's toggleable multipliers: a value that is the product of the active ones.
 using System;
 using System.Collections.Generic;
-using com.beltelor.LORVARELLib.Functional;
 
 namespace com.beltelor.LORVARELLib.Data {
   public class ToggleableMultipliers {

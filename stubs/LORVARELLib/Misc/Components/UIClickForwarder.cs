@@ -1,6 +1,5 @@
 // Stand-in for the outside library's UIClickForwarder: turns pointer clicks on a UI object into an observable.
 using com.beltelor.LORVARELLib.Functional;
-using System;
 using com.beltelor.LORVARELLib.Reactive;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using com.beltelor.LORVARELLib.Components;
 using com.beltelor.LORVARELLib.Functional;
-using System;
-using com.beltelor.LORVARELLib.Reactive;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Object = UnityEngine.Object;

@@ -1,23 +1,12 @@
 using Assets.Code.Cars;
-using UnityEngine;
 
 namespace Assets.Code.Screens.PlayUI {
   /// <summary>
-  /// Play UI with a spray button: water sprays from the car while it is held.
+  /// Play UI of the firefighter levels: PlayScreen hands it the car.
   /// </summary>
   public class FirefighterPlayUI : PlayUI {
-    public ParticleSystem waterPrefab;
+    BaseCar car;
 
-    ParticleSystem water;
-
-    public void init(BaseCar car) {
-      water = Instantiate(waterPrefab, car.body.transform);
-      water.Stop();
-    }
-
-    public void spray(bool on) {
-      if (on) water.Play();
-      else water.Stop();
-    }
+    public void init(BaseCar car) => this.car = car;
   }
 }

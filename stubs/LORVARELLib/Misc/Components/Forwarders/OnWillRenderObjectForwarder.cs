@@ -1,5 +1,4 @@
 // Stand-in for the outside library's forwarder of the engine's OnWillRenderObject message.
-using System;
 using com.beltelor.LORVARELLib.Reactive;
 using UnityEngine;
 

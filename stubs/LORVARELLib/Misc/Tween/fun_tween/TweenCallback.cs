@@ -1,6 +1,5 @@
 // Stand-in for the outside library's tween timeline callback: runs when the timeline passes its point.
 using System;
-using com.beltelor.LORVARELLib.Functional;
 
 namespace com.beltelor.LORVARELLib.Tween.fun_tween {
   public class TweenCallback {
