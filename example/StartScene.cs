@@ -58,8 +58,7 @@ public static class StartScene {
     data.refillFuel = new IAP("refill_fuel", IAP.Type.Standard, "Refill fuel", 99);
     data.startScreenBackground = art();
     data.playerMissions
-      .set("missionFunnel", new[] { new MissionDataEditor { type = MissionType.CollectCoins, goal = 20, description = "Collect 20 coins" } })
-      .set("missions", new MissionDataEditor[0]);
+      .set("missionFunnel", new[] { new MissionDataEditor { type = MissionType.CollectCoins, goal = 20, description = "Collect 20 coins" } });
 
     var currency = data.currencyModule;
     var energy = add<GameEnergyView>("Energy", assets);

@@ -109,8 +109,13 @@ namespace UnityEngine {
     internal static void initSerialized(object o, int depth = 0) {
       for (var t = o.GetType(); t != null && !engineBases.Contains(t); t = t.BaseType)
         foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-          if (!serialized(f) || f.GetValue(o) != null || typeof(Object).IsAssignableFrom(f.FieldType) || f.FieldType.IsValueType) continue;
+          if (!serialized(f) || typeof(Object).IsAssignableFrom(f.FieldType) || f.FieldType.IsValueType) continue;
           var ft = f.FieldType;
+          var current = f.GetValue(o);
+          if (current != null) {
+            if (depth < 7 && !(current is string) && !(current is IList)) initSerialized(current, depth + 1);
+            continue;
+          }
           if (ft == typeof(string)) f.SetValue(o, "");
           else if (ft.IsArray) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
           else if (depth < 7 && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null) {
