@@ -157,7 +157,6 @@ public static class StartScene {
 
     s.revive = screen<ReviveScreen>("Revive", t);
     s.revive.reviveByAd = button("Revive by ad", s.revive.transform);
-    s.revive.reviveByCoins = button("Revive by coins", s.revive.transform);
     s.revive.cancel = button("Cancel", s.revive.transform);
     return s;
   }

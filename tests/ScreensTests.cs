@@ -382,7 +382,6 @@ namespace Tests {
       b.settings = ScreensTests.settings(root);
       b.revive = add<ReviveScreen>("Revive", root);
       b.revive.reviveByAd = add<UIClickForwarder>("By ad", b.revive.gameObject);
-      b.revive.reviveByCoins = add<UIClickForwarder>("By coins", b.revive.gameObject);
       b.revive.cancel = add<UIClickForwarder>("Cancel", b.revive.gameObject);
       b.puzzleSolveScreen = add<PuzzleSolveScreen>("Puzzle", root);
       b.background = go("Background", root);

@@ -3,11 +3,6 @@ using UnityEngine;
 
 namespace AdvancedInspector {
 	public abstract class ComponentMonoBehaviour : MonoBehaviour {
-		/// <summary>The component that holds this one as a sub-item, when there is one.</summary>
-		[SerializeField] MonoBehaviour owner;
-
-		public MonoBehaviour Owner { get => owner; set => owner = value; }
-
 		/// <summary>Sent by the engine when the component is added or reset.</summary>
 		protected virtual void Reset() { }
 	}

@@ -17,8 +17,6 @@ namespace DG.Tweening {
 
 		public abstract float Duration();
 
-		public bool IsActive() => active;
-
 		internal void advance(float delta) {
 			if (playing) goTo(elapsed + delta);
 		}

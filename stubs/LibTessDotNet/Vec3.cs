@@ -5,8 +5,6 @@ namespace LibTessDotNet
     {
         public float X, Y, Z;
 
-        public Vec3(float x, float y, float z) { X = x; Y = y; Z = z; }
-
         public override string ToString() => $"{X}, {Y}, {Z}";
     }
 }

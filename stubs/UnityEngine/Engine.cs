@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the frame loop, message sending, coroutines, Invoke and Time.
+// Stand-in for the Unity engine: the frame loop, message sending, coroutines and Time.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,7 +12,7 @@ namespace UnityEngine {
     internal static readonly List<GameObject> objects = new List<GameObject>();
     static readonly List<KeyValuePair<Object, double>> toDestroy = new List<KeyValuePair<Object, double>>();
 
-    /// One frame: Start, FixedUpdate steps with physics, Update, coroutines, Invoke, LateUpdate, rendering, destruction.
+    /// One frame: Start, FixedUpdate steps with physics, Update, coroutines, LateUpdate, rendering, destruction.
     public static void frame(float deltaTime = 1f / 60f) {
       SceneManager.loadPending();
       Time.beginFrame(deltaTime);
@@ -30,12 +30,10 @@ namespace UnityEngine {
       runStarts();
       broadcast("Update");
       Coroutines.resume(Coroutines.Phase.Update);
-      Coroutines.runInvokes();
       runStarts();
       broadcast("LateUpdate");
       destroyDue();
       Camera.renderAll();
-      Coroutines.resume(Coroutines.Phase.EndOfFrame);
       destroyDue();
     }
     public static void frames(int count, float deltaTime = 1f / 60f) { for (var i = 0; i < count; i++) frame(deltaTime); }
@@ -91,6 +89,7 @@ namespace UnityEngine {
     public static void resetComponent(Component c) => send(c, "Reset");
     /// The app going to the background (true) or coming back (false): OnApplicationPause to every active component.
     public static void applicationPause(bool paused) { foreach (var c in allComponents()) send(c, "OnApplicationPause", paused); }
+    internal static void applicationQuit() { foreach (var c in allComponents()) send(c, "OnApplicationQuit"); }
 
     static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
     internal static MethodInfo findMethod(Type type, string name, int args) {
@@ -222,13 +221,6 @@ namespace UnityEngine {
     public WaitForSeconds(float seconds) { this.seconds = seconds; }
   }
   public sealed class WaitForFixedUpdate : YieldInstruction { }
-  public sealed class WaitForEndOfFrame : YieldInstruction { }
-  public abstract class CustomYieldInstruction : IEnumerator {
-    public abstract bool keepWaiting { get; }
-    public object Current => null;
-    public bool MoveNext() => keepWaiting;
-    public void Reset() { }
-  }
   /// A running coroutine; yield it to wait until it ends.
   public sealed class Coroutine : YieldInstruction {
     internal MonoBehaviour owner;
@@ -242,7 +234,7 @@ namespace UnityEngine {
   }
 
   static class Coroutines {
-    internal enum Phase { Update, Fixed, EndOfFrame }
+    internal enum Phase { Update, Fixed }
     static readonly List<Coroutine> running = new List<Coroutine>();
     internal static int fixedSteps;
 
@@ -263,9 +255,7 @@ namespace UnityEngine {
         switch (c.routine.Current) {
           case WaitForSeconds w: c.until = Time.timeD + w.seconds; break;
           case WaitForFixedUpdate _: c.phase = Phase.Fixed; break;
-          case WaitForEndOfFrame _: c.phase = Phase.EndOfFrame; break;
           case Coroutine other: if (other.done) continue; c.waitingOn = other; other.parent = c; break;
-          case CustomYieldInstruction _: break;
           case IEnumerator nested:
             var child = start(c.owner, nested, c);
             if (child.done) continue;
@@ -288,7 +278,6 @@ namespace UnityEngine {
         if (c.done || c.phase != phase || c.waitingOn != null) continue;
         if (phase == Phase.Fixed ? c.fixedStep >= fixedSteps : c.frame >= Time.frameCount) continue;
         if (c.until > Time.timeD + 1e-7) continue;
-        if (c.routine.Current is CustomYieldInstruction y && y.keepWaiting) continue;
         advance(c);
       }
     }
@@ -298,28 +287,10 @@ namespace UnityEngine {
       running.Remove(c);
       if (c.waitingOn is Coroutine child && child.parent == c) stop(child);
     }
-    internal static void stop(MonoBehaviour owner, IEnumerator routine) {
-      foreach (var c in running.Where(c => c.owner == owner && c.routine == routine).ToArray()) stop(c);
-    }
     internal static void stopAll(MonoBehaviour owner) {
       foreach (var c in running.Where(c => ReferenceEquals(c.owner, owner)).ToArray()) stop(c);
     }
 
-    class Invocation { public MonoBehaviour owner; public string method; public double at; public float repeat; }
-    static readonly List<Invocation> invocations = new List<Invocation>();
-
-    internal static void invoke(MonoBehaviour owner, string method, float time, float repeat) =>
-      invocations.Add(new Invocation { owner = owner, method = method, at = Time.timeD + time, repeat = repeat });
-
-    internal static void runInvokes() {
-      foreach (var i in invocations.ToArray()) {
-        if (!i.owner) { invocations.Remove(i); continue; }
-        if (i.at > Time.timeD + 1e-7 || !i.owner.gameObject.activeInHierarchy) continue;
-        if (i.repeat < 0) invocations.Remove(i); else i.at += Math.Max(i.repeat, 1e-5);
-        Engine.send(i.owner, i.method);
-      }
-    }
-
-    internal static void clear() { running.Clear(); invocations.Clear(); fixedSteps = 0; }
+    internal static void clear() { running.Clear(); fixedSteps = 0; }
   }
 }

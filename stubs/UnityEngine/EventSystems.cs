@@ -10,13 +10,10 @@ namespace UnityEngine.EventSystems {
   }
   public class BaseEventData {
     public BaseEventData(EventSystem eventSystem) { }
-    public bool used { get; private set; }
   }
   public class PointerEventData : BaseEventData {
-    public enum InputButton { Left, Right, Middle }
     public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
     public Vector2 position { get; set; }
-    public InputButton button { get; set; }
     public GameObject pointerPress { get; set; }
   }
 }

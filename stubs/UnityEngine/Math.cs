@@ -10,33 +10,16 @@ namespace UnityEngine {
     public static Vector2 one => new Vector2(1, 1);
     public static Vector2 up => new Vector2(0, 1);
     public static Vector2 down => new Vector2(0, -1);
-    public static Vector2 left => new Vector2(-1, 0);
-    public static Vector2 right => new Vector2(1, 0);
-    public float this[int i] { get => i == 0 ? x : y; set { if (i == 0) x = value; else y = value; } }
     public float magnitude => (float) Math.Sqrt(x * x + y * y);
     public float sqrMagnitude => x * x + y * y;
     public Vector2 normalized { get { var m = magnitude; return m > 1e-5f ? this / m : zero; } }
     public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
     public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
-    public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-    public static Vector2 LerpUnclamped(Vector2 a, Vector2 b, float t) => a + (b - a) * t;
     public static Vector2 Scale(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
-    public static Vector2 Min(Vector2 a, Vector2 b) => new Vector2(Math.Min(a.x, b.x), Math.Min(a.y, b.y));
-    public static Vector2 Max(Vector2 a, Vector2 b) => new Vector2(Math.Max(a.x, b.x), Math.Max(a.y, b.y));
-    public static Vector2 MoveTowards(Vector2 a, Vector2 b, float d) {
-      var diff = b - a; var m = diff.magnitude;
-      return m <= d || m == 0 ? b : a + diff / m * d;
-    }
-    public static float Angle(Vector2 a, Vector2 b) {
-      var d = (float) Math.Sqrt(a.sqrMagnitude * b.sqrMagnitude);
-      return d < 1e-15f ? 0 : (float) Math.Acos(Mathf.Clamp(Dot(a, b) / d, -1, 1)) * Mathf.Rad2Deg;
-    }
     public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
     public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
     public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
     public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-    public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
-    public static Vector2 operator *(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
     public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
     public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 1e-10f;
     public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
@@ -57,7 +40,6 @@ namespace UnityEngine {
     public static Vector3 one => new Vector3(1, 1, 1);
     public static Vector3 up => new Vector3(0, 1, 0);
     public static Vector3 down => new Vector3(0, -1, 0);
-    public static Vector3 left => new Vector3(-1, 0, 0);
     public static Vector3 right => new Vector3(1, 0, 0);
     public static Vector3 forward => new Vector3(0, 0, 1);
     public static Vector3 back => new Vector3(0, 0, -1);
@@ -75,8 +57,6 @@ namespace UnityEngine {
     public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
     public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
     public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-    public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z));
-    public static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z));
     public static Vector3 MoveTowards(Vector3 a, Vector3 b, float d) {
       var diff = b - a; var m = diff.magnitude;
       return m <= d || m == 0 ? b : a + diff / m * d;
@@ -133,8 +113,6 @@ namespace UnityEngine {
     static float norm(float a) { a %= 360; if (a < 0) a += 360; return a >= 359.9995f ? 0 : a; }
     public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
     public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-    public static float Angle(Quaternion a, Quaternion b) =>
-      (float) Math.Acos(Math.Min(Math.Abs(Dot(a, b)), 1)) * 2 * Mathf.Rad2Deg;
     public Quaternion normalized {
       get { var m = (float) Math.Sqrt(Dot(this, this)); return m < 1e-6f ? identity : new Quaternion(x / m, y / m, z / m, w / m); }
     }
@@ -165,14 +143,9 @@ namespace UnityEngine {
     public static Color red => new Color(1, 0, 0);
     public static Color green => new Color(0, 1, 0);
     public static Color gray => new Color(0.5f, 0.5f, 0.5f);
-    public static Color clear => new Color(0, 0, 0, 0);
-    public static Color Lerp(Color x, Color y, float t) { t = Mathf.Clamp01(t); return LerpUnclamped(x, y, t); }
     public static Color LerpUnclamped(Color x, Color y, float t) =>
       new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
-    public static Color operator *(Color x, Color y) => new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a);
     public static Color operator *(Color x, float d) => new Color(x.r * d, x.g * d, x.b * d, x.a * d);
-    public static Color operator +(Color x, Color y) => new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
-    public static Color operator -(Color x, Color y) => new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a);
     public static bool operator ==(Color x, Color y) => x.Equals(y);
     public static bool operator !=(Color x, Color y) => !x.Equals(y);
     public bool Equals(Color o) => r == o.r && g == o.g && b == o.b && a == o.a;
@@ -188,12 +161,6 @@ namespace UnityEngine {
     public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
     public Vector2 position { get => new Vector2(x, y); set { x = value.x; y = value.y; } }
     public Vector2 size { get => new Vector2(width, height); set { width = value.x; height = value.y; } }
-    public Vector2 center => new Vector2(x + width / 2, y + height / 2);
-    public Vector2 min => new Vector2(xMin, yMin);
-    public Vector2 max => new Vector2(xMax, yMax);
-    public float xMin => x; public float yMin => y;
-    public float xMax => x + width; public float yMax => y + height;
-    public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
     public override string ToString() => $"(x:{x:F2}, y:{y:F2}, width:{width:F2}, height:{height:F2})";
   }
 
@@ -204,11 +171,6 @@ namespace UnityEngine {
     public Vector3 size { get => extents * 2; set => extents = value / 2; }
     public Vector3 min => center - extents;
     public Vector3 max => center + extents;
-    public bool Contains(Vector3 p) =>
-      p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
-    public void Encapsulate(Vector3 p) => SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p));
-    public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
-    public void SetMinMax(Vector3 mn, Vector3 mx) { extents = (mx - mn) / 2; center = mn + extents; }
     public override string ToString() => $"Center: {center}, Extents: {extents}";
   }
 
@@ -216,26 +178,15 @@ namespace UnityEngine {
     public int value;
     public static implicit operator int(LayerMask m) => m.value;
     public static implicit operator LayerMask(int v) => new LayerMask { value = v };
-    public static int NameToLayer(string name) => Array.IndexOf(layerNames, name);
-    /// Layer names of the project: tests may set them.
-    public static readonly string[] layerNames = {
-      "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "", "", "", "", "", "", "", "",
-      "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", ""
-    };
   }
 
   public static class Mathf {
     public const float PI = (float) Math.PI;
     public const float Deg2Rad = PI / 180, Rad2Deg = 180 / PI;
-    public const float Infinity = float.PositiveInfinity, NegativeInfinity = float.NegativeInfinity;
-    public static readonly float Epsilon = float.Epsilon;
+    public const float Infinity = float.PositiveInfinity;
     public static float Abs(float f) => Math.Abs(f);
-    public static int Abs(int f) => Math.Abs(f);
-    public static float Min(float a, float b) => a < b ? a : b;
-    public static float Min(params float[] v) { var m = v[0]; foreach (var f in v) m = Min(m, f); return m; }
     public static int Min(int a, int b) => a < b ? a : b;
     public static float Max(float a, float b) => a > b ? a : b;
-    public static float Max(params float[] v) { var m = v[0]; foreach (var f in v) m = Max(m, f); return m; }
     public static int Max(int a, int b) => a > b ? a : b;
     public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
     public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
@@ -243,26 +194,15 @@ namespace UnityEngine {
     public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
     public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
     public static float MoveTowards(float c, float t, float d) => Math.Abs(t - c) <= d ? t : c + Math.Sign(t - c) * d;
-    public static float Sign(float f) => f >= 0 ? 1 : -1;
     public static float Sqrt(float f) => (float) Math.Sqrt(f);
-    public static float Pow(float f, float p) => (float) Math.Pow(f, p);
-    public static float Exp(float f) => (float) Math.Exp(f);
-    public static float Log(float f) => (float) Math.Log(f);
     public static float Sin(float f) => (float) Math.Sin(f);
     public static float Cos(float f) => (float) Math.Cos(f);
     public static float Tan(float f) => (float) Math.Tan(f);
-    public static float Asin(float f) => (float) Math.Asin(f);
-    public static float Acos(float f) => (float) Math.Acos(f);
-    public static float Atan(float f) => (float) Math.Atan(f);
-    public static float Atan2(float y, float x) => (float) Math.Atan2(y, x);
-    public static float Round(float f) => (float) Math.Round(f, MidpointRounding.ToEven);
     public static int RoundToInt(float f) => (int) Math.Round(f, MidpointRounding.ToEven);
     public static float Floor(float f) => (float) Math.Floor(f);
     public static int FloorToInt(float f) => (int) Math.Floor(f);
     public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0, length);
     public static float DeltaAngle(float c, float t) { var d = Repeat(t - c, 360); return d > 180 ? d - 360 : d; }
-    public static float SmoothDamp(float current, float target, ref float velocity, float smoothTime, float maxSpeed = Infinity) =>
-      SmoothDamp(current, target, ref velocity, smoothTime, maxSpeed, Time.deltaTime);
     /// Critically damped spring towards the target, as in the engine.
     public static float SmoothDamp(float current, float target, ref float velocity, float smoothTime, float maxSpeed, float deltaTime) {
       smoothTime = Max(0.0001f, smoothTime);
@@ -279,7 +219,7 @@ namespace UnityEngine {
     }
   }
 
-  /// Seedable random numbers, like the engine's (Range(int, int) excludes max; Range(float, float) includes it).
+  /// Seedable random numbers, like the engine's (Range(int, int) excludes max).
   public static class Random {
     static System.Random rng = new System.Random(0);
     public static void InitState(int seed) { rng = new System.Random(seed); }
@@ -289,6 +229,5 @@ namespace UnityEngine {
     public static Vector3 onUnitSphere {
       get { var z = Range(-1f, 1f); var a = Range(0, 2 * Mathf.PI); var r = Mathf.Sqrt(1 - z * z); return new Vector3(r * Mathf.Cos(a), r * Mathf.Sin(a), z); }
     }
-    public static Quaternion rotation => Quaternion.Euler(Range(0, 360f), Range(0, 360f), Range(0, 360f));
   }
 }

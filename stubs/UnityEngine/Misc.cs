@@ -13,13 +13,11 @@ namespace UnityEngine {
       var text = message?.ToString() ?? "Null";
       logs.Add((type, text));
       Console.WriteLine($"[{type}] {text}");
-      Application.raise(text, type);
     }
     public static void Log(object message, Object context = null) => log(LogType.Log, message, context);
     public static void LogWarning(object message, Object context = null) => log(LogType.Warning, message, context);
     public static void LogError(object message, Object context = null) => log(LogType.Error, message, context);
     public static void LogException(Exception exception, Object context = null) => log(LogType.Exception, exception, context);
-    public static void Assert(bool condition, object message = null) { if (!condition) log(LogType.Assert, message ?? "Assertion failed", null); }
   }
 
   /// Preferences kept in memory.
@@ -45,14 +43,11 @@ namespace UnityEngine {
     public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
     public static string version { get; set; } = "1.0";
     public static int targetFrameRate { get; set; } = -1;
-    public static bool isPlaying => true;
     /// Every URL the game asked to open, in order.
     public static readonly List<string> openedUrls = new List<string>();
     public static void OpenURL(string url) => openedUrls.Add(url);
-    public static event LogCallback logMessageReceived;
-    public delegate void LogCallback(string condition, string stackTrace, LogType type);
-    internal static void raise(string text, LogType type) => logMessageReceived?.Invoke(text, "", type);
-    public static void Quit() { }
+    /// Sends OnApplicationQuit; the host ends the run.
+    public static void Quit() => Engine.applicationQuit();
   }
 
   /// Vibrations are counted in Handheld.vibrations.
@@ -75,10 +70,8 @@ namespace UnityEngine {
   [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
   [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
   public sealed class RequireComponent : Attribute {
-    public Type m_Type0, m_Type1, m_Type2;
+    public Type m_Type0;
     public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-    public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-    public RequireComponent(Type a, Type b, Type c) { m_Type0 = a; m_Type1 = b; m_Type2 = c; }
   }
   [AttributeUsage(AttributeTargets.Class)]
   public sealed class AddComponentMenu : Attribute {

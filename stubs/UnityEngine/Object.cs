@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine {
   public class Object {
@@ -169,7 +168,6 @@ namespace UnityEngine {
     public int layer { get; set; }
     public Transform transform { get; private set; }
     public GameObject gameObject => this;
-    public Scene scene => SceneManager.GetActiveScene();
 
     internal GameObject(string name, bool register) {
       this.name = name;
@@ -189,7 +187,6 @@ namespace UnityEngine {
       Engine.refresh(this);
     }
 
-    public bool CompareTag(string t) => tag == t;
 
     internal Component addRaw(Type type) {
       var c = (Component) Activator.CreateInstance(type, true);
@@ -211,8 +208,7 @@ namespace UnityEngine {
 
     public Component AddComponent(Type type) {
       foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-        foreach (var req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-          if (req != null && GetComponent(req) == null) AddComponent(req);
+        if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
       var c = addRaw(type);
       Engine.refresh(this);
       return c;
@@ -221,11 +217,8 @@ namespace UnityEngine {
 
     public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
     public T GetComponent<T>() => (T) (object) GetComponent(typeof(T));
-    public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type);
-    public bool TryGetComponent<T>(out T component) => (component = GetComponent<T>()) != null;
     public Component[] GetComponents(Type type) => components.Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray();
     public T[] GetComponents<T>() => GetComponents(typeof(T)).Cast<T>().ToArray();
-    public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
 
     IEnumerable<Component> inChildren(Type type, bool includeInactive) =>
       transform.hierarchy(includeInactive).SelectMany(t => t.gameObject.GetComponents(type));
@@ -241,7 +234,6 @@ namespace UnityEngine {
     public void GetComponentsInChildren<T>(List<T> results) => GetComponentsInChildren(false, results);
     public Component GetComponentInParent(Type type, bool includeInactive = false) => inParent(type, includeInactive).FirstOrDefault();
     public T GetComponentInParent<T>(bool includeInactive = false) => (T) (object) GetComponentInParent(typeof(T), includeInactive);
-    public T[] GetComponentsInParent<T>(bool includeInactive = false) => inParent(typeof(T), includeInactive).Cast<T>().ToArray();
 
     /// Finds an active object by name, or by path "A/B" (a leading "/" starts at a root).
     public static GameObject Find(string name) {
@@ -255,8 +247,6 @@ namespace UnityEngine {
       }
       return null;
     }
-    public static GameObject[] FindGameObjectsWithTag(string tag) =>
-      Engine.objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
   }
 
   public class Component : Object {
@@ -270,18 +260,12 @@ namespace UnityEngine {
     public bool CompareTag(string t) => gameObjectRaw.tag == t;
     public Component GetComponent(Type type) => gameObjectRaw.GetComponent(type);
     public T GetComponent<T>() => gameObjectRaw.GetComponent<T>();
-    public bool TryGetComponent<T>(out T component) => gameObjectRaw.TryGetComponent(out component);
-    public Component[] GetComponents(Type type) => gameObjectRaw.GetComponents(type);
     public T[] GetComponents<T>() => gameObjectRaw.GetComponents<T>();
-    public void GetComponents<T>(List<T> results) => gameObjectRaw.GetComponents(results);
-    public Component GetComponentInChildren(Type type, bool includeInactive = false) => gameObjectRaw.GetComponentInChildren(type, includeInactive);
     public T GetComponentInChildren<T>(bool includeInactive = false) => gameObjectRaw.GetComponentInChildren<T>(includeInactive);
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObjectRaw.GetComponentsInChildren<T>(includeInactive);
     public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => gameObjectRaw.GetComponentsInChildren(includeInactive, results);
     public void GetComponentsInChildren<T>(List<T> results) => gameObjectRaw.GetComponentsInChildren(results);
-    public Component GetComponentInParent(Type type) => gameObjectRaw.GetComponentInParent(type);
     public T GetComponentInParent<T>(bool includeInactive = false) => gameObjectRaw.GetComponentInParent<T>(includeInactive);
-    public T[] GetComponentsInParent<T>(bool includeInactive = false) => gameObjectRaw.GetComponentsInParent<T>(includeInactive);
   }
 
   public class Behaviour : Component {
@@ -303,13 +287,9 @@ namespace UnityEngine {
       }
       return Coroutines.start(this, routine);
     }
-    public Coroutine StartCoroutine(string methodName) =>
-      StartCoroutine((IEnumerator) Engine.findMethod(GetType(), methodName, 0).Invoke(this, null));
     public void StopCoroutine(Coroutine routine) { if (routine != null) Coroutines.stop(routine); }
-    public void StopCoroutine(IEnumerator routine) => Coroutines.stop(this, routine);
     public void StopAllCoroutines() => Coroutines.stopAll(this);
 
-    public void Invoke(string methodName, float time) => Coroutines.invoke(this, methodName, time, -1);
   }
 
   public class ScriptableObject : Object {

@@ -7,7 +7,6 @@ namespace UnityEngine {
   public enum ForceMode2D { Force = 0, Impulse = 1 }
   public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
   public enum RigidbodyInterpolation2D { None, Interpolate, Extrapolate }
-  public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
 
   public static class Physics2D {
     public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
@@ -25,7 +24,7 @@ namespace UnityEngine {
     internal static void step(float dt) {
       foreach (var joint in live<HingeJoint2D>()) if (joint.enabled) joint.drive();
       foreach (var body in live<Rigidbody2D>()) body.integrate(dt);
-      var colliders = live<Collider2D>().Where(c => c.enabled && (c.attachedRigidbody == null || c.attachedRigidbody.simulated)).ToArray();
+      var colliders = live<Collider2D>().Where(c => c.enabled).ToArray();
       var now = new HashSet<(Collider2D, Collider2D)>();
       for (var i = 0; i < colliders.Length; i++)
         for (var j = i + 1; j < colliders.Length; j++) {
@@ -71,10 +70,7 @@ namespace UnityEngine {
     public Collider2D otherCollider { get; }
     public Rigidbody2D rigidbody => collider.attachedRigidbody;
     public Rigidbody2D otherRigidbody => otherCollider.attachedRigidbody;
-    public GameObject gameObject => collider.gameObject;
-    public Transform transform => collider.transform;
     public Vector2 relativeVelocity { get; }
-    public bool enabled => true;
     public Collision2D(Collider2D collider, Collider2D otherCollider) {
       this.collider = collider; this.otherCollider = otherCollider;
       relativeVelocity = (rigidbody ? rigidbody.velocity : Vector2.zero) - (otherRigidbody ? otherRigidbody.velocity : Vector2.zero);
@@ -82,22 +78,17 @@ namespace UnityEngine {
   }
 
   public sealed class PhysicsMaterial2D : Object {
-    public float bounciness, friction = 0.4f;
+    public float bounciness;
   }
 
   /// A body moved each fixed step: dynamic ones by gravity, forces and velocity, kinematic ones by velocity.
   public sealed class Rigidbody2D : Component {
     public Vector2 velocity;
-    public float angularVelocity, mass = 1, gravityScale = 1, drag, angularDrag = 0.05f, inertia = 1;
+    public float angularVelocity, mass = 1, gravityScale = 1;
     public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
-    public bool simulated = true, freezeRotation;
-    public RigidbodyConstraints2D constraints;
     public RigidbodyInterpolation2D interpolation;
-    public PhysicsMaterial2D sharedMaterial;
     Vector2 force;
-    float torque;
     Vector2? moveTo;
-    float? rotateTo;
 
     public Vector2 position { get => transform.position; set { var p = transform.position; transform.position = new Vector3(value.x, value.y, p.z); } }
     public float rotation { get => transform.eulerAngles.z; set { var e = transform.eulerAngles; transform.eulerAngles = new Vector3(e.x, e.y, value); } }
@@ -107,30 +98,21 @@ namespace UnityEngine {
       if (mode == ForceMode2D.Impulse) velocity += f / mass; else force += f;
     }
     public void MovePosition(Vector2 p) => moveTo = p;
-    public bool IsTouching(Collider2D c) => colliders().Any(own => own.IsTouching(c));
     public bool IsTouchingLayers(int layerMask = -1) => colliders().Any(own => own.IsTouchingLayers(layerMask));
     IEnumerable<Collider2D> colliders() => gameObject.GetComponentsInChildren<Collider2D>().Where(c => c.attachedRigidbody == this);
 
     internal void integrate(float dt) {
-      if (!simulated || bodyType == RigidbodyType2D.Static) return;
-      if (bodyType == RigidbodyType2D.Dynamic) {
-        velocity += (Physics2D.gravity * gravityScale + force / mass) * dt;
-        velocity *= 1 / (1 + drag * dt);
-        angularVelocity += torque / inertia * Mathf.Rad2Deg * dt;
-        angularVelocity *= 1 / (1 + angularDrag * dt);
-      }
-      force = Vector2.zero; torque = 0;
-      if ((constraints & RigidbodyConstraints2D.FreezePositionX) != 0) velocity.x = 0;
-      if ((constraints & RigidbodyConstraints2D.FreezePositionY) != 0) velocity.y = 0;
-      if (freezeRotation || (constraints & RigidbodyConstraints2D.FreezeRotation) != 0) angularVelocity = 0;
+      if (bodyType == RigidbodyType2D.Static) return;
+      if (bodyType == RigidbodyType2D.Dynamic) velocity += (Physics2D.gravity * gravityScale + force / mass) * dt;
+      force = Vector2.zero;
       position = moveTo ?? position + velocity * dt;
-      rotation = rotateTo ?? rotation + angularVelocity * dt;
-      moveTo = null; rotateTo = null;
+      rotation += angularVelocity * dt;
+      moveTo = null;
     }
   }
 
   public class Collider2D : Behaviour {
-    public bool isTrigger, usedByEffector;
+    public bool isTrigger;
     public Vector2 offset;
     public PhysicsMaterial2D sharedMaterial;
     public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>(true);
@@ -145,7 +127,6 @@ namespace UnityEngine {
         return new Bounds(center, size);
       }
     }
-    public bool IsTouching(Collider2D other) => Physics2D.touching(this).Any(o => ReferenceEquals(o, other));
     public bool IsTouchingLayers(int layerMask = -1) => Physics2D.touching(this).Any(o => ((1 << o.gameObject.layer) & layerMask) != 0);
   }
   public sealed class BoxCollider2D : Collider2D {
@@ -154,26 +135,22 @@ namespace UnityEngine {
   }
   /// 3D collider: only enabled is used.
   public class Collider : Behaviour {
-    public bool isTrigger;
   }
 }
 
 namespace UnityEngine {
   [Serializable]
   public struct JointMotor2D {
-    public float motorSpeed, maxMotorTorque;
+    public float motorSpeed;
   }
   public class Joint2D : Behaviour {
     public Rigidbody2D connectedBody;
     public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
   }
-  public class AnchoredJoint2D : Joint2D {
-    public Vector2 anchor, connectedAnchor;
-  }
   /// A hinge whose motor turns its body at motorSpeed relative to the connected body (no torque limit).
-  public sealed class HingeJoint2D : AnchoredJoint2D {
+  public sealed class HingeJoint2D : Joint2D {
     public JointMotor2D motor;
-    public bool useMotor, useLimits;
+    public bool useMotor;
     float? referenceAngleRaw;
     float relative => (attachedRigidbody ? attachedRigidbody.rotation : 0) - (connectedBody ? connectedBody.rotation : 0);
     public float referenceAngle => referenceAngleRaw ?? (float) (referenceAngleRaw = relative);

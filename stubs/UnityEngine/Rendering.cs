@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: cameras, renderers, sprites, textures, fog, particles, curves and audio (no drawing).
+// Stand-in for the Unity engine: cameras, renderers, sprites, textures, fog, curves and audio (no drawing).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,16 +7,14 @@ namespace UnityEngine {
   public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
 
   public static class RenderSettings {
-    public static bool fog { get; set; }
     public static Color fogColor { get; set; }
     public static FogMode fogMode { get; set; }
     public static float fogDensity { get; set; }
     public static float fogStartDistance { get; set; }
     public static float fogEndDistance { get; set; }
-    public static Color ambientLight { get; set; }
     internal static void reset() {
-      fog = false; fogColor = new Color(0.5f, 0.5f, 0.5f); fogMode = FogMode.ExponentialSquared;
-      fogDensity = 0.01f; fogStartDistance = 0; fogEndDistance = 300; ambientLight = new Color(0.2f, 0.2f, 0.2f);
+      fogColor = new Color(0.5f, 0.5f, 0.5f); fogMode = FogMode.ExponentialSquared;
+      fogDensity = 0.01f; fogStartDistance = 0; fogEndDistance = 300;
     }
     static RenderSettings() { reset(); }
   }
@@ -79,7 +77,6 @@ namespace UnityEngine {
     public bool enabled = true;
     public string sortingLayerName = "Default";
     public Material sharedMaterial;
-    public Material material { get => sharedMaterial ?? (sharedMaterial = new Material((Shader) null)); set => sharedMaterial = value; }
     public bool isVisible { get; internal set; }
     internal override bool isEnabled => enabled;
     internal virtual bool drawable => true;
@@ -102,25 +99,11 @@ namespace UnityEngine {
   }
   public sealed class MeshFilter : Component {
     public Mesh sharedMesh;
-    public Mesh mesh { get => sharedMesh ?? (sharedMesh = new Mesh()); set => sharedMesh = value; }
   }
 
-  public class Shader : Object {
-  }
   public class Material : Object {
-    public Shader shader;
-    public Color color = Color.white;
-    public Texture mainTexture;
-    public Material(Shader shader) { this.shader = shader; }
-    public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; }
   }
   public class Mesh : Object {
-    public Vector3[] vertices = new Vector3[0];
-    public int[] triangles = new int[0];
-    public Vector2[] uv = new Vector2[0];
-    public Color[] colors = new Color[0];
-    public Bounds bounds;
-    public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors = new Color[0]; }
   }
   public class Texture : Object {
     public virtual int width { get; set; }
@@ -146,27 +129,18 @@ namespace UnityEngine {
   }
 
   public static class Gizmos {
-    public static Color color { get; set; } = Color.white;
     public static void DrawWireCube(Vector3 center, Vector3 size) { }
   }
 
   [Serializable]
   public struct Keyframe {
     public float time, value, inTangent, outTangent;
-    public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0; }
-    public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
   }
 
   /// A curve through keys, evaluated with Hermite interpolation between them.
   [Serializable]
   public class AnimationCurve {
     public Keyframe[] keys;
-    public AnimationCurve(params Keyframe[] keys) { this.keys = keys.OrderBy(k => k.time).ToArray(); }
-    public int length => keys.Length;
-    public static AnimationCurve Linear(float t0, float v0, float t1, float v1) {
-      var s = (v1 - v0) / (t1 - t0);
-      return new AnimationCurve(new Keyframe(t0, v0, 0, s), new Keyframe(t1, v1, s, 0));
-    }
     public float Evaluate(float time) {
       if (keys.Length == 0) return 0;
       if (time <= keys[0].time) return keys[0].value;
@@ -183,19 +157,17 @@ namespace UnityEngine {
 
   public sealed class AudioClip : Object {
     public float length { get; private set; }
-    public int frequency { get; private set; }
   }
 
   /// Plays clips in time: isPlaying until the clip's length has passed (or forever when looping).
   public sealed class AudioSource : Behaviour {
     public AudioClip clip;
     public float volume = 1, pitch = 1;
-    public bool loop, mute, playOnAwake = true;
+    public bool loop, playOnAwake = true;
     public Audio.AudioMixerGroup outputAudioMixerGroup;
     double startedAt = double.NaN;
     /// Every clip started on this source, in order.
     public readonly List<AudioClip> played = new List<AudioClip>();
-    public float time => isPlaying ? (float) (Time.unscaledTimeD - startedAt) : 0;
     public bool isPlaying =>
       !double.IsNaN(startedAt) && clip != null && (loop || Time.unscaledTimeD - startedAt < clip.length / Math.Max(pitch, 1e-3f));
     public void Play() { startedAt = Time.unscaledTimeD; played.Add(clip); }

@@ -37,7 +37,6 @@ namespace UnityEngine {
     public int childCount => children.Count;
     public Transform GetChild(int index) => children[index];
     public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
-    public bool hasChanged { get; set; }
 
     public void SetParent(Transform p) => SetParent(p, true);
     public void SetParent(Transform p, bool worldPositionStays) {
@@ -68,9 +67,9 @@ namespace UnityEngine {
       return t;
     }
 
-    public Vector3 localPosition { get => lp; set { lp = value; hasChanged = true; } }
-    public Quaternion localRotation { get => lr; set { lr = value.normalized; hasChanged = true; } }
-    public Vector3 localScale { get => ls; set { ls = value; hasChanged = true; } }
+    public Vector3 localPosition { get => lp; set => lp = value; }
+    public Quaternion localRotation { get => lr; set => lr = value.normalized; }
+    public Vector3 localScale { get => ls; set => ls = value; }
     public Vector3 localEulerAngles { get => lr.eulerAngles; set => localRotation = Quaternion.Euler(value); }
     public Vector3 position {
       get => _parent == null ? lp : _parent.TransformPoint(lp);
@@ -82,9 +81,7 @@ namespace UnityEngine {
     }
     public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
     public Vector3 lossyScale => _parent == null ? ls : Vector3.Scale(_parent.lossyScale, ls);
-    public Vector3 right { get => rotation * Vector3.right; set => rotation = fromTo(Vector3.right, value) * rotation; }
     public Vector3 up { get => rotation * Vector3.up; set => rotation = fromTo(Vector3.up, value) * rotation; }
-    public Vector3 forward => rotation * Vector3.forward;
     Quaternion fromTo(Vector3 from, Vector3 to) {
       var cur = rotation * from;
       var axis = Vector3.Cross(cur, to);
@@ -95,35 +92,22 @@ namespace UnityEngine {
       var local = lr * Vector3.Scale(ls, p) + lp;
       return _parent == null ? local : _parent.TransformPoint(local);
     }
-    public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
     public Vector3 InverseTransformPoint(Vector3 p) {
       var inParent = _parent == null ? p : _parent.InverseTransformPoint(p);
       var v = Quaternion.Inverse(lr) * (inParent - lp);
       return new Vector3(div(v.x, ls.x), div(v.y, ls.y), div(v.z, ls.z));
     }
-    public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
-    public void Translate(Vector3 t, Space relativeTo = Space.Self) =>
-      position += relativeTo == Space.World ? t : TransformDirection(t);
-    public void Translate(float x, float y, float z, Space relativeTo = Space.Self) => Translate(new Vector3(x, y, z), relativeTo);
     public void Rotate(Vector3 euler, Space relativeTo = Space.Self) {
       var q = Quaternion.Euler(euler);
       if (relativeTo == Space.Self) localRotation = lr * q;
       else rotation = q * rotation;
     }
     public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Rotate(new Vector3(x, y, z), relativeTo);
-    public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) {
-      if (relativeTo == Space.Self) localRotation = lr * Quaternion.AngleAxis(angle, axis);
-      else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-    }
-    public void LookAt(Vector3 worldPosition) => forwardTo(worldPosition - position);
-    public void LookAt(Transform target) => LookAt(target.position);
-    void forwardTo(Vector3 dir) { var f = forward; var axis = Vector3.Cross(f, dir); if (axis.sqrMagnitude > 1e-12f) rotation = Quaternion.AngleAxis(Vector3.Angle(f, dir), axis) * rotation; }
   }
 
   /// A transform with a rect: its size comes from the parent rect, the anchors and sizeDelta.
   public sealed class RectTransform : Transform {
-    public enum Axis { Horizontal, Vertical }
     Vector2 _anchorMin = new Vector2(0.5f, 0.5f), _anchorMax = new Vector2(0.5f, 0.5f), _sizeDelta = new Vector2(100, 100);
     public Vector2 pivot = new Vector2(0.5f, 0.5f);
 

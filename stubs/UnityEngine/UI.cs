@@ -6,12 +6,9 @@ using UnityEngine.EventSystems;
 namespace UnityEngine {
   [RequireComponent(typeof(RectTransform))]
   public sealed class Canvas : Behaviour {
-    public float scaleFactor = 1;
-    public string sortingLayerName = "Default";
   }
   public sealed class CanvasGroup : Behaviour {
-    public float alpha = 1;
-    public bool interactable = true, blocksRaycasts = true, ignoreParentGroups;
+    public bool interactable = true, ignoreParentGroups;
   }
 }
 
@@ -36,18 +33,14 @@ namespace UnityEngine.UI {
   public abstract class Graphic : UIBehaviour {
     [SerializeField] protected Color m_Color = Color.white;
     public virtual Color color { get => m_Color; set { if (m_Color == value) return; m_Color = value; SetVerticesDirty(); } }
-    public Material material;
     /// Counts the times the geometry was marked for rebuilding.
     public int verticesDirtied { get; private set; }
-    public Canvas canvas => GetComponentInParent<Canvas>();
     public virtual void SetVerticesDirty() => verticesDirtied++;
   }
   public abstract class MaskableGraphic : Graphic {
   }
   public class Image : MaskableGraphic {
-    public enum Type { Simple, Sliced, Tiled, Filled }
     public Sprite sprite;
-    public Type type;
   }
   public class Text : MaskableGraphic {
     [SerializeField] protected string m_Text = "";
@@ -66,7 +59,6 @@ namespace UnityEngine.UI {
     }
   }
   public class InputField : Selectable, IPointerClickHandler {
-    [Serializable] public class SubmitEvent : UnityEvent<string> { }
     [Serializable] public class OnChangeEvent : UnityEvent<string> { }
     public Text textComponent;
     public Graphic placeholder;
@@ -92,9 +84,6 @@ namespace UnityEngine.UI {
   }
   public class ScrollRect : UIBehaviour {
     [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
-    public RectTransform content, viewport;
-    public bool horizontal = true, vertical = true, inertia = true;
-    public Vector2 velocity;
     public ScrollRectEvent onValueChanged = new ScrollRectEvent();
     [SerializeField] Vector2 m_NormalizedPosition;
     public Vector2 normalizedPosition { get => m_NormalizedPosition; set { m_NormalizedPosition = value; onValueChanged.Invoke(value); } }

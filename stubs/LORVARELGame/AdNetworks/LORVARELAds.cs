@@ -1,5 +1,4 @@
-// Stand-in for the outside library's ads front: banner and rewarded video, requests recorded, availability set by the caller.
-using System.Collections.Generic;
+// Stand-in for the outside library's ads front: banner and rewarded video, availability set by the caller.
 using com.beltelor.LORVARELLib.dispose;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
@@ -12,8 +11,6 @@ namespace com.beltelor.LORVARELGame.AdNetworks {
     public readonly IRxRef<OperationMode> mode = RxRef.a(OperationMode.ON);
     readonly IRxRef<Option<AdNetwork>> _bannerShowing = RxRef.a(F.none<AdNetwork>());
     public readonly IRxRef<bool> rewardedAvailable = RxRef.a(false);
-    /// Every request in the order asked, e.g. "showBanner", "hideBanner", "showRewarded".
-    public readonly List<string> requests = new List<string>();
 
     public IRxVal<Option<AdNetwork>> bannerShowing => _bannerShowing;
     public IRxVal<bool> rewardedAdAvailable => rewardedAvailable;
@@ -25,12 +22,10 @@ namespace com.beltelor.LORVARELGame.AdNetworks {
     }
 
     public void showBanner(AdNetwork network) {
-      requests.Add("showBanner");
       if (mode.value == OperationMode.ON) _bannerShowing.value = network.some();
     }
 
     public void hideBanner() {
-      requests.Add("hideBanner");
       _bannerShowing.value = F.none<AdNetwork>();
     }
   }

@@ -1,4 +1,4 @@
-// Stand-in for the outside library's local notifications: scheduled ones are kept in memory.
+// Stand-in for the outside library's local notifications: the instance the game creates at start (nothing is scheduled).
 
 namespace com.beltelor.LORVARELGame.LocalNotifications {
   public class LocalNotifications {

@@ -10,7 +10,6 @@ namespace com.beltelor.LORVARELGame.Services {
   public class BillingStandIn : ITLPIAB, ITLPSupportedIAB {
     readonly Dictionary<string, IAPState> states = new Dictionary<string, IAPState>();
     readonly HashSet<string> paid = new HashSet<string>();
-    public readonly List<string> purchaseRequests = new List<string>();
     public int restoreRequests;
 
     public IAP.Store store { get; }
@@ -37,7 +36,6 @@ namespace com.beltelor.LORVARELGame.Services {
     }
 
     public Future<Option<LORVARELPurchase>> purchase(IAP iap) {
-      purchaseRequests.Add(iap.uniqueId);
       if (!paid.Contains(iap.uniqueId)) return Future.successful(F.none<LORVARELPurchase>());
       var p = new LORVARELPurchase(iap, () => consume(iap));
       getState(iap).purchased.value = p.some();

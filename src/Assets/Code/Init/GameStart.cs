@@ -53,12 +53,9 @@ namespace Assets.Code.Init {
     [TextArea] public string configJson = "";
 
     public readonly StageReporting<InitStageName> stageReporting = new StageReporting<InitStageName>();
-    public readonly Timing timing = new Timing();
     public readonly LORVARELAnalytics analytics = new LORVARELAnalytics();
-    public readonly IRxRef<bool> unlockedAll = RxRef.a(false);
     public BillingStandIn billing { get; private set; }
     public LORVARELAds ads { get; private set; }
-    public Option<GameConfigCommon> config { get; private set; }
     public ModelsInitPart models { get; private set; }
 
     void Start() { StartCoroutine(init()); }
@@ -76,8 +73,7 @@ namespace Assets.Code.Init {
       stageReporting.report(InitStageName.ParsingGameConfig);
       var parsed = Config.parse(configJson, GameConfigCommon.parser);
       foreach (var error in parsed.leftValue) Log.d.error($"Game config: {error}");
-      config = parsed.rightValue;
-      foreach (var c in config) Application.targetFrameRate = c.targetFPS;
+      foreach (var c in parsed.rightValue) Application.targetFrameRate = c.targetFPS;
 
       stageReporting.report(InitStageName.InitLORVARELGame);
       billing = new BillingStandIn(
@@ -102,7 +98,7 @@ namespace Assets.Code.Init {
       });
 
       stageReporting.report(InitStageName.ModelsInit);
-      models = new ModelsInitPart(gameData, F.some<IAPStateProvider>(billing), analytics, timing);
+      models = new ModelsInitPart(gameData, F.some<IAPStateProvider>(billing), analytics, new Timing());
       yield return null;
 
       stageReporting.report(InitStageName.BatchInit);
@@ -117,7 +113,7 @@ namespace Assets.Code.Init {
         stageReporting, gameData, screens, F.some<ITLPIAB>(billing), F.opt(rateUs),
         additionalButtonsPanel, background, noAds, isLevelTestMode, offerwall, menuTerrain, backgroundAudio,
         unlockScreens.ToImmutableArray(), unlockScreens.Cast<IHasBuyWholeGameButton>().ToImmutableArray(),
-        unlockedAll, models, analytics, dialogFactory, noAdsDisabled, greedyGame.mainLogoF, greedyGame.some(),
+        RxRef.a(false), models, analytics, dialogFactory, noAdsDisabled, greedyGame.mainLogoF, greedyGame.some(),
         F.left<IDelayedInitSubsystem<LORVARELAds>, Option<IBeltarixApi>>(adsSubsystem), lorvarelConfig
       );
     }

@@ -177,10 +177,6 @@ namespace Assets.Code.Init {
         else sc.backTo(screens.worldSelect);
       }
       else if (e is StartScreenBack) Application.Quit();
-      else if (e is ScreenEventWorldUnlocked) {
-        screens.worldSelect.refresh();
-        screens.worldSelect.centerAtWorld(((ScreenEventWorldUnlocked) e).worldNr);
-      }
     }
 
     /// <summary>

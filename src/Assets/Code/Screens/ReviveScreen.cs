@@ -3,16 +3,15 @@ using com.beltelor.LORVARELLib.Components;
 
 namespace Assets.Code.Screens {
   /// <summary>
-  /// Offered when the car is lost: revive by ad or by coins, or give up.
+  /// Offered when the car is lost: revive by ad, or give up.
   /// </summary>
   public class ReviveScreen : Screen {
-    public UIClickForwarder reviveByAd, reviveByCoins, cancel;
+    public UIClickForwarder reviveByAd, cancel;
 
     public override bool recordInHistory => false;
 
     protected override void init() {
       reviveByAd.onClick.subscribe(gameObject, _ => eventStream.push(new ScreenEventRevive(ScreenEventRevive.ReviveType.AD)));
-      reviveByCoins.onClick.subscribe(gameObject, _ => eventStream.push(new ScreenEventRevive(ScreenEventRevive.ReviveType.COINS)));
       cancel.onClick.subscribe(gameObject, _ => eventStream.push(ScreenEventCancelRevive.instance));
     }
 

@@ -3,15 +3,12 @@ using UnityEngine;
 namespace Assets.modules.legacy_block_bar
 {
     /// <summary>
-    /// One segment of a BlockBar; the bar turns it on or off.
+    /// One segment of a BlockBar, turned on or off by setOn.
     /// </summary>
     public class BlockBarElement : MonoBehaviour
     {
-        public bool isOn { get; private set; }
-
         public void setOn(bool on)
         {
-            isOn = on;
             if (on) activate();
             else deactivate();
         }

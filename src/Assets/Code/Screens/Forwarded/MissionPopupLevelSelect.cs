@@ -1,11 +1,8 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Assets.Code.Screens.Forwarded {
   /// <summary>
   /// The current mission's popup on the level select screen.
   /// </summary>
-  public class MissionPopupLevelSelect : MonoBehaviour {
-    public Text description;
-  }
+  public class MissionPopupLevelSelect : MonoBehaviour {}
 }
