@@ -23,7 +23,6 @@ namespace UnityEngine.EventSystems {
     protected virtual void OnValidate() { }
     protected virtual void Reset() { }
     protected virtual void OnRectTransformDimensionsChange() { }
-    protected virtual void OnTransformParentChanged() { }
     public virtual bool IsActive() => isActiveAndEnabled;
   }
 }
