@@ -30,14 +30,18 @@ public static class StartScene {
 
   /// <summary>
   /// Builds the scene and returns its start component; the first frame starts the game.
+  /// What lives across level loads sits under the start component's object, which the game keeps;
+  /// the screens are a root of their own, which the screens part keeps.
   /// Prefabs and assets sit under an inactive object, as they are not in a scene.
   /// </summary>
   public static GameStart build() {
-    var assets = node("Assets", null).transform;
-    assets.gameObject.SetActive(false);
-    var canvas = node("Canvas", null).transform;
-    node("Main Camera", null).AddComponent<Camera>().tag = "MainCamera";
+    Application.platform = RuntimePlatform.Android; // as a phone reports it
     var start = add<GameStart>("Game start", null);
+    var kept = start.transform;
+    var assets = node("Assets", kept).transform;
+    assets.gameObject.SetActive(false);
+    var canvas = node("Canvas", kept).transform;
+    node("Main Camera", kept).AddComponent<Camera>().tag = "MainCamera";
 
     var data = start.gameData;
     data.availableCars = ScriptableObject.CreateInstance<CarsGroup>();
@@ -72,14 +76,14 @@ public static class StartScene {
     };
     currency.shopScreen = shop(assets, currency.buyCoinsPacks.Count);
 
-    start.screens = screens(canvas, assets);
+    start.screens = screens(assets);
     start.configJson = config;
     start.additionalButtonsPanel = add<RectTransform>("Additional buttons", canvas);
-    start.background = add<SpriteRenderer>("Background", null);
+    start.background = add<SpriteRenderer>("Background", kept);
     start.noAds = button("No ads", canvas);
-    start.menuTerrain = add<Ferr2DT_PathTerrain>("Menu terrain", null);
+    start.menuTerrain = add<Ferr2DT_PathTerrain>("Menu terrain", kept);
     start.menuTerrain.gameObject.SetActive(false);
-    start.backgroundAudio = add<AudioSource>("Music", null);
+    start.backgroundAudio = add<AudioSource>("Music", kept);
     start.dialogPrefab = dialog(assets);
     start.dialogsParent = node("Dialogs", canvas).transform;
     start.greedyGameTexture = new Texture2D(4, 4);
@@ -94,8 +98,8 @@ public static class StartScene {
   /// <summary>
   /// The menu screens, saved hidden: the game shows them.
   /// </summary>
-  static ScreensBinding screens(Transform canvas, Transform assets) {
-    var s = add<ScreensBinding>("Screens", canvas);
+  static ScreensBinding screens(Transform assets) {
+    var s = add<ScreensBinding>("Screens", null);
     var t = s.transform;
     s.background = node("Menu background", t);
 

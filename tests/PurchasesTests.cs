@@ -138,12 +138,12 @@ namespace Tests {
       Engine.click(game.dialogsParent.GetComponentInChildren<DialogBinding>().get<GameObject>("button1"));
       Assert.Empty(dialogs(game));
 
-      game.billing.markPaid(game.gameData.currencyModule.buyCoinsPacks[0].iap);
+      game.billing.get.markPaid(game.gameData.currencyModule.buyCoinsPacks[0].iap);
       Engine.click(pack);
       Assert.Contains("Buy_Coins_PackA", a.flurry.names);
       Assert.Equal(2, a.beltarix.names.Count(n => n == "Store_IAP"));
-      Assert.Equal(OperationMode.OFF, game.ads.mode.value);
       Engine.runFor(1.1f);
+      Assert.Equal(OperationMode.OFF, game.ads.mode.value);
       Assert.Equal("100", coinsView.get<Text>("amount").text);
       Assert.Equal(new[] { "You received 100 coins!" }, dialogs(game));
       Engine.click(game.dialogsParent.GetComponentInChildren<DialogBinding>().get<GameObject>("button1"));

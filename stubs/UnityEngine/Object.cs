@@ -29,7 +29,8 @@ namespace UnityEngine {
     public static void Destroy(Object obj, float t = 0) { if (obj) Engine.destroyLater(obj, t); }
     public static void DontDestroyOnLoad(Object target) {
       var go = target as GameObject ?? (target as Component)?.gameObject;
-      if (go) go.transform.root.gameObject.keepOnLoad = true;
+      if (go && go.transform.parent) Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
+      else if (go) go.keepOnLoad = true;
     }
 
     public static T Instantiate<T>(T original) where T : Object => (T) Instantiate((Object) original);

@@ -38,13 +38,16 @@ namespace com.beltelor.LORVARELGame.Services {
     public Future<Option<LORVARELPurchase>> purchase(IAP iap) {
       if (!paid.Contains(iap.uniqueId)) return Future.successful(F.none<LORVARELPurchase>());
       var p = new LORVARELPurchase(iap, () => consume(iap));
-      getState(iap).purchased.value = p.some();
+      report(iap, p.some());
       return Future.successful(p.some());
     }
 
+    /// As a store does, the owned state reaches the listener after the purchase is answered: on the next frame.
+    void report(IAP iap, Option<LORVARELPurchase> owned) => ASync.NextFrame(() => getState(iap).purchased.value = owned);
+
     Future<Option<string>> consume(IAP iap) {
       paid.Remove(iap.uniqueId);
-      getState(iap).purchased.value = F.none<LORVARELPurchase>();
+      report(iap, F.none<LORVARELPurchase>());
       return Future.successful(F.none<string>());
     }
 

@@ -12,6 +12,7 @@ using com.beltelor.LORVARELGame.Analytics;
 using com.beltelor.LORVARELGame.beltarix;
 using com.beltelor.LORVARELGame.Configuration;
 using com.beltelor.LORVARELGame.Init;
+using com.beltelor.LORVARELGame.Purchases;
 using com.beltelor.LORVARELGame.Services;
 using com.beltelor.LORVARELGame.tlpiab;
 using com.beltelor.LORVARELLib.Components;
@@ -48,17 +49,29 @@ namespace Assets.Code.Init {
     public Texture2D greedyGameTexture;
     public string googlePlayPublicKey = "";
     /// <summary>
+    /// Starts the game with the TD ads service (which has the offerwall) instead of the delayed ads.
+    /// </summary>
+    public bool beltarixAds;
+    /// <summary>
     /// The remote config document (GameConfigCommon).
     /// </summary>
     [TextArea] public string configJson = "";
 
     public readonly StageReporting<InitStageName> stageReporting = new StageReporting<InitStageName>();
     public readonly LORVARELAnalytics analytics = new LORVARELAnalytics();
-    public BillingStandIn billing { get; private set; }
+    /// <summary>
+    /// None where the platform has no billing.
+    /// </summary>
+    public Option<BillingStandIn> billing { get; private set; }
     public LORVARELAds ads { get; private set; }
+    public BeltarixApiStandIn beltarix { get; private set; }
     public ModelsInitPart models { get; private set; }
 
-    void Start() { StartCoroutine(init()); }
+    void Start() {
+      // Lives across level loads, with the objects placed under it.
+      DontDestroyOnLoad(gameObject);
+      StartCoroutine(init());
+    }
 
     void OnApplicationPause(bool paused) { if (paused) DrasatorAnalytics.appAbandoned(); }
     void OnApplicationQuit() { DrasatorAnalytics.appAbandoned(); }
@@ -76,29 +89,27 @@ namespace Assets.Code.Init {
       foreach (var c in parsed.rightValue) Application.targetFrameRate = c.targetFPS;
 
       stageReporting.report(InitStageName.InitLORVARELGame);
-      billing = new BillingStandIn(
-        Application.platform == RuntimePlatform.IPhonePlayer
-          ? new TLPIAB.InitData(TLPIAB.IOSInitData.instance)
-          : new TLPIAB.InitData(new TLPIAB.AndroidInitData(googlePlayPublicKey))
-      );
+      billing = PurchasesInitPart.iabOptions(new IAP.Store(IAP.StoreKind.GooglePlay, googlePlayPublicKey))
+        .map(data => new BillingStandIn(data));
 
       stageReporting.report(InitStageName.MiscInit);
       var dialogFactory = new DialogFactory(dialogPrefab, dialogsParent);
-      var textures = greedyGameValues.floatUnitIDs
-        .Concat(greedyGameValues.mainLogoUnitId.map(id => id.value))
-        .Where(id => !string.IsNullOrEmpty(id)).Distinct()
-        .ToDictionary(id => id, _ => greedyGameTexture);
+      var v = greedyGameValues;
+      var textures = v.floatUnitIDs
+        .Concat(v.mainLogoUnitId.map(id => id.value))
+        .Concat(v.billboardNativeUnitIds.Concat(v.coinNativeUnitIds).Concat(v.finishFlagNativeUnitIds).Select(id => id.value))
+        .Distinct().ToDictionary(id => id, _ => greedyGameTexture);
       var greedyGame = new GreedyGameLORVARELManager(
         new GreedyGameInstance(new FakeGreedyGameAgent(Future.successful(textures))), greedyGameValues
       );
       Promise<Unit> noAdsDisabledP;
       var noAdsDisabled = Future<Unit>.async(out noAdsDisabledP);
-      billing.getState(gameData.gameIAPs.noAds).isPurchased.subscribe(gameObject, p => {
+      foreach (var b in billing) b.getState(gameData.gameIAPs.noAds).isPurchased.subscribe(gameObject, p => {
         if (p.isSome) noAdsDisabledP.tryComplete(F.unit);
       });
 
       stageReporting.report(InitStageName.ModelsInit);
-      models = new ModelsInitPart(gameData, F.some<IAPStateProvider>(billing), analytics, new Timing());
+      models = new ModelsInitPart(gameData, billing.map(b => (IAPStateProvider) b), analytics, new Timing());
       yield return null;
 
       stageReporting.report(InitStageName.BatchInit);
@@ -106,15 +117,20 @@ namespace Assets.Code.Init {
 
       stageReporting.report(InitStageName.LORVARELAdsInit);
       var adsSubsystem = new DelayedInitSubsystem<LORVARELAds>();
-      ads = new LORVARELAds();
-      adsSubsystem.complete(ads);
+      if (beltarixAds) beltarix = new BeltarixApiStandIn();
+      else {
+        ads = new LORVARELAds();
+        adsSubsystem.complete(ads);
+      }
 
       yield return MainControllerDrasator.init(
-        stageReporting, gameData, screens, F.some<ITLPIAB>(billing), F.opt(rateUs),
+        stageReporting, gameData, screens, billing.map(b => (ITLPIAB) b), F.opt(rateUs),
         additionalButtonsPanel, background, noAds, isLevelTestMode, offerwall, menuTerrain, backgroundAudio,
         unlockScreens.ToImmutableArray(), unlockScreens.Cast<IHasBuyWholeGameButton>().ToImmutableArray(),
         RxRef.a(false), models, analytics, dialogFactory, noAdsDisabled, greedyGame.mainLogoF, greedyGame.some(),
-        F.left<IDelayedInitSubsystem<LORVARELAds>, Option<IBeltarixApi>>(adsSubsystem), lorvarelConfig
+        beltarixAds
+          ? F.right<IDelayedInitSubsystem<LORVARELAds>, Option<IBeltarixApi>>(F.some<IBeltarixApi>(beltarix))
+          : F.left<IDelayedInitSubsystem<LORVARELAds>, Option<IBeltarixApi>>(adsSubsystem), lorvarelConfig
       );
     }
   }

@@ -83,8 +83,8 @@ namespace Assets.Code.Init {
         }
         screens.worldSelect.disableNoAds();
       });
-      // The no-ads button stays hidden unless billing is supported. Its click handler is only
-      // attached in onBillingSupported.
+      // The no-ads button stays hidden unless billing is supported. It is shown, and its click
+      // handler attached, in onBillingSupported.
       noAds.gameObject.SetActive(false);
       foreach (var lorvarelIab in lorvarelIabOpt) {
         lorvarelIab.billingSupported.onComplete(supportedOpt => {
@@ -123,6 +123,7 @@ namespace Assets.Code.Init {
         screen.buyAllContent.onClick.subscribe(tracker, _ => buyAllClicked(iab));
       }
 
+      noAds.gameObject.SetActive(true);
       noAds.onClick.subscribe(tracker, _ => {
         analytics.report(new AE_UIButtonClick("No-ads-button"));
         buyNoAds(iab, useParentalGate, analytics, sc, iaps, screens, dialogFactory);

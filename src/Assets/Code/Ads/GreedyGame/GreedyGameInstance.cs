@@ -112,6 +112,9 @@ namespace Assets.Code.Ads.GreedyGame {
         fetchAndSetFloatUnit(
           values.floatUnitIdFinish, global::Code.Ads.GreedyGame.GreedyGameFloatUnitLevelFinish.fetched, gg.agent
         );
+        fetchTextures(gg.agent.getNativeUnitTexture, values.billboardNativeUnitIds, billboardRef);
+        fetchTextures(gg.agent.getNativeUnitTexture, values.coinNativeUnitIds, coinRef);
+        fetchTextures(gg.agent.getNativeUnitTexture, values.finishFlagNativeUnitIds, finishFlagRef);
       });
 
       // Waits for both the configured id and availability. Only the id is kept, and then the logo
