@@ -163,14 +163,14 @@ namespace Tests {
         setEnum(go.AddComponent<Callback_CodeEvent>(), "_invokeOn", invokeOn).set("_onEvent", evts(h));
       var manager = go.AddComponent<FunTweenManager>();
       manager.timeline = new[] {
-        new FunTweenManager.Entry(0.5f, callback(both, 0)),
-        new FunTweenManager.Entry(0.5f, callback(forward, 1)),
+        new FunTweenManager.Entry(0.25f, callback(both, 0)),
+        new FunTweenManager.Entry(0.25f, callback(forward, 1)),
         new FunTweenManager.Entry(1f, callback(backward, 2)),
       };
       CodeEvent control(FunTweenManager.Action action) =>
         go.AddComponent<CodeEventControlFunTween>().set("_manager", manager).set("_action", action);
       control(FunTweenManager.Action.PlayForwards).onEvent();
-      Engine.runFor(0.4f);
+      Engine.runFor(0.2f);
       Assert.Equal((0, 0, 0), (forward.n, backward.n, both.n));
       Engine.runFor(0.8f);
       Assert.Equal((1, 0, 1), (forward.n, backward.n, both.n));

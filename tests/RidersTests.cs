@@ -47,14 +47,14 @@ namespace Tests {
       driveToSpotAndActivate(r);
       RaceScene.runUntil(() => ev.canAdvance);
       Engine.frame();
-      Assert.Equal(12, r.car.body.position.x, 0.5);
-      Assert.Equal(14, fensania.position.x, 0.5);
-      Assert.Equal(16, GameObject.Find("Patlu(Clone)").transform.position.x, 0.5);
+      Assert.Equal(12, r.car.body.position.x, 0.001);
+      Assert.Equal(new Vector3(14, 0), fensania.position);
+      Assert.Equal(new Vector3(16, 0), GameObject.Find("Patlu(Clone)").transform.position);
       Assert.True(r.ui.actionButton.activeSelf);
       Assert.Equal(1, Time.timeScale);
 
       Engine.runFor(2);
-      Assert.Equal(14, fensania.position.x, 0.5);
+      Assert.Equal(new Vector3(14, 0), fensania.position);
       Engine.click(r.ui.actionButton);
       RaceScene.runUntil(() => fensania.position.x > 17.9f);
       Assert.Equal(0, coins);
@@ -81,7 +81,7 @@ namespace Tests {
       driveToSpotAndActivate(r);
       var furthest = 0f;
       RaceScene.runUntil(() => { furthest = Mathf.Max(furthest, fensania.position.x); return r.ps.controlsActive; });
-      Assert.Equal(18, furthest, 0.5);
+      Assert.Equal(18, furthest, 0.001);
       Assert.True(timed.canceled);
       Assert.Equal(2, timed.step);
       Assert.Equal(0, coins);
@@ -92,7 +92,7 @@ namespace Tests {
       cancelled.cancelEvent();
       RaceScene.runUntil(() => { furthest = Mathf.Max(furthest, fensania.position.x); return r.ps.controlsActive; });
       Assert.True(Time.time - start < 3);
-      Assert.Equal(44, furthest, 0.5);
+      Assert.Equal(44, furthest, 0.001);
       Assert.Equal(0, coins);
       Assert.False(r.ui.actionButton.activeSelf);
       RaceTests.noExceptions();

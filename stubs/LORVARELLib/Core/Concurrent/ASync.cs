@@ -69,8 +69,9 @@ namespace com.beltelor.LORVARELLib.Concurrent {
       var length = duration.seconds;
       while (true) {
         var elapsed = timeScale.now() - start;
-        if (elapsed >= length) yield break;
-        yield return new Percentage(elapsed / length);
+        var done = elapsed >= length;
+        yield return new Percentage(done ? 1 : elapsed / length);
+        if (done) yield break;
       }
     }
     IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

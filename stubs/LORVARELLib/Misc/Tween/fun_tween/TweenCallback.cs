@@ -12,11 +12,11 @@ namespace com.beltelor.LORVARELLib.Tween.fun_tween {
 
     public TweenCallback(Act<Event> callback) { this.callback = callback; }
 
-    /// Times are relative to the callback's point: it runs when the time reaches or crosses 0.
+    /// Times are relative to the callback's point: it runs when the time leaves or crosses 0, so a
+    /// step that ends on the point does not run it and the next one does.
     public void setRelativeTimePassed(float previousTimePassed, float timePassed) {
-      if (previousTimePassed == timePassed) return;
       var forwards = timePassed > previousTimePassed;
-      if (forwards ? previousTimePassed <= 0 && timePassed >= 0 : previousTimePassed >= 0 && timePassed <= 0)
+      if (forwards ? previousTimePassed <= 0 && timePassed > 0 : previousTimePassed >= 0 && timePassed < 0)
         callback(new Event(forwards));
     }
   }
