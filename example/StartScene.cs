@@ -138,7 +138,7 @@ public static class StartScene {
     s.levelSelect.set("worldScreens", new[] { levels });
 
     s.levelFinished = screen<LevelFinishedScreenForwarder>("Level finished", t);
-    var fin = add<LevelFinishedScreen>("Finished", assets);
+    var fin = add<LevelFinishedScreenNoCoins>("Finished", assets);
     var ft = fin.transform;
     fin.title = text("Title", ft); fin.timeText = text("Time", ft); fin.coinsText = text("Coins", ft); fin.worldUnlockedText = text("World unlocked", ft);
     fin.buttons = node("Buttons", ft);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Assets.Code;
 using Assets.Code.Cars;
 using Assets.Code.Endless;
+using Assets.Code.Init;
 using Assets.Code.Models;
 using Assets.Code.Screens;
 using Assets.Code.Screens.Events;
@@ -12,6 +13,7 @@ using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
 using Spine.Unity;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using WorldLevelId = Assets.Code.Endless.PlayerMissions.WorldLevelId;
 
@@ -27,7 +29,7 @@ namespace Tests {
     public readonly PlayScreen ps;
     public readonly GameCoinsModel coins = new GameCoinsModel(RxRef.a(0));
     public readonly FensaniaPatluAnims anims = new FensaniaPatluAnims();
-    public readonly GameObject level;
+    public GameObject level;
     readonly Car carPrefab;
     readonly WorldBinding world;
 
@@ -48,18 +50,18 @@ namespace Tests {
       return go;
     }
 
-    public RaceScene(float finishX = 60) {
+    /// <summary>
+    /// A race on its own play screen; or, given the game, its first world made raceable: the prefabs under the game's
+    /// kept assets, and each level scene built as it loads.
+    /// </summary>
+    public RaceScene(float finishX = 60, GameStart game = null) {
       Physics2D.gravity = Vector2.zero;
-      level = at("Level", 0);
-      level.AddComponent<Level>().worldBindingLp = ScriptableObject.CreateInstance<WorldBindingLevelPart>();
-      at("Start Position", 0, 0, level);
-      trigger(at("Finish", finishX, 0, level), 2, 40);
-      var part = at("Part", 0).AddComponent<LevelPart>();
-      part.playerStartPos = at("Part start", 0, 0, part.gameObject).transform;
-      part.endPos = at("Part end", 100, 0, part.gameObject).transform;
-      at("Endless", 0).AddComponent<EndlessLevel>().levels = new[] { part };
+      var prefabs = game ? game.transform.Find("Assets").gameObject : null;
+      if (game) SceneManager.sceneLoaded += (scene, _) => { if (game) level = buildLevel(finishX); };
+      else level = buildLevel(finishX);
 
-      var body = at("Car", 0, 1000);
+      var body = at("Car", 0, 1000, prefabs);
+      body.layer = (int) SRLayers.Body;
       body.AddComponent<BoxCollider2D>();
       body.AddComponent<Rigidbody2D>();
       carPrefab = body.AddComponent<Car>();
@@ -72,30 +74,52 @@ namespace Tests {
       seats.fensaniaPosition = at("Seat F", -1, 1001, sprites).transform;
       seats.patluPosition = at("Seat P", 1, 1001, sprites).transform;
 
-      anims.fensania = rider("Fensania");
-      anims.patlu = rider("Patlu");
+      anims.fensania = rider("Fensania", prefabs);
+      anims.patlu = rider("Patlu", prefabs);
 
-      var uiPrefab = at("PlayUI", 0).AddComponent<DrasatorPlayUI>();
+      var uiPrefab = at("PlayUI", 0, 0, prefabs).AddComponent<DrasatorPlayUI>();
       uiPrefab.restartButton = at("Restart", 0, 0, uiPrefab.gameObject);
       uiPrefab.homeButton = at("Home", 0, 0, uiPrefab.gameObject);
       uiPrefab.actionButton = at("Action", 0, 0, uiPrefab.gameObject);
       uiPrefab.skipButton = at("Skip", 0, 0, uiPrefab.gameObject);
       uiPrefab.boostButton = at("Boost", 0, 0, uiPrefab.gameObject);
-      world = at("World", 0).AddComponent<WorldBinding>();
+      var puzzle = uiPrefab.puzzlePickUp = at("Puzzle", 0, 0, uiPrefab.gameObject).AddComponent<PuzzlePickUp>();
+      puzzle.partView = puzzle.gameObject.AddComponent<MeshFilter>();
+      puzzle.partRenderer = puzzle.gameObject.AddComponent<MeshRenderer>();
+      world = game ? game.gameData.worlds[0] : at("World", 0).AddComponent<WorldBinding>();
       world.playUIPrefab = uiPrefab;
 
-      ps = at("PlayScreen", 0).AddComponent<PlayScreen>();
+      ps = game ? game.screens.play : at("PlayScreen", 0).AddComponent<PlayScreen>();
+      ps.set("timeDistanceText", at("Time", 0, 0, ps.gameObject).AddComponent<Text>())
+        .set("timeDistanceLetter", at("Letter", 0, 0, ps.gameObject).AddComponent<Text>())
+        .set("coinPrefab", at("Coin prefab", 0, -500, prefabs));
+      if (game) {
+        world.carPrefab = carPrefab; world.riders = anims;
+        world.drasatorEventClickedSound = ScriptableObject.CreateInstance<SoundInfo>();
+        return;
+      }
       ps.camera = Kit.make<Camera>("Camera");
       ps.camera.tag = "MainCamera";
-      ps.set("timeDistanceText", Kit.make<Text>("Time")).set("timeDistanceLetter", Kit.make<Text>("Letter"))
-        .set("coinPrefab", at("Coin prefab", 0, -500));
       var sc = new ScreenController(at("Background", 0));
       sc.eventStream.subscribe(events.Add);
       ps.bind(sc, RxRef.a<WorldModel>(null), new LORVARELAnalytics(), RxRef.a(DrasatorPlayUI.BoostType.NONE), null, _ => { });
     }
 
-    static DrasatorAnimations rider(string name) {
-      var go = new GameObject(name);
+    /// <summary>A level scene's objects: "Level" with its start and finish, and an EndlessLevel with one part.</summary>
+    public static GameObject buildLevel(float finishX) {
+      var level = at("Level", 0);
+      level.AddComponent<Level>().worldBindingLp = ScriptableObject.CreateInstance<WorldBindingLevelPart>();
+      at("Start Position", 0, 0, level);
+      trigger(at("Finish", finishX, 0, level), 2, 40);
+      var part = at("Part", 0).AddComponent<LevelPart>();
+      part.playerStartPos = at("Part start", 0, 0, part.gameObject).transform;
+      part.endPos = at("Part end", 100, 0, part.gameObject).transform;
+      at("Endless", 0).AddComponent<EndlessLevel>().levels = new[] { part };
+      return level;
+    }
+
+    static DrasatorAnimations rider(string name, GameObject parent) {
+      var go = at(name, 0, 0, parent);
       go.SetActive(false);
       var a = go.AddComponent<DrasatorAnimations>();
       a.animation = go.AddComponent<SkeletonAnimation>();
@@ -118,6 +142,16 @@ namespace Tests {
     }
 
     public RaceScene init() => init(F.none<MissionDataWithDesc>());
+
+    /// <summary>From the game's start screen, as a pointer would: start, the first world, next, its first level, loaded.</summary>
+    public static void playFirstLevel(GameStart game) {
+      var s = game.screens;
+      Engine.click(s.start.start.gameObject);
+      Engine.click(s.worldSelect.GetComponentsInChildren<WorldButton>()[0].gameObject);
+      Engine.click(s.carSelect.next.gameObject);
+      Engine.click(s.levelSelect.currentScreen.levelSelectPanel.levelButtons[0]);
+      Engine.frame();
+    }
 
     /// <summary>Runs at least one frame, then frames until the condition holds or the seconds run out.</summary>
     public static void runUntil(System.Func<bool> done, float seconds = 20) {

@@ -8,6 +8,8 @@ using Assets.Code.Bindings;
 using Assets.Code.Models;
 using Assets.Code.Screens.Forwarded;
 using Assets.Code.Utils;
+using Assets.Code.Modules.Puzzle;
+using Assets.modules.code_events.Events;
 using Assets.MiniScripts.CodeEvents;
 using com.beltelor.LORVARELLib.Concurrent;
 using UnityEngine.UI;
@@ -89,6 +91,38 @@ namespace Tests {
       Assert.Equal(S.PLAYING, r.ps.state.value);
       Assert.True(r.car.body.position.x > 1);
       Assert.Empty(r.finished);
+      noExceptions();
+    }
+
+    [Fact]
+    public void J28_Race_from_the_start_counts_puzzle_parts_per_world_moves_the_camera_offset_and_advances_missions() {
+      Kit.newRun();
+      var game = StartScene.build();
+      var missions = game.gameData.playerMissions;
+      missions.set("missionFunnel", new[] { new MissionDataEditor { type = MissionType.CompleteHighestLevel, description = "Finish" } }
+        .Concat(missions.get<MissionDataEditor[]>("missionFunnel")).ToArray());
+      var r = new RaceScene(30, game);
+      Engine.frames(10);
+      RaceScene.playFirstLevel(game);
+      Assert.Equal("Finish Meadow Level 1", r.ps.get<Option<MissionDataWithDesc>>("currentMission").get.description);
+      RaceScene.trigger(RaceScene.at("Puzzle part", 10)).AddComponent<PuzzleBox>();
+
+      Engine.runFor(2);
+      var y = r.ps.camera.transform.position.y;
+      Kit.make<MoveCameraOffsetOverTime>().set("_offset", new Vector3(0, 10, 0)).set("_duration", 0.1f).onEvent();
+      Engine.runFor(1);
+      Assert.Equal(y + 10, r.ps.camera.transform.position.y, 1);
+
+      r.ui.setGo(true);
+      RaceScene.runUntil(() => game.screens.levelFinished.gameObject.activeSelf);
+      Assert.Equal(1, game.gameData.worlds[0].puzzlePartsCollected.value);
+      Assert.Equal(1, PlayerPrefs.GetInt("puzzle|Meadow"));
+
+      // The completed mission makes way for the next one in the next race.
+      Engine.runFor(1.1f);
+      Engine.click(((LevelFinishedScreen) game.screens.levelFinished.currentScreen).restartButton);
+      Engine.frame();
+      Assert.Equal("Collect 20 coins", r.ps.get<Option<MissionDataWithDesc>>("currentMission").get.description);
       noExceptions();
     }
 

@@ -279,7 +279,7 @@ namespace Tests {
       // The prefabs outlive scene loads; the host builds each loaded level scene's objects.
       foreach (var root in SceneManager.GetActiveScene().GetRootGameObjects())
         if (root != b.gameObject && root.name != "Level" && root.name != "Part" && root.name != "Endless") Object.DontDestroyOnLoad(root);
-      System.Action<Scene, LoadSceneMode> host = (scene, _) => { if (scene.name == "w1-1") level(30); };
+      System.Action<Scene, LoadSceneMode> host = (scene, _) => { if (scene.name == "w1-1") RaceScene.buildLevel(30); };
       SceneManager.sceneLoaded += host;
       var worlds = ImmutableArray.Create(w1, w2);
       var ads = new AdsInitPart(new OfferwallButtonPositions(), analytics, Future.unfulfilled<LORVARELConfig>(),
@@ -334,18 +334,6 @@ namespace Tests {
       Assert.Same(b.carSelect, sc.active.value);
       SceneManager.sceneLoaded -= host;
       Assert.DoesNotContain(Debug.logs, l => l.type == LogType.Exception || l.type == LogType.Error);
-    }
-
-    /// <summary>A level scene's objects, as RaceScene builds them.</summary>
-    static void level(float finishX) {
-      var level = RaceScene.at("Level", 0);
-      level.AddComponent<Level>().worldBindingLp = ScriptableObject.CreateInstance<WorldBindingLevelPart>();
-      RaceScene.at("Start Position", 0, 0, level);
-      RaceScene.trigger(RaceScene.at("Finish", finishX, 0, level), 2, 40);
-      var part = RaceScene.at("Part", 0).AddComponent<LevelPart>();
-      part.playerStartPos = RaceScene.at("Part start", 0, 0, part.gameObject).transform;
-      part.endPos = RaceScene.at("Part end", 100, 0, part.gameObject).transform;
-      RaceScene.at("Endless", 0).AddComponent<EndlessLevel>().levels = new[] { part };
     }
   }
 

@@ -3,14 +3,16 @@ using System.Linq;
 using Assets.Code.Init;
 using Assets.Code.Screens.Coins;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Tests {
   public class StartTests {
     [Fact]
-    public void J24_GameStart_runs_the_init_to_the_start_screen_and_reports_the_session() {
+    public void J24_GameStart_runs_the_init_to_the_start_screen_keeps_its_objects_across_levels_and_reports_the_session() {
       Kit.newRun();
       var game = StartScene.build();
+      new RaceScene(30, game);
       Engine.frames(10);
 
       Assert.Equal(Enum.GetValues<InitStageName>(), game.stageReporting.reached.Select(s => s.Key));
@@ -20,6 +22,11 @@ namespace Tests {
       Assert.Contains("Game_Start_Session", game.analytics.beltarix.names);
       Assert.DoesNotContain(Debug.logs, l => l.type == LogType.Exception || l.type == LogType.Error);
 
+      // The start scene's objects live across a level load.
+      RaceScene.playFirstLevel(game);
+      Assert.Equal("Meadow-1", SceneManager.GetActiveScene().name);
+      Assert.True(game.screens.play.gameObject.activeSelf);
+      Assert.True(game.screens.play.camera);
       Engine.applicationPause(true);
       Assert.Equal("Game_End_Session", game.analytics.beltarix.names.Last());
     }

@@ -10,6 +10,7 @@ using Assets.Code.Screens.Factories;
 using Assets.Code.Screens.Forwarded;
 using Assets.Code.Screens.PlayUI;
 using Assets.Code.Screens.Unlock;
+using Assets.modules.code_events.Events;
 using com.beltelor.LORVARELGame.Analytics;
 using com.beltelor.LORVARELGame.tlpiab;
 using com.beltelor.LORVARELLib.Concurrent;
@@ -86,7 +87,8 @@ namespace Assets.Code.Init {
     /// <summary>
     /// Start leads to world select; an unlocked world is selected and leads to car select, whose
     /// next button leads to level select; a level start goes to loading, then to the race, whose
-    /// end leads to the level finished screen.
+    /// end leads to the level finished screen. A puzzle part picked up counts for the race's world;
+    /// camera offset events move the race camera.
     /// </summary>
     protected virtual void initScreens() {
       screens.worldSelect.init(wModels, dialogFactory);
@@ -99,6 +101,10 @@ namespace Assets.Code.Init {
       screens.carSelect.next.onClick.subscribe(tracker, _ => sc.changeScreen(screens.levelSelect));
       screens.levelSelect.levelStart.subscribe(tracker, startLevel);
       screens.play.finished.subscribe(tracker, levelFinished);
+      screens.play.puzzlePartPickedUp.subscribe(tracker, _ => selectedWorld.value.binding.puzzlePartsCollected.value++);
+      MoveCameraOffsetOverTime.onEvent_.subscribe(
+        tracker, e => screens.play.customCameraOffset = new CameraOffsetData(e.offset, e.duration)
+      );
     }
 
     /// <summary>

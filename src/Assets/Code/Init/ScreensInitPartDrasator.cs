@@ -57,8 +57,17 @@ namespace Assets.Code.Init {
     protected override void initScreens() {
       base.initScreens();
       screens.play.initDrasator(boostModels);
-      screens.worldSelect.initMission(gameData.playerMissions.currentMission(highestLevel(), wModels), highestLevel());
+      initMission();
+      // A race that completed its mission makes way for the next one.
+      screens.play.finished.subscribe(tracker, _ => {
+        if (!screens.play.missionCompleted) return;
+        gameData.playerMissions.resetMission();
+        initMission();
+      });
       sc.active.subscribe(tracker, screen => additionalButtonsPanel.gameObject.SetActive(!(screen is PlayScreen)));
     }
+
+    void initMission() =>
+      screens.worldSelect.initMission(gameData.playerMissions.currentMission(highestLevel(), wModels), highestLevel());
   }
 }
