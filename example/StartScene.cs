@@ -127,6 +127,7 @@ public static class StartScene {
     boost.lockedText = text("Locked", boost.transform);
     boost.levelNumber = text("Level", boost.transform);
     boost.plusIconActive = button("Plus", boost.transform).transform;
+    boost.plusIconInactive = node("Plus off", boost.transform).transform;
     boost.unlockedGO = node("Unlocked", boost.transform);
     s.carSelect.set("boostRow", boost).set("worldScreens", new[] { add<ForwardedScreen>("Cars", assets) });
 

@@ -176,8 +176,9 @@ namespace Tests {
       Assert.Same(fwd.transform, first.transform.parent);
       fwd.enable(null);
       Assert.True(first.gameObject.activeSelf);
-      Engine.click(first.levelSelectPanel.levelButtons[1]);
-      Assert.Equal(new[] { 1 }, started.Select(l => l.value));
+      Engine.click(first.levelSelectPanel.levelButtons[1]); // locked: no level of world 1 completed yet
+      Engine.click(first.levelSelectPanel.levelButtons[0]);
+      Assert.Equal(new[] { 0 }, started.Select(l => l.value));
       Assert.False(fwd.handleBack());
 
       selected.value = world(2);
@@ -187,7 +188,7 @@ namespace Tests {
       Assert.Equal(new ForwardedScreen[] { first, second }, created);
       second.enable();
       Engine.click(second.levelSelectPanel.levelButtons[0]);
-      Assert.Equal(new[] { 1, 0 }, started.Select(l => l.value));
+      Assert.Equal(new[] { 0, 0 }, started.Select(l => l.value));
       Assert.True(fwd.handleBack());
       fwd.tick();
       Assert.Equal(1, second.GetComponentInChildren<Ticker>(true).ticks);
@@ -297,6 +298,14 @@ namespace Tests {
       Engine.runFor(1);
       Assert.False(f.isCompleted);
       Assert.Empty(none.grid.GetComponentsInChildren<BoostIconBinding>());
+
+      // A race with none unlocked (a new player's first) leaves the popup hidden.
+      none.popup.gameObject.SetActive(false);
+      var r = new RaceScene();
+      ((Assets.Code.Screens.PlayUI.DrasatorPlayUI) r.get<WorldBinding>("world").playUIPrefab).boostPopup = none.popup;
+      r.ps.initDrasator(none.models);
+      r.init();
+      Assert.False(none.popup.gameObject.activeSelf);
       noExceptions();
     }
   }

@@ -1,6 +1,9 @@
 using System;
 using System.Linq;
+using Assets.Code.Bindings;
 using Assets.Code.Init;
+using Assets.Code.Screens;
+using Assets.Code.Screens.Dialog;
 using Assets.Code.Screens.Coins;
 using UnityEngine;
 using Xunit;
@@ -18,6 +21,18 @@ namespace Tests {
       Assert.Equal(new[] { "Start" }, game.screens.allScreens.Where(s => s.gameObject.activeSelf).Select(s => s.name));
       Assert.Equal("$0.99", game.screens.allScreens.OfType<ShopScreen>().Single().buyEnergyTab.buyButton.price.text);
       Assert.Contains("Game_Start_Session", game.analytics.beltarix.names);
+
+      // Car select with no coins: the upgrade's plus icon is off, so a click buys nothing.
+      Engine.click(game.screens.start.start.gameObject);
+      Engine.click(game.screens.worldSelect.get<GameObject>("grid").GetComponentInChildren<WorldButton>().gameObject);
+      var row = game.screens.carSelect.get<BoostBinding>("boostRow");
+      Assert.True(row.plusIconInactive.gameObject.activeSelf);
+      Engine.click(row.plusIconActive.gameObject);
+      Assert.Empty(game.dialogsParent.GetComponentsInChildren<DialogBinding>());
+      // Level 2 is locked: its click starts nothing.
+      Engine.click(game.screens.carSelect.next.gameObject);
+      Engine.click(game.screens.levelSelect.currentScreen.levelSelectPanel.levelButtons[1]);
+      Assert.Equal(new[] { "Level select" }, game.screens.allScreens.Where(s => s.gameObject.activeSelf).Select(s => s.name));
       Assert.DoesNotContain(Debug.logs, l => l.type == LogType.Exception || l.type == LogType.Error);
 
       Engine.applicationPause(true);

@@ -42,6 +42,8 @@ namespace Assets.Code.Screens {
       offerUpgrade.subscribe(gameObject, offer => {
         boostRow.unlockedGO.SetActive(offer);
         boostRow.lockedText.gameObject.SetActive(!offer);
+        boostRow.plusIconActive.gameObject.SetActive(offer);
+        boostRow.plusIconInactive.gameObject.SetActive(!offer);
       });
       boostRow.plusIconActive.gameObject.uiClick().subscribe(gameObject, _ => {
         var price = boost.priceForNextUpgrade();

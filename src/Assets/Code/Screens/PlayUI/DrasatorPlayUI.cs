@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Assets.Code.Cars;
 using Assets.Code.Models;
 using Assets.Code.Screens.Events;
@@ -57,7 +58,8 @@ namespace Assets.Code.Screens.PlayUI {
       boostButton.uiClick().subscribe(gameObject, _ => useBoost());
       boostButton.SetActive(false);
 
-      if (boostPopup && boostModels != null) {
+      // With no boost but NONE unlocked the popup would never complete, so it is not shown.
+      if (boostPopup && boostModels != null && boostModels.Values.Any(b => b.unlocked.value && b.type != BoostType.NONE)) {
         boostPopup.gameObject.SetActive(true);
         Future<DrasatorBoostModel>.async(p => new BoostPopup.Init(boostPopup, boostModels, p, boostButton.transform.position))
           .onComplete(model => {
