@@ -99,6 +99,7 @@ namespace Tests {
       Kit.newRun();
       var game = StartScene.build();
       var missions = game.gameData.playerMissions;
+      DrasatorPrefs.instance.missionFunnelMissonsCompleted.value = 0;
       missions.set("missionFunnel", new[] { new MissionDataEditor { type = MissionType.CompleteHighestLevel, description = "Finish" } }
         .Concat(missions.get<MissionDataEditor[]>("missionFunnel")).ToArray());
       var r = new RaceScene(30, game);

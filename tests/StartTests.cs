@@ -38,7 +38,8 @@ namespace Tests {
       Assert.DoesNotContain(Debug.logs, l => l.type == LogType.Exception || l.type == LogType.Error);
 
       // The start scene's objects live across a level load.
-      RaceScene.playFirstLevel(game);
+      Engine.click(game.screens.levelSelect.currentScreen.levelSelectPanel.levelButtons[0]);
+      Engine.frame();
       Assert.Equal("Meadow-1", SceneManager.GetActiveScene().name);
       Assert.True(game.screens.play.gameObject.activeSelf);
       Assert.True(game.screens.play.camera);
