@@ -1,4 +1,6 @@
+using System.Collections.Immutable;
 using System.Reflection;
+using Assets.Code.Ads.GreedyGame;
 using Code.Ads.GreedyGame;
 using com.beltelor.LORVARELLib.Concurrent;
 using UnityEngine;
@@ -28,9 +30,10 @@ namespace Tests {
 
     public static B get<B>(this object obj, string name) => (B) field(obj.GetType(), name).GetValue(obj);
 
-    /// <summary>A new run of the game: the engine reset, and fresh float unit promises (static: one a run).</summary>
+    /// <summary>A new run of the game: the engine reset, no native ad textures, and fresh float unit promises (static: one a run).</summary>
     public static Future<FloatUnit>[] newRun() {
       Engine.reset();
+      GreedyGameBillboard.textures = GreedyGameCoin.textures = GreedyGameFinishFlag.textures = ImmutableList<Texture2D>.Empty;
       return new[] {
         Future<FloatUnit>.async(out GreedyGameFloatUnitStart.fetched),
         Future<FloatUnit>.async(out GreedyGameFloatUnitLevelSelect.fetched),

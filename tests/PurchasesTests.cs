@@ -5,6 +5,7 @@ using Assets.Code.Ads.GreedyGame;
 using Assets.Code.Currency;
 using Assets.Code.Init;
 using Assets.Code.Models;
+using Assets.Code.Screens;
 using Assets.Code.Screens.Coins;
 using Assets.Code.Screens.Dialog;
 using Assets.Code.Screens.Unlock;
@@ -21,6 +22,7 @@ using com.beltelor.LORVARELLib.Components.DebugConsole;
 using com.beltelor.LORVARELLib.Concurrent;
 using com.beltelor.LORVARELLib.Functional;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using FloatUnit = Assets.Code.Ads.GreedyGame.GreedyGameLORVARELManager.FloatUnit;
@@ -64,26 +66,25 @@ namespace Tests {
     }
 
     [Fact]
-    public void J20_GreedyGame_on_available_fetches_float_units_and_main_logo() {
+    public void J20_GreedyGame_from_the_start_fetches_float_units_logo_and_native_ads_shown_in_a_level() {
       var units = Kit.newRun();
-      var values = new GreedyGameValues {
-        floatUnitIdStart = "start", floatUnitIdLevelSelect = "level", floatUnitIdCarSelect = "car",
-        floatUnitIdFinish = "finish"
-      }.set("_mainLogoNativeUnitId", "logo");
-      var tex = new Texture2D(4, 4);
-      var texturesF = Future<Dictionary<string, Texture2D>>.async(out var texturesP);
-      var gg = new GreedyGameInstance(new FakeGreedyGameAgent(texturesF));
-      var manager = new GreedyGameLORVARELManager(gg, values);
-      Assert.False(gg.listener.available.isCompleted);
-      Assert.False(manager.mainLogoF.isCompleted);
+      var game = StartScene.build();
+      game.greedyGameValues.set("_mainLogoNativeUnitId", "logo").set("_billboardNativeUnitIds", new[] { "billboard" })
+        .set("_coinNativeUnitIds", new[] { "coin" }).set("_finishFlagNativeUnitIds", new[] { "flag" }).floatUnitIdFinish = "";
+      new RaceScene(30, game);
+      SpriteRenderer billboard = null;
+      SceneManager.sceneLoaded += (scene, _) => { if (game) billboard = RaceTests.adSprite<GreedyGameBillboard>(); };
+      Engine.frames(10);
 
-      texturesP.complete(new[] { "start", "level", "car", "finish", "logo" }.ToDictionary(id => id, _ => tex));
-      Engine.frame();
-      Assert.Equal(F.some(true), gg.listener.available.value);
-      Assert.Equal(new[] { "start", "level", "car", "finish" }, units.Select(u => u.value.get.id.value));
-      Assert.All(units, u => Assert.Same(tex, u.value.get.texture));
-      Assert.Same(tex, manager.mainLogoF.value.get);
-      Assert.False(manager.nativeAdsAvailable);
+      Assert.Equal(new[] { "float-start", "float-level-select", "float-car-select", "" }, units.Select(u => u.value.get.id.value));
+      Assert.All(units, u => Assert.Same(game.greedyGameTexture, u.value.get.texture));
+      Assert.True(game.screens.start.get<Image>("ggLogo").gameObject.activeSelf);
+      Assert.All(new[] { GreedyGameBillboard.textures, GreedyGameCoin.textures, GreedyGameFinishFlag.textures },
+        list => Assert.Same(game.greedyGameTexture, Assert.Single(list)));
+
+      RaceScene.playFirstLevel(game);
+      Assert.Same(game.greedyGameTexture, billboard.sprite.texture);
+      Assert.DoesNotContain(Debug.logs, l => l.type == LogType.Exception || l.type == LogType.Error);
     }
 
     /// <summary>The texts of the dialogs showing now.</summary>
@@ -93,16 +94,22 @@ namespace Tests {
     /// <summary>Clicks a counter's buy button.</summary>
     static void press(Component view) => Engine.click(view.get<UIClickForwarder>("buyButton").gameObject);
 
-    [Fact]
-    public void J21_Purchases_unpaid_fails_paid_adds_coins_and_switches_ads_off() {
+    /// <summary>The game's start with an unlock screen, its buy buttons hidden as saved.</summary>
+    static GameStart start(out ItemUnlockScreen unlock) {
       Kit.newRun();
-      PlayerPrefs.SetInt("fuel", 50);
       var game = StartScene.build();
-      var unlock = Kit.make<ItemUnlockScreen>("Unlock").set("_buyOneItem", Kit.make<UIClickForwarder>())
+      unlock = Kit.make<ItemUnlockScreen>("Unlock").set("_buyOneItem", Kit.make<UIClickForwarder>())
         .set("_buyAllContent", Kit.make<UIClickForwarder>()).set("allContentPrice", Kit.make<Text>())
         .set("noAdsObjectsToDisable", new GameObject[0]);
       unlock.buyOneItem.gameObject.SetActive(false);
       game.unlockScreens = new[] { unlock };
+      return game;
+    }
+
+    [Fact]
+    public void J21_Purchases_unpaid_fails_paid_adds_coins_and_switches_ads_off() {
+      var game = start(out var unlock);
+      PlayerPrefs.SetInt("fuel", 50);
       Engine.frames(10);
       Assert.Contains(InitStageName.GC, game.stageReporting.reached.Select(s => s.Key));
       var shop = game.screens.allScreens.OfType<ShopScreen>().Single();
@@ -118,6 +125,11 @@ namespace Tests {
       Assert.Equal(new[] { "$0.99", "$3.99" }, shop.buyCoinsButtons.Select(b => b.price.text));
       Assert.Equal("500", shop.buyCoinsButtons[1].amount.text);
 
+      // The no-ads button: an unpaid purchase fails.
+      Engine.click(game.noAds.gameObject);
+      Assert.Equal(new[] { "Purchase failed\nPlease try again later." }, dialogs(game));
+      Engine.click(game.dialogsParent.GetComponentInChildren<DialogBinding>().get<GameObject>("button1"));
+
       // Buy energy (not full) opens the shop on its energy tab.
       press(energyView);
       Assert.True(shop.gameObject.activeSelf);
@@ -131,7 +143,7 @@ namespace Tests {
       var pack = shop.buyCoinsButtons[0].button.gameObject;
       Engine.click(pack);
       Assert.Equal(new[] { "Purchase failed\nPlease try again later." }, dialogs(game));
-      Assert.Equal(new[] { "IAP_Purchase", "Buy_Failed" }, a.flurry.names.Where(n => n == "IAP_Purchase" || n.StartsWith("Buy_")));
+      Assert.Equal(new[] { "IAP_Purchase", "IAP_Purchase", "Buy_Failed" }, a.flurry.names.Where(n => n == "IAP_Purchase" || n.StartsWith("Buy_")));
       Assert.Contains("Store_IAP", a.beltarix.names);
       Assert.Equal("0", coinsView.get<Text>("amount").text);
       Assert.Equal(OperationMode.ON, game.ads.mode.value);
@@ -150,14 +162,25 @@ namespace Tests {
       Assert.False(shop.gameObject.activeSelf);
       Assert.DoesNotContain(Debug.logs, l => l.type == LogType.Exception || l.type == LogType.Error);
 
-      // Billing options by platform: iOS, Android (with the openiab part), none elsewhere.
+      // The whole game paid: a buy-all click unlocks every world and car, shown on world select.
+      game.billing.get.markPaid(game.gameData.gameIAPs.fullGame);
+      Engine.click(unlock.buyAllContent.gameObject);
+      Engine.frame();
+      Assert.All(game.models.wModels, w => Assert.True(w.isUnlocked.value));
+      Assert.All(game.models.cModels, c => Assert.True(c.isUnlocked.value));
+      Assert.True(game.screens.worldSelect.gameObject.activeSelf);
+      Assert.All(game.screens.worldSelect.GetComponentsInChildren<WorldButton>(), b => Assert.False(b.get<GameObject>("locked").activeSelf));
+
+      // Billing options by platform: iOS, Android (with the openiab part), none elsewhere: no buy buttons there.
       var store = new IAP.Store(IAP.StoreKind.GooglePlay, "key");
       Application.platform = RuntimePlatform.IPhonePlayer;
       Assert.NotNull(PurchasesInitPart.iabOptions(store).get.ios);
-      Application.platform = RuntimePlatform.Android;
-      Assert.Equal("key", PurchasesInitPart.iabOptions(store).get.android.googlePlayPublicKey);
+      game = start(out unlock);
       Application.platform = RuntimePlatform.WindowsPlayer;
-      Assert.True(PurchasesInitPart.iabOptions(store).isNone);
+      Engine.frames(10);
+      Assert.True(game.billing.isNone);
+      Assert.False(game.noAds.gameObject.activeSelf);
+      Assert.False(unlock.buyOneItem.gameObject.activeSelf);
     }
   }
 }

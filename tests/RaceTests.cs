@@ -149,34 +149,34 @@ namespace Tests {
 
     [Fact]
     public void J20_GreedyGameNativeAd_replaces_texture_when_play_screen_is_initialised() {
-      Engine.reset();
+      Kit.newRun();
       var r = new RaceScene();
-      var ad = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.one / 2);
-      var own = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.one / 2);
-      GreedyGameFinishFlag.textures = ImmutableList.Create(ad.texture);
-      try {
-        SpriteRenderer adSprite<A>() where A : GreedyGameNativeAd {
-          var sr = Kit.make<SpriteRenderer>(typeof(A).Name);
-          sr.sprite = own;
-          sr.gameObject.SetActive(false);
-          sr.gameObject.AddComponent<A>().set("spriteToReplace", sr);
-          sr.gameObject.SetActive(true);
-          return sr;
-        }
-        var flag = adSprite<GreedyGameFinishFlag>();
-        var coin = adSprite<GreedyGameCoin>();
-        var billboard = adSprite<GreedyGameBillboard>();
-        Assert.Same(own, flag.sprite);
-        r.init();
-        Assert.Same(ad.texture, flag.sprite.texture);
-        // Without a texture the coin keeps its look and the billboard (DisableGameObject) is hidden.
-        Assert.Same(own, coin.sprite);
-        Assert.True(coin.gameObject.activeSelf);
-        Assert.False(billboard.gameObject.activeSelf);
-        noExceptions();
-      }
-      finally { GreedyGameFinishFlag.textures = ImmutableList<Texture2D>.Empty; }
+      var ad = new Texture2D(4, 4);
+      GreedyGameFinishFlag.textures = ImmutableList.Create(ad);
+      var flag = adSprite<GreedyGameFinishFlag>();
+      var coin = adSprite<GreedyGameCoin>();
+      var billboard = adSprite<GreedyGameBillboard>();
+      var own = flag.sprite;
+      r.init();
+      Assert.Same(ad, flag.sprite.texture);
+      // Without a texture the coin keeps its look and the billboard (DisableGameObject) is hidden.
+      Assert.Same(own, coin.sprite);
+      Assert.True(coin.gameObject.activeSelf);
+      Assert.False(billboard.gameObject.activeSelf);
+      noExceptions();
     }
+
+    /// <summary>A native ad on a sprite of its own.</summary>
+    internal static SpriteRenderer adSprite<A>() where A : GreedyGameNativeAd {
+      var sr = Kit.make<SpriteRenderer>(typeof(A).Name);
+      sr.sprite = own;
+      sr.gameObject.SetActive(false);
+      sr.gameObject.AddComponent<A>().set("spriteToReplace", sr);
+      sr.gameObject.SetActive(true);
+      return sr;
+    }
+
+    static readonly Sprite own = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.one / 2);
 
     class Ticker : MonoBehaviour, IScreenElementTick { public int ticks; public void tick() => ticks++; }
     class BackLevelSelect : LevelSelectScreen { public override bool handleBack() => true; }

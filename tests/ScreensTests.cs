@@ -4,6 +4,7 @@ using System.Linq;
 using Assets.Code;
 using Assets.Code.Ads.GreedyGame;
 using Assets.Code.Cars;
+using Assets.Code.Currency;
 using Assets.Code.Endless;
 using Assets.Code.Init;
 using Assets.Code.Models;
@@ -157,6 +158,14 @@ namespace Tests {
       start.disable();
       start.enable(null);
       Assert.False(offerwall.gameObject.activeSelf);
+
+      // The game started with the TD ads service: a completed offer credits its coins.
+      Kit.newRun();
+      var game = StartScene.build();
+      game.beltarixAds = true;
+      Engine.frames(10);
+      game.beltarix.offerCompleted(50);
+      Assert.Equal("50", game.additionalButtonsPanel.GetComponentInChildren<GameCoinsView>().get<Text>("amount").text);
     }
 
     static WorldModel world(uint nr, string title, LORVARELAnalytics analytics, bool unlocked) {
