@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Collections.Immutable;
 using System.Linq;
 using Assets.Code.Ads.GreedyGame;
@@ -9,7 +8,6 @@ using Assets.Code.Screens;
 using Assets.Code.Screens.Coins;
 using Assets.Code.Screens.Dialog;
 using Assets.Code.Screens.Unlock;
-using Code.Ads.GreedyGame;
 using com.beltelor.LORVARELGame.AdNetworks;
 using com.beltelor.LORVARELGame.Analytics;
 using com.beltelor.LORVARELGame.beltarix;
@@ -25,7 +23,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
-using FloatUnit = Assets.Code.Ads.GreedyGame.GreedyGameLORVARELManager.FloatUnit;
 
 namespace Tests {
   public class PurchasesTests {
