@@ -29,7 +29,6 @@ namespace Tests {
     public readonly PlayScreen ps;
     public readonly GameCoinsModel coins = new GameCoinsModel(RxRef.a(0));
     public readonly FensaniaPatluAnims anims = new FensaniaPatluAnims();
-    public GameObject level;
     readonly Car carPrefab;
     readonly WorldBinding world;
 
@@ -57,8 +56,8 @@ namespace Tests {
     public RaceScene(float finishX = 60, GameStart game = null) {
       Physics2D.gravity = Vector2.zero;
       var prefabs = game ? game.transform.Find("Assets").gameObject : null;
-      if (game) SceneManager.sceneLoaded += (scene, _) => { if (game) level = buildLevel(finishX); };
-      else level = buildLevel(finishX);
+      if (game) SceneManager.sceneLoaded += (scene, _) => { if (game) buildLevel(finishX); };
+      else buildLevel(finishX);
 
       var body = at("Car", 0, 1000, prefabs);
       body.layer = (int) SRLayers.Body;
@@ -106,7 +105,7 @@ namespace Tests {
     }
 
     /// <summary>A level scene's objects: "Level" with its start and finish, and an EndlessLevel with one part.</summary>
-    public static GameObject buildLevel(float finishX) {
+    public static void buildLevel(float finishX) {
       var level = at("Level", 0);
       level.AddComponent<Level>().worldBindingLp = ScriptableObject.CreateInstance<WorldBindingLevelPart>();
       at("Start Position", 0, 0, level);
@@ -115,7 +114,6 @@ namespace Tests {
       part.playerStartPos = at("Part start", 0, 0, part.gameObject).transform;
       part.endPos = at("Part end", 100, 0, part.gameObject).transform;
       at("Endless", 0).AddComponent<EndlessLevel>().levels = new[] { part };
-      return level;
     }
 
     static DrasatorAnimations rider(string name, GameObject parent) {
