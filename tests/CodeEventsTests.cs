@@ -162,21 +162,25 @@ namespace Tests {
       SerializedTweenCallback callback(Hit h, int invokeOn) =>
         setEnum(go.AddComponent<Callback_CodeEvent>(), "_invokeOn", invokeOn).set("_onEvent", evts(h));
       var manager = go.AddComponent<FunTweenManager>();
+      // Frames of 0.25 s land exactly on every point, the ends included.
       manager.timeline = new[] {
+        new FunTweenManager.Entry(0f, callback(both, 0)),
+        new FunTweenManager.Entry(0f, callback(backward, 2)),
         new FunTweenManager.Entry(0.25f, callback(both, 0)),
-        new FunTweenManager.Entry(0.25f, callback(forward, 1)),
-        new FunTweenManager.Entry(1f, callback(backward, 2)),
+        new FunTweenManager.Entry(0.5f, callback(both, 0)),
+        new FunTweenManager.Entry(0.5f, callback(forward, 1)),
       };
       CodeEvent control(FunTweenManager.Action action) =>
         go.AddComponent<CodeEventControlFunTween>().set("_manager", manager).set("_action", action);
       control(FunTweenManager.Action.PlayForwards).onEvent();
-      Engine.runFor(0.2f);
-      Assert.Equal((0, 0, 0), (forward.n, backward.n, both.n));
-      Engine.runFor(0.8f);
-      Assert.Equal((1, 0, 1), (forward.n, backward.n, both.n));
+      Engine.runFor(0.25f, 0.25f);
+      Assert.Equal((0, 0, 1), (forward.n, backward.n, both.n));
+      Engine.runFor(1f, 0.25f);
+      Assert.Equal((1, 0, 3), (forward.n, backward.n, both.n));
       control(FunTweenManager.Action.PlayBackwards).onEvent();
-      Engine.runFor(1.2f);
-      Assert.Equal((1, 1, 2), (forward.n, backward.n, both.n));
+      Engine.runFor(1f, 0.25f);
+      control(FunTweenManager.Action.Rewind).onEvent();
+      Assert.Equal((1, 1, 6), (forward.n, backward.n, both.n));
       noExceptions();
     }
 

@@ -47,10 +47,13 @@ namespace com.beltelor.LORVARELLib.Tween.fun_tween.serialization.manager {
         e.element.callback.setRelativeTimePassed(previous - e.startsAt, time - e.startsAt);
     }
 
+    /// A frame that reaches the end of the play passes it, so that the callbacks there run even when
+    /// the frame lands exactly on it.
     public void Update() {
       if (!playing) return;
-      var dt = Time.deltaTime;
-      setTimePassed(timePassed + (forwards ? dt : -dt));
+      var time = timePassed + (forwards ? Time.deltaTime : -Time.deltaTime);
+      if (forwards ? time >= duration : time <= 0) time = forwards ? float.PositiveInfinity : float.NegativeInfinity;
+      setTimePassed(time);
       if (forwards ? timePassed >= duration : timePassed <= 0) playing = false;
     }
   }
