@@ -69,7 +69,7 @@ public static class StartScene {
     currency.GameEnergyView = energy.set("amount", text("Amount", energy.transform)).set("buyButton", button("Buy", energy.transform));
     var coins = add<GameCoinsView>("Coins", assets);
     currency.gameCoinsView = coins.set("amount", text("Amount", coins.transform)).set("buyButton", button("Buy", coins.transform));
-    currency.dailyRewards = add<DailyRewards>("Daily rewards", assets);
+    currency.dailyRewards = dailyRewards(assets, 50, 100, 200);
     currency.buyCoinsPacks = new List<VirtualCurrencyIAP> {
       new VirtualCurrencyIAP { iap = new IAP("coins_100", IAP.Type.Standard, "100 coins", 99), amount = 100 },
       new VirtualCurrencyIAP { iap = new IAP("coins_500", IAP.Type.Standard, "500 coins", 399), amount = 500 }
@@ -164,6 +164,32 @@ public static class StartScene {
     s.revive.reviveByAd = button("Revive by ad", s.revive.transform);
     s.revive.cancel = button("Cancel", s.revive.transform);
     return s;
+  }
+
+  /// <summary>
+  /// The daily reward panel: an entry for each day's coins, the claim button and the double-up sides.
+  /// </summary>
+  static DailyRewards dailyRewards(Transform assets, params int[] coins) {
+    var d = add<DailyRewards>("Daily rewards", assets);
+    d.coins = coins.ToList();
+    d.days = coins.Select((_, i) => {
+      var day = add<DailyRewardBinding>("Day " + (i + 1), d.transform);
+      var t = day.transform;
+      day.activeBackground = node("Active", t); day.passiveBackground = node("Passive", t); day.checkmark = node("Checkmark", t);
+      day.dayTextActive = text("Day", t); day.dayTextPassive = text("Day passive", t); day.dayAmount = text("Amount", t);
+      return day;
+    }).ToList();
+    d.claim = button("Claim", d.transform);
+    d.left = side("Collect", d.transform);
+    d.right = side("Double", d.transform);
+    return d;
+  }
+
+  static DailyRewardDoubleUpSide side(string name, Transform parent) {
+    var s = add<DailyRewardDoubleUpSide>(name, parent);
+    var t = s.transform;
+    return s.set("button", button("Button", t)).set("coinPiles", new List<GameObject> { node("Coins", t) })
+      .set("x2", text("x2", t)).set("amount", text("Amount", t)).set("collect", node("Collect", t)).set("watchVideo", node("Watch video", t));
   }
 
   static ShopScreen shop(Transform assets, int packs) {

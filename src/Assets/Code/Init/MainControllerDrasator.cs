@@ -131,7 +131,8 @@ namespace Assets.Code.Init {
                     gameState.gameCoins, gameCoinsView, buyCoinsScreen,
                     inBuyCoinsScreenPromise, fuelGameModel,
                     notifications, gameEnergyView, mainLogoTextureReplacement,
-                    modelsInitPart.boostModels, dailyRewards, gameState.dailyRewardsModel, lorvarelConfig
+                    modelsInitPart.boostModels, dailyRewards, gameState.dailyRewardsModel, lorvarelConfig,
+                    gameState.rewardedAdAvailable
                 ),
 
                 screensPart => {

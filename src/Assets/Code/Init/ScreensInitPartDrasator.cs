@@ -20,14 +20,16 @@ using UnityEngine;
 
 namespace Assets.Code.Init {
   /// <summary>
-  /// The Drasator screens: boosts reach the play screen, world buttons show the current mission
-  /// and the coin and energy counters hide during a race.
+  /// The Drasator screens: boosts reach the play screen, world buttons show the current mission,
+  /// the coin and energy counters hide during a race and the daily reward panel opens over the
+  /// start screen.
   /// </summary>
   public class ScreensInitPartDrasator : ScreensInitPartFKR {
     readonly GameType.DataForGameTypeDrasator gameData;
     readonly RectTransform additionalButtonsPanel;
     readonly Dictionary<DrasatorPlayUI.BoostType, DrasatorBoostModel> boostModels;
     readonly bool isLevelTestMode;
+    readonly DailyRewards dailyRewards;
 
     public ScreensInitPartDrasator(
       GameType.DataForGameTypeDrasator gameData, ImmutableArray<WorldModel> wModels, ScreensBinding screens,
@@ -40,7 +42,7 @@ namespace Assets.Code.Init {
       Future<Texture2D> mainLogoTextureReplacement,
       Dictionary<DrasatorPlayUI.BoostType, DrasatorBoostModel> boostModels,
       DailyRewards dailyRewards, DailyRewardsModel dailyRewardsModel,
-      IDelayedInitSubsystem<LORVARELConfig> lorvarelConfig
+      IDelayedInitSubsystem<LORVARELConfig> lorvarelConfig, IRxVal<bool> rewardedAdAvailable
     ) : base(
       screens, wModels, selectedWorld, ads, analytics, iabOpt, dialogFactory, gameCoins, buyCoinsScreen,
       inBuyCoinsScreenPromise, rateUs, mainLogoTextureReplacement, lorvarelConfig
@@ -49,6 +51,8 @@ namespace Assets.Code.Init {
       this.additionalButtonsPanel = additionalButtonsPanel;
       this.boostModels = boostModels;
       this.isLevelTestMode = isLevelTestMode;
+      this.dailyRewards = dailyRewards;
+      dailyRewards.init(dailyRewardsModel, rewardedAdAvailable, gameCoins, analytics, sc.eventStream);
     }
 
     protected override void initPlay(WorldModel world, LevelId level) =>
@@ -65,6 +69,8 @@ namespace Assets.Code.Init {
         initMission();
       });
       sc.active.subscribe(tracker, screen => additionalButtonsPanel.gameObject.SetActive(!(screen is PlayScreen)));
+      // Whenever the start screen shows; the panel stays shut once today's reward is claimed.
+      sc.active.subscribe(tracker, screen => { if (screen == screens.start) dailyRewards.open(); });
     }
 
     void initMission() =>
