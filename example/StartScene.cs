@@ -163,6 +163,8 @@ public static class StartScene {
     s.revive = screen<ReviveScreen>("Revive", t);
     s.revive.reviveByAd = button("Revive by ad", s.revive.transform);
     s.revive.cancel = button("Cancel", s.revive.transform);
+    s.missionPopup = screen<MissionPopup>("Mission popup", t);
+    s.missionPopup.text = text("Text", s.missionPopup.transform);
     return s;
   }
 

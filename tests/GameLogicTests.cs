@@ -4,11 +4,13 @@ using System.Collections.Immutable;
 using System.Linq;
 using System.Reflection;
 using Assets.Code;
+using Assets.Code.Bindings;
 using Assets.Code.Configuration;
 using Assets.Code.Endless;
 using Assets.Code.Init;
 using Assets.Code.Models;
 using Assets.Code.Screens;
+using Assets.Code.Screens.Dialog;
 using Assets.Code.Screens.enums;
 using Assets.Code.Screens.PlayUI;
 using com.beltelor.LORVARELGame.AdNetworks;
@@ -147,6 +149,75 @@ namespace Tests {
       Assert.Equal(new[] { "FirstRewardTap", "AppAbandoned" }, a.beltarix.sent.Select(e => e.parameters["Action"]));
       // The sent steps are kept in prefs.
       Assert.Equal(2, PrefVal.player.hashSet("AE_FirstRaceExts_reportedActions", SerializedRW.byte_).value.Count);
+    }
+
+    [Fact]
+    public void J15_Race_from_the_start_reports_boost_upgrade_start_end_world_completed_and_next_tap() {
+      Kit.newRun();
+      PlayerPrefs.SetInt("coins", 100);
+      PlayerPrefs.SetInt("completed|Desert", 1);
+      var game = StartScene.build();
+      game.gameData.worlds[0].numberOfLevels = 1;
+      new RaceScene(30, game);
+      Engine.frames(10);
+      var s = game.screens;
+      Engine.click(s.start.start.gameObject);
+      Engine.click(s.worldSelect.GetComponentsInChildren<WorldButton>()[0].gameObject);
+      Engine.click(s.carSelect.get<BoostBinding>("boostRow").plusIconActive.gameObject);
+      Engine.click(game.dialogsParent.GetComponentInChildren<DialogBinding>().get<GameObject>("button1"));
+      Assert.True(has(sent(game.analytics), "Flurry|Upgrade_Boost|boost_type=BOOST|boost_value=1|current_world=Meadow|current_level=0"));
+
+      Engine.click(s.carSelect.next.gameObject);
+      Engine.click(s.levelSelect.currentScreen.levelSelectPanel.levelButtons[0]);
+      Engine.frame();
+      RaceScene.trigger(RaceScene.at("Coin", 10)).tag = "coin";
+      s.play.GetComponentInChildren<DrasatorPlayUI>().setGo(true);
+      RaceScene.runUntil(() => s.levelFinished.gameObject.activeSelf);
+      var fin = s.levelFinished.currentScreen;
+      var got = sent(game.analytics);
+      Assert.True(has(got, "TD|Race_Start|Attempt_Type=NEW|Race_Start_Page=Level Select|Currency=0|Race_Type=Normal|Current_World=Meadow" +
+        "|Current_Level=1|Current_Vehicle=car1|Boost_Type=NONE|Boost_Upgrade=1"));
+      Assert.True(has(got, $"TD|Race_End|Currency=1|Currency_Earned=1|Total_Time_Taken={fin.timeText.text.TrimEnd('s')}" +
+        "|ContinueByVideo_Used=0|Out_Of_Energy=No"));
+      Assert.True(has(got, "Flurry|Race end|level_won=Yes"));
+      Assert.True(has(got, "Flurry|World_1_Completed"));
+      Engine.runFor(1.1f);
+      Engine.click(fin.nextButton);
+      Assert.True(has(sent(game.analytics), "Flurry|Raceend_Next_Tap"));
+      RaceTests.noExceptions();
+    }
+
+    [Fact]
+    public void J15_Race_from_the_start_reports_pause_video_revive_lost_end_and_restart() {
+      Kit.newRun();
+      DrasatorPrefs.instance.missionFunnelMissonsCompleted.value = 0;
+      var game = StartScene.build();
+      new RaceScene(30, game);
+      Engine.frames(10);
+      RaceScene.playFirstLevel(game);
+      void back() { Input.keysDown.Add(KeyCode.Escape); Engine.frame(); Input.keysDown.Clear(); }
+      back();
+      back();
+      Assert.Single(game.analytics.beltarix.sent, e => e.name == "Game_Pause");
+
+      var s = game.screens;
+      Physics2D.gravity = new Vector2(0, -9.81f);
+      RaceScene.runUntil(() => s.revive.gameObject.activeSelf);
+      Engine.click(s.revive.reviveByAd.gameObject);
+      RaceScene.runUntil(() => s.revive.gameObject.activeSelf);
+      Engine.click(s.revive.cancel.gameObject);
+      Physics2D.gravity = Vector2.zero;
+      var got = sent(game.analytics);
+      Assert.True(has(got, "Flurry|Revive_By_Video|current_world=Meadow|mission_name=Collect 20 coins"));
+      Assert.True(has(got, "TD|Race_End|ContinueByVideo_Used=1|ContinueByCoins_Used=0"));
+      Assert.True(has(got, "Flurry|Race end|level_won=No"));
+
+      Engine.click(s.levelFinished.currentScreen.restartButton);
+      Engine.frame();
+      got = sent(game.analytics);
+      Assert.True(has(got, "Flurry|Raceend_Retry_Tap|mission_complete=No"));
+      Assert.True(has(got, "TD|Race_Start|Attempt_Type=RETRY|Race_Start_Page=Level Finished"));
+      RaceTests.noExceptions();
     }
 
     static MissionDataEditor mission(string desc, MissionType type, WorldLevelId? level = null, WorldLevelId? min = null, bool on = true) =>

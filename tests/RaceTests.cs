@@ -128,6 +128,31 @@ namespace Tests {
     }
 
     [Fact]
+    public void J28_Race_from_the_start_shows_the_mission_popup_then_completed_and_hides_it_when_left() {
+      Kit.newRun();
+      var game = StartScene.build();
+      DrasatorPrefs.instance.missionFunnelMissonsCompleted.value = 0;
+      game.gameData.playerMissions.set("missionFunnel",
+        new[] { new MissionDataEditor { type = MissionType.CollectCoins, goal = 1, description = "Collect a coin" } });
+      var r = new RaceScene(60, game);
+      Engine.frames(10);
+      RaceScene.playFirstLevel(game);
+      RaceScene.trigger(RaceScene.at("Coin", 20)).tag = "coin";
+      var popup = game.screens.missionPopup;
+      Assert.False(popup.gameObject.activeSelf);
+      Engine.runFor(1.1f);
+      Assert.True(popup.gameObject.activeSelf);
+      Assert.Equal("Collect a coin", popup.text.text);
+
+      r.ui.setGo(true);
+      RaceScene.runUntil(() => r.ps.missionCompleted);
+      Assert.Equal("Collect a coin: completed", popup.text.text);
+      Engine.click(r.ui.homeButton);
+      Assert.False(popup.gameObject.activeSelf);
+      noExceptions();
+    }
+
+    [Fact]
     public void J33_CameraChaseEvent_and_reset_steer_the_race_camera() {
       Engine.reset();
       var r = new RaceScene().init();

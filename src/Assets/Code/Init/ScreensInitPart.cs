@@ -133,24 +133,29 @@ namespace Assets.Code.Init {
 
     /// <summary>
     /// Records the result and shows it. Finishing the last level of a world the first time
-    /// unlocks the next world.
+    /// reports the world completed and unlocks the next world.
     /// </summary>
     void levelFinished(LevelCompletedData data) {
       var world = selectedWorld.value;
       var wasCompleted = world.levelsCompleted.value;
       var advanced = world.levelCompleted(currentLevel, data);
+      var worldCompleted =
+        wasCompleted < world.binding.numberOfLevels && world.levelsCompleted.value >= world.binding.numberOfLevels;
+      if (worldCompleted) analytics.report(new AE_WorldCompleted(world.worldNr.ToString()));
       var next = wModels.FirstOrDefault(w => w.worldNr == world.worldNr + 1);
-      var nextUnlocked = (
-        next != null && !next.isUnlocked.value && wasCompleted < world.binding.numberOfLevels
-        && world.levelsCompleted.value >= world.binding.numberOfLevels
-      ).opt(next);
+      var nextUnlocked = (next != null && !next.isUnlocked.value && worldCompleted).opt(next);
       foreach (var w in nextUnlocked) w.unlockPermanently();
       sc.changeScreen(screens.levelFinished);
       screens.levelFinished.currentScreen.refresh(
         currentLevel, data, advanced, F.none<Tpl<GameCoinsModel, GameCoinsView>>(),
-        nextUnlocked.map(w => w.worldNr), (nextClicked, restart) => { }
+        nextUnlocked.map(w => w.worldNr), finishedExit
       );
     }
+
+    /// <summary>
+    /// Runs as the finished screen is left by its next, restart or home button.
+    /// </summary>
+    protected virtual void finishedExit(bool next, bool restart) {}
 
     /// <summary>
     /// Runs on each child screen a forwarder builds for a world.

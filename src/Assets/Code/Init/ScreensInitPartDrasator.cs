@@ -2,9 +2,11 @@ using System.Collections.Generic;
 using System.Collections.Immutable;
 using Assets.Code.Currency;
 using Assets.Code.Daily;
+using Assets.Code.Endless;
 using Assets.Code.Models;
 using Assets.Code.Screens;
 using Assets.Code.Screens.Coins;
+using Assets.Code.Screens.Events;
 using Assets.Code.Screens.Factories;
 using Assets.Code.Screens.PlayUI;
 using Assets.Code.Screens.Unlock;
@@ -20,14 +22,22 @@ using UnityEngine;
 
 namespace Assets.Code.Init {
   /// <summary>
-  /// The Drasator screens: boosts reach the play screen, world buttons show the current mission
-  /// and the coin and energy counters hide during a race.
+  /// The Drasator screens: boosts reach the play screen, world buttons show the current mission,
+  /// the mission popup shows the race's mission events, the coin and energy counters hide during
+  /// a race, and the race's start, end, finished screen taps and video revives are reported.
   /// </summary>
   public class ScreensInitPartDrasator : ScreensInitPartFKR {
     readonly GameType.DataForGameTypeDrasator gameData;
     readonly RectTransform additionalButtonsPanel;
     readonly Dictionary<DrasatorPlayUI.BoostType, DrasatorBoostModel> boostModels;
     readonly bool isLevelTestMode;
+    readonly AdvancedGameModel fuelGameModel;
+    bool restartClicked;
+    AE_RaceStart.AttemptType attempt;
+    string startPage;
+    RaceEventData raceData;
+    Option<MissionDataWithDesc> raceMission = F.none<MissionDataWithDesc>();
+    int videoRevives;
 
     public ScreensInitPartDrasator(
       GameType.DataForGameTypeDrasator gameData, ImmutableArray<WorldModel> wModels, ScreensBinding screens,
@@ -49,22 +59,77 @@ namespace Assets.Code.Init {
       this.additionalButtonsPanel = additionalButtonsPanel;
       this.boostModels = boostModels;
       this.isLevelTestMode = isLevelTestMode;
+      this.fuelGameModel = fuelGameModel;
     }
 
-    protected override void initPlay(WorldModel world, LevelId level) =>
-      initPlay(world, level, gameData.playerMissions.currentMission(highestLevel(), wModels), isLevelTestMode);
+    /// <summary>
+    /// A start is RETRY when restart asks for it, else NEW; its page is the screen it is asked from.
+    /// </summary>
+    protected override void startLevel(LevelId level) {
+      attempt = restartClicked ? AE_RaceStart.AttemptType.RETRY : AE_RaceStart.AttemptType.NEW;
+      restartClicked = false;
+      startPage = sc.active.value.analyticsScreenName;
+      base.startLevel(level);
+    }
+
+    /// <summary>
+    /// The race's mission is the current one when it is for this level, as the play screen tracks it.
+    /// </summary>
+    protected override void initPlay(WorldModel world, LevelId level) {
+      var mission = gameData.playerMissions.currentMission(highestLevel(), wModels);
+      var at = new PlayerMissions.WorldLevelId(world.worldNr, (uint) level.value + 1);
+      raceMission = mission.filter(m => m.isMissionForWorldLevel(at, highestLevel()));
+      raceData = world.raceEventData(level.value + 1, raceMission.isSome);
+      videoRevives = 0;
+      initPlay(world, level, mission, isLevelTestMode);
+      analytics.report(new AE_RaceStart(
+        raceData, attempt, Object.FindObjectOfType<EndlessLevel>().gameMode, gameCoins.coins, boostType.value,
+        boostModels[DrasatorPlayUI.BoostType.BOOST].level.value.ToString(), startPage
+      ));
+    }
+
+    MissionData raceMissionData =>
+      new MissionData(screens.play.missionCompleted, raceMission.map(m => m.data.type), raceMission.map(m => m.description));
 
     protected override void initScreens() {
       base.initScreens();
       screens.play.initDrasator(boostModels);
       initMission();
-      // A race that completed its mission makes way for the next one.
-      screens.play.finished.subscribe(tracker, _ => {
+      screens.play.finished.subscribe(tracker, data => {
+        // The game has no coin revives, leaderboard rank or video icon on the finished screen.
+        analytics.report(new AE_RaceEnd(
+          raceData, data.gameMode, gameCoins.coins, raceMissionData, F.none<int>(), data.coins, 0, data.puzzlePartsCollected,
+          data.drasatorEventsActivated, data.totalDrasatorEvents, 0, videoRevives, fuelGameModel.currentFuel.value <= 0,
+          (int) data.time, (int) data.distance, data.won, false, false
+        ));
+        // A race that completed its mission makes way for the next one.
         if (!screens.play.missionCompleted) return;
         gameData.playerMissions.resetMission();
         initMission();
       });
-      sc.active.subscribe(tracker, screen => additionalButtonsPanel.gameObject.SetActive(!(screen is PlayScreen)));
+      // The mission popup goes with the screen it shows over: the race, or the finished screen for its summary.
+      sc.active.subscribe(tracker, screen => {
+        additionalButtonsPanel.gameObject.SetActive(!(screen is PlayScreen));
+        screens.missionPopup.gameObject.SetActive(false);
+      });
+    }
+
+    protected override void finishedExit(bool next, bool restart) => analytics.report(new AE_RaceEndTap(
+      raceData, next ? AE_RaceEndTap.ButtonTap.NEXT : restart ? AE_RaceEndTap.ButtonTap.RESTART : AE_RaceEndTap.ButtonTap.HOME,
+      screens.play.missionCompleted
+    ));
+
+    protected override void onEvent(ScreenEvent e) {
+      if (e is ScreenEventRestartClicked) restartClicked = true;
+      var revive = e as ScreenEventRevive;
+      if (revive != null && revive.type == ScreenEventRevive.ReviveType.AD) {
+        videoRevives++;
+        analytics.report(new AE_ReviveByAd(raceData, raceMissionData));
+      }
+      var mission = e as ScreenEventMission;
+      if (mission != null)
+        screens.missionPopup.show(mission, mission.mode == ScreenEventMission.PopupMode.Complete || screens.play.missionCompleted);
+      base.onEvent(e);
     }
 
     void initMission() =>

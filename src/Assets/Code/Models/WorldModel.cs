@@ -254,6 +254,15 @@ namespace Assets.Code.Models {
         .ToImmutableArray();
     }
 
+    /// <summary>
+    /// A race on this world as its analytics events tell it: the level (from 1; 0 for none) and
+    /// the car: the first unlocked skin, which the race puts on, else the world's first car.
+    /// </summary>
+    public RaceEventData raceEventData(int level, bool isMissionLevel) => new RaceEventData(
+      name, level, isMissionLevel,
+      (getSortedCarsSkinModels().FirstOrDefault(c => c.isUnlocked.value)?.prefab ?? binding.cars.FirstOrDefault())?.uniqueId ?? ""
+    );
+
     public double tempUnlockTime { get; private set; }
 
     public void unlockTimed(double seconds) {

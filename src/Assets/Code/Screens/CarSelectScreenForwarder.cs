@@ -14,7 +14,7 @@ using UnityEngine;
 
 namespace Assets.Code.Screens {
   /// <summary>
-  /// Car select of the selected world, with the BOOST upgrade offer under it.
+  /// Car select of the selected world, with the BOOST upgrade offer under it; an upgrade bought is reported.
   /// </summary>
   public class CarSelectScreenForwarder : WorldScreenForwarder<ForwardedScreen> {
     [SerializeField] BoostBinding boostRow;
@@ -53,6 +53,7 @@ namespace Assets.Code.Screens {
             new ModalDialog.ButtonData("Yes", ModalDialog.ButtonColor.GREEN, new ModalDialog.BA_Code(() => {
               coins.coins -= price;
               boost.upgrade();
+              analytics.report(new AE_UpgradeBoost(selectedWorld.value.raceEventData(0, false), boost.type, boost.level.value));
             })),
             new ModalDialog.ButtonData("No", ModalDialog.ButtonColor.ORANGE)
           ),

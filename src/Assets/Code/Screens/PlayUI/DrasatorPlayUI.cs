@@ -15,7 +15,7 @@ namespace Assets.Code.Screens.PlayUI {
   /// <summary>
   /// Play UI with the riders: the action button starts or advances the stop spot the car is at,
   /// the skip button speeds up the riders' animations, and the boost chosen in the boost popup
-  /// runs once from the boost button.
+  /// runs once from the boost button. Pausing the race is reported.
   /// </summary>
   public class DrasatorPlayUI : PlayUI {
     public enum BoostType {
@@ -56,6 +56,9 @@ namespace Assets.Code.Screens.PlayUI {
       });
       skipButton.uiClick().subscribe(gameObject, _ => { foreach (var ps in PlayScreen.instance) ps.speedUpAnimations(true); });
       boostButton.uiClick().subscribe(gameObject, _ => useBoost());
+      pauseState.subscribe(gameObject, state => {
+        if (state == PauseState.PAUSED) analytics.report(new AE_DrasatorPauseGame(coinsModel.coins));
+      });
       boostButton.SetActive(false);
 
       // With no boost but NONE unlocked the popup would never complete, so it is not shown.
