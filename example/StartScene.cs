@@ -173,6 +173,7 @@ public static class StartScene {
     shop.buyEnergyTab.root = node("Energy tab", t);
     shop.buyEnergyTab.fuel = text("Fuel", shop.buyEnergyTab.root.transform);
     shop.buyEnergyTab.buyButton = buyButton("Refill", shop.buyEnergyTab.root.transform);
+    shop.buyEnergyTab.watchVideo = button("Watch video", shop.buyEnergyTab.root.transform);
     shop.buyCoinsButtons = Enumerable.Range(1, packs).Select(i => buyButton("Pack " + i, shop.coinsTab.transform)).ToList();
     return shop.set("close", button("Close", t)).set("noAdsObjectsToDisable", new[] { node("No ads offer", t) });
   }

@@ -88,7 +88,7 @@ namespace Assets.Code.Init {
             var gameCoinsView = gameData.currencyModule.gameCoinsView.clone(parent: additionalButtonsPanel).init(gameState.gameCoins.rx, gameCoinsViewRx);
             var buyCoinsScreen = gameData.currencyModule.shopScreen.clone()
                 .init(
-                    fuelGameModel, dialogFactory
+                    fuelGameModel, dialogFactory, gameState.rewardedAdAvailable
                 );
             var dailyRewards = gameData.currencyModule.dailyRewards.clone(parent: screens.transform);
 
@@ -167,7 +167,7 @@ namespace Assets.Code.Init {
                               buyWholeGameScreens, analytics, dialogFactory,
                               gameState.gameCoins, gameCoinsView, gameEnergyView,
                               gameData.currencyModule.buyCoins,
-                              buyCoinsScreen, noAdsDisabled) {refillFuelIap = gameData.refillFuel};
+                              buyCoinsScreen, noAdsDisabled) {refillFuelIap = gameData.refillFuel, fuelGameModel = fuelGameModel};
                 },
                 gameData.startScreenBackground
             );

@@ -32,6 +32,7 @@ namespace Assets.Code.Init {
         private readonly ImmutableList<VirtualCurrencyIAP> iapCoins;
         private readonly ShopScreen shopScreen;
         public IAP refillFuelIap;
+        public AdvancedGameModel fuelGameModel;
         readonly Subject<IScreenChangeIntent> onCoinsPurchased = new Subject<IScreenChangeIntent>();
 
         public PurchasesInitPartFKRs(
@@ -141,6 +142,21 @@ namespace Assets.Code.Init {
             // display price when it completes.
             priceText.text = (refillFuelIap.price(iab.store.storeKind).cents / 100d).ToString("C");
             refillFuelState.storePrice.onComplete(price => priceText.text = price.displayPrice);
+            shopScreen.buyEnergyTab.buyButton.button.onClick.subscribe(NeverDisposeDisposableTracker.instance, _ => {
+                var fuelAdded = fuelGameModel.maxFuel.value - fuelGameModel.currentFuel.value;
+                purchaseItem(sc, useParentalGate, analytics, iab, refillFuelIap, screens, dialogFactory)
+                    .onComplete(success => {
+                        if (success) {
+                            fuelGameModel.fill();
+                            analytics.report(new AE_BuyEnergyIAP(WorldModel.countLevelsCompleted(wModels), fuelAdded));
+                        }
+                        analytics.report(new AE_StoreIAP(gameCoins.coins, Option<CarsSkinModel>.None,
+                            DrasatorPrefs.instance.isPayingUser, AE_StoreIAP.IAPType.Energy,
+                            success ? AE_StoreIAP.IAPAction.PurchaseComplete : AE_StoreIAP.IAPAction.PurchaseFailed,
+                            F.some(fuelAdded), F.some(priceText.text), screenInitPartFkr.highestWorldLevelUnlocked()
+                        ));
+                    });
+            });
 
             // Buttons and packs are paired by index, so iapCoins needs at least as many entries as
             // buyCoinsButtons or indexing throws; extra packs get no button.

@@ -6,6 +6,7 @@ using Assets.Code.Screens.Events;
 using Assets.Code.Screens.Factories;
 using com.beltelor.LORVARELLib.Components;
 using com.beltelor.LORVARELLib.Concurrent;
+using com.beltelor.LORVARELLib.Reactive;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -25,6 +26,7 @@ namespace Assets.Code.Screens.Coins {
       public GameObject root;
       public Text fuel;
       public BuyButton buyButton;
+      public UIClickForwarder watchVideo;
     }
 
     /// <summary>
@@ -42,9 +44,16 @@ namespace Assets.Code.Screens.Coins {
     [SerializeField] GameObject[] noAdsObjectsToDisable;
     [SerializeField] float coinAnimationDuration = 1;
 
-    public ShopScreen init(AdvancedGameModel fuelModel, DialogFactory dialogFactory) {
+    /// <summary>
+    /// The energy tab shows the fuel, and its video refill while a rewarded video is available.
+    /// </summary>
+    public ShopScreen init(AdvancedGameModel fuelModel, DialogFactory dialogFactory, IRxVal<bool> rewardedAdAvailable) {
       this.dialogFactory = dialogFactory;
       fuelModel.currentFuel.subscribe(gameObject, fuel => buyEnergyTab.fuel.text = fuel.ToString());
+      rewardedAdAvailable.subscribe(gameObject, available => buyEnergyTab.watchVideo.gameObject.SetActive(available));
+      buyEnergyTab.watchVideo.onClick.subscribe(
+        gameObject, _ => eventStream.push(new ScreenEventRefillClicked(ScreenEventRefillClicked.Mode.WatchAd))
+      );
       close.onClick.subscribe(gameObject, _ => eventStream.push(ScreenEventBackClicked.once));
       return this;
     }
