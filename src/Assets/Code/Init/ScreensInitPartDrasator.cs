@@ -16,6 +16,7 @@ using com.beltelor.LORVARELGame.Init;
 using com.beltelor.LORVARELGame.LocalNotifications;
 using com.beltelor.LORVARELGame.tlpiab;
 using com.beltelor.LORVARELLib.Concurrent;
+using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
 using UnityEngine;
@@ -24,8 +25,8 @@ namespace Assets.Code.Init {
   /// <summary>
   /// The Drasator screens: boosts reach the play screen, world buttons show the current mission,
   /// the mission popup shows the race's mission events, the coin and energy counters hide during
-  /// a race, the daily reward panel opens over the start screen, and the race's start, end,
-  /// finished screen taps and video revives are reported.
+  /// a race, the daily reward panel opens over the start screen, a death costs fuel and a level needs
+  /// fuel to start, and the race's start, end, finished screen taps and video revives are reported.
   /// </summary>
   public class ScreensInitPartDrasator : ScreensInitPartFKR {
     readonly GameType.DataForGameTypeDrasator gameData;
@@ -40,6 +41,7 @@ namespace Assets.Code.Init {
     RaceEventData raceData;
     Option<MissionDataWithDesc> raceMission = F.none<MissionDataWithDesc>();
     int videoRevives;
+    readonly PrefVal<bool> ranOutOfFuelBefore = PrefVal.player.boolean("first_out_of_energy_reported", false);
 
     public ScreensInitPartDrasator(
       GameType.DataForGameTypeDrasator gameData, ImmutableArray<WorldModel> wModels, ScreensBinding screens,
@@ -68,12 +70,14 @@ namespace Assets.Code.Init {
 
     /// <summary>
     /// A start is RETRY when restart asks for it, else NEW; its page is the screen it is asked from.
+    /// With no fuel nothing loads: the shop opens on its energy tab.
     /// </summary>
     protected override void startLevel(LevelId level) {
       attempt = restartClicked ? AE_RaceStart.AttemptType.RETRY : AE_RaceStart.AttemptType.NEW;
       restartClicked = false;
       startPage = sc.active.value.analyticsScreenName;
-      base.startLevel(level);
+      if (fuelGameModel.currentFuel.value > 0) base.startLevel(level);
+      else sc.changeScreen(shopScreen, new ShopScreen.TabIntent(ScreenEventOpenShop.Tab.Energy));
     }
 
     /// <summary>
@@ -118,12 +122,28 @@ namespace Assets.Code.Init {
         // The panel stays shut once today's reward is claimed.
         if (screen == screens.start) dailyRewards.open();
       });
+      screens.play.state.subscribe(tracker, state => {
+        if (state == PlayScreen.PlayState.LOST) died();
+      });
     }
 
     protected override void finishedExit(bool next, bool restart) => analytics.report(new AE_RaceEndTap(
       raceData, next ? AE_RaceEndTap.ButtonTap.NEXT : restart ? AE_RaceEndTap.ButtonTap.RESTART : AE_RaceEndTap.ButtonTap.HOME,
       screens.play.missionCompleted
     ));
+
+    /// <summary>
+    /// A death costs fuel; one that leaves none reports it, the first time ever also as the first.
+    /// </summary>
+    void died() {
+      fuelGameModel.died();
+      if (fuelGameModel.currentFuel.value > 0) return;
+      var world = selectedWorld.value.name;
+      var level = currentLevel.value + 1;
+      analytics.report(new AE_OutOfEnergyEvent(world, level));
+      if (!ranOutOfFuelBefore.value) analytics.report(new AE_FirstOutOfEnergyEvent(world, level));
+      ranOutOfFuelBefore.value = true;
+    }
 
     protected override void onEvent(ScreenEvent e) {
       if (e is ScreenEventRestartClicked) restartClicked = true;
@@ -136,6 +156,9 @@ namespace Assets.Code.Init {
       if (mission != null)
         screens.missionPopup.show(mission, mission.mode == ScreenEventMission.PopupMode.Complete || screens.play.missionCompleted);
       base.onEvent(e);
+      if ((e as ScreenEventRefillClicked)?.mode != ScreenEventRefillClicked.Mode.WatchAd) return;
+      fuelGameModel.fill();
+      analytics.report(new AE_BuyEnergyAds(WorldModel.countLevelsCompleted(wModels)));
     }
 
     void initMission() =>
