@@ -1,7 +1,6 @@
 // What the game's start scene holds, built in code: the start component with its game data, screens and views.
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Assets.Code;
 using Assets.Code.Bindings;
 using Assets.Code.Cars;
@@ -15,6 +14,7 @@ using Assets.Code.Screens.Dialog;
 using Assets.Code.Screens.Forwarded;
 using com.beltelor.LORVARELGame.Purchases;
 using com.beltelor.LORVARELLib.Components;
+using com.beltelor.LORVARELLib.Extensions;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -255,10 +255,7 @@ public static class StartScene {
   /// Sets a serialized field that is private to its class, as the scene file would.
   /// </summary>
   static T set<T>(this T obj, string field, object value) {
-    FieldInfo f = null;
-    for (var t = obj.GetType(); f == null; t = t.BaseType)
-      f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-    f.SetValue(obj, value);
+    obj.GetType().getAllFields().First(f => f.Name == field).SetValue(obj, value);
     return obj;
   }
 }

@@ -1,25 +1,9 @@
 // Layer indices: each is the bit position of the matching SRLayerMask mask (Wheel 256 = 1 << 8).
 public enum SRLayers {
-    Default = 0,
-    TransparentFX = 1,
-    Ignore_Raycast = 2,
-    Water = 4,
     UI = 5,
     Wheel = 8,
     Body = 9,
-    Menu = 10,
-    Bridge = 11,
-    Cargo = 12,
-    Floater = 13,
-    Biker = 14,
-    Biker_Cage = 15,
-    Enemy = 16,
-    Enemy_Wheel = 17,
     Terrain = 18,
-    Background = 19,
-    Coin = 20,
     Prop = 21,
-    Obstacle_for_enemy = 22,
-    Drasator_event = 23,
-    Floater_MP = 24
+    Drasator_event = 23
 }

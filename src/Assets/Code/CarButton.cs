@@ -14,7 +14,7 @@ namespace Assets.Code {
       if (car) Destroy(car);
       car = Instantiate(prefab).gameObject;
       car.transform.SetParent(carHolder, false);
-      car.setLayerRecursively(5);
+      car.setLayerRecursively((int) SRLayers.UI);
     }
   }
 }

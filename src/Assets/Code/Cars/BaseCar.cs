@@ -1,4 +1,5 @@
 using System;
+using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
 using UnityEngine;
@@ -55,9 +56,7 @@ namespace Assets.Code.Cars {
 
     public void Awake() {
       if (!body) body = GetComponentInChildren<Rigidbody2D>();
-      var events = body.gameObject.GetComponent<CarBodyEvents>();
-      if (!events) events = body.gameObject.AddComponent<CarBodyEvents>();
-      events.car = this;
+      body.gameObject.EnsureComponent<CarBodyEvents>().car = this;
     }
 
     /// <summary>

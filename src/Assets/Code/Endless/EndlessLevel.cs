@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Assets.Code.Cars;
 using Assets.Code.Models;
+using com.beltelor.LORVARELLib.Extensions;
 using UnityEngine;
 
 namespace Assets.Code.Endless
@@ -41,7 +42,7 @@ namespace Assets.Code.Endless
         public void startPuzzleLevel(BaseCar car) => start(GameMode.Puzzle, puzzleLevel, car);
 
         public void startEndless(BaseCar car) =>
-            start(GameMode.Endless, Instantiate(endlessParts[Random.Range(0, endlessParts.Length)], transform), car);
+            start(GameMode.Endless, Instantiate(endlessParts.random().get, transform), car);
 
         private void start(GameMode mode, LevelPart part, BaseCar car)
         {
@@ -68,7 +69,7 @@ namespace Assets.Code.Endless
             if (gameMode == GameMode.Endless && currentDriving.Next == null)
             {
                 var last = parts.Last.Value;
-                var next = Instantiate(endlessParts[Random.Range(0, endlessParts.Length)], transform);
+                var next = Instantiate(endlessParts.random().get, transform);
                 next.transform.position += last.endPos.position - next.playerStartPos.position;
                 parts.AddLast(next);
             }

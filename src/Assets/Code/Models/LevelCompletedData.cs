@@ -7,10 +7,9 @@ namespace Assets.Code.Models {
   /// </summary>
   public class LevelCompletedData {
     public readonly bool won;
-    public readonly int coins, achievementStars, clickedGoTimes, drasatorEventsActivated, totalDrasatorEvents, puzzlePartsCollected;
+    public readonly int coins, achievementStars, drasatorEventsActivated, totalDrasatorEvents, puzzlePartsCollected;
     public readonly float time, averageFPS, distance;
     public readonly Option<LevelCompletedAdvancedData> advanced;
-    public readonly Option<FinishPlace> finishPlace;
     public readonly EndlessLevel.GameMode gameMode;
 
     public LevelCompletedData(
@@ -22,7 +21,6 @@ namespace Assets.Code.Models {
       this.won = won;
       this.coins = coins;
       this.achievementStars = achievementStars;
-      this.clickedGoTimes = clickedGoTimes;
       this.drasatorEventsActivated = drasatorEventsActivated;
       this.totalDrasatorEvents = totalDrasatorEvents;
       this.puzzlePartsCollected = puzzlePartsCollected;
@@ -30,7 +28,6 @@ namespace Assets.Code.Models {
       this.averageFPS = averageFPS;
       this.advanced = advanced;
       this.distance = distance;
-      this.finishPlace = finishPlace;
       this.gameMode = gameMode;
     }
 

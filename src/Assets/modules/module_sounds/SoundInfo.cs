@@ -1,3 +1,4 @@
+using com.beltelor.LORVARELLib.Extensions;
 using UnityEngine;
 
 namespace Assets.modules.module_sounds {
@@ -17,8 +18,7 @@ namespace Assets.modules.module_sounds {
     public float volume = 1f;
 
     public void play(float volume = 1f, PlayIn playIn = PlayIn.currentScene) {
-      if (clips.Length == 0) return;
-      AudioPlayer.play(clips[Random.Range(0, clips.Length)], volume * this.volume, playIn == PlayIn.allScenes);
+      foreach (var clip in clips.random()) AudioPlayer.play(clip, volume * this.volume, playIn == PlayIn.allScenes);
     }
   }
 

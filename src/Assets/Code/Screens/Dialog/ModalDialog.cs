@@ -14,11 +14,9 @@ namespace Assets.Code.Screens.Dialog {
 
     public struct ButtonCommonData {
       public readonly string text;
-      public readonly ButtonColor color;
 
       public ButtonCommonData(string text, ButtonColor color) {
         this.text = text;
-        this.color = color;
       }
     }
 

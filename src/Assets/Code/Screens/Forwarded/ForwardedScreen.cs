@@ -12,21 +12,13 @@ namespace Assets.Code.Screens.Forwarded {
   /// share and forwards enable, disable and back to it.
   /// </summary>
   public class ForwardedScreen : MonoBehaviour {
-    protected WorldModel world;
     protected Subject<ScreenEvent> eventStream;
-    protected LORVARELAnalytics analytics;
-    protected IRxRef<DrasatorPlayUI.BoostType> boostType;
-    protected DialogFactory dialogFactory;
 
     public virtual void init(
       WorldModel world, Subject<ScreenEvent> eventStream, LORVARELAnalytics analytics,
       IRxRef<DrasatorPlayUI.BoostType> boostType, DialogFactory dialogFactory
     ) {
-      this.world = world;
       this.eventStream = eventStream;
-      this.analytics = analytics;
-      this.boostType = boostType;
-      this.dialogFactory = dialogFactory;
     }
 
     public virtual void enable() => gameObject.SetActive(true);

@@ -32,7 +32,7 @@ namespace Assets.Code.Screens.PlayUI {
 
     Car car;
     DrasatorEvents drasatorEvents;
-    IRxRef<bool> goEnabled, tiltEnabled, actionsEnabled, animationsSkippable;
+    IRxRef<bool> goEnabled, tiltEnabled, animationsSkippable;
     Action onBoostUsed;
     readonly TimeScaleMultiplier sandsOfTime = TimeScaleMultiplier.a(0.5f, false);
 
@@ -47,7 +47,6 @@ namespace Assets.Code.Screens.PlayUI {
       this.onBoostUsed = onBoostUsed;
       this.goEnabled = goEnabled;
       this.tiltEnabled = tiltEnabled;
-      this.actionsEnabled = actionsEnabled;
       this.animationsSkippable = animationsSkippable;
 
       // A step waiting for its advance takes the tap even though the event turned the controls off.

@@ -6,8 +6,8 @@ using UnityEngine;
 
 namespace Assets.Code.Screens.PlayUI {
   /// <summary>
-  /// The race's controls. The go and back buttons call setGo/setBack as they are pressed and
-  /// released, tilt input calls setTilt. Back pauses and resumes the race.
+  /// The race's controls. The go button calls setGo as it is pressed and released. Back pauses and
+  /// resumes the race.
   /// </summary>
   public class PlayUI : MonoBehaviour {
     [NonSerialized] public bool goHeld, backHeld;
@@ -22,8 +22,6 @@ namespace Assets.Code.Screens.PlayUI {
     public Option<float> completedTime { get; private set; } = F.none<float>();
 
     public void setGo(bool held) => goHeld = held;
-    public void setBack(bool held) => backHeld = held;
-    public void setTilt(float value) => tilt = value;
 
     public virtual PlayScreen.CarInput fixedUpdateControls() =>
       completedTime.isSome || pauseState.value == PauseState.PAUSED

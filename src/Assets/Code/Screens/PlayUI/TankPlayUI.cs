@@ -5,8 +5,6 @@ namespace Assets.Code.Screens.PlayUI {
   /// Play UI of the tank levels: PlayScreen hands it the car.
   /// </summary>
   public class TankPlayUI : PlayUI {
-    BaseCar car;
-
-    public void init(BaseCar car) => this.car = car;
+    public void init(BaseCar car) {}
   }
 }
