@@ -23,12 +23,9 @@ namespace Tests {
 
     static CodeEvent[] evts(params CodeEvent[] e) => e;
     static Hit hit(GameObject go) => go.AddComponent<Hit>();
-    /// Adds one of the game's internal code events by name.
-    static CodeEvent add(GameObject go, string type) =>
-      (CodeEvent) go.AddComponent(typeof(CodeEvent).Assembly.GetType("Assets.modules.code_events.Events." + type));
+    const string EV = "Assets.modules.code_events.Events.";
     static A setEnum<A>(A c, string field, int value) where A : Component =>
       c.set(field, Enum.ToObject(c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).FieldType, value));
-    static void noExceptions() => Assert.DoesNotContain(Debug.logs, l => l.type == LogType.Exception);
 
     [Fact]
     public void J8_CodeEventFlow_runs_blocks_branches_and_delays() {
@@ -51,7 +48,7 @@ namespace Tests {
       log.Level = Log.Level.WARN;
       log.Message = "flow ran";
       var block = go.AddComponent<EventBlock>().set("events", evts(
-        add(go, "CodeEventSkipXEvents").set("codeEvents", evts(skipped)),
+        Kit.add<CodeEvent>(go, EV + "CodeEventSkipXEvents").set("codeEvents", evts(skipped)),
         go.AddComponent<CodeEventIfObjectAlive>().set("objectToCheck", alive).set("codeEvents", evts(ifAlive)),
         go.AddComponent<CodeEventIfObjectAlive>().set("objectToCheck", dead).set("codeEvents", evts(ifDead)),
         go.AddComponent<CodeEventIfObjectsAlive>().set("objectsToCheck", new Object[] { alive, dead }).set("codeEvents", evts(all)),
@@ -66,7 +63,7 @@ namespace Tests {
         cooldown,
         log
       ));
-      var onDestroy = add(new GameObject("dies"), "OnDestroyEvent");
+      var onDestroy = Kit.add<CodeEvent>(new GameObject("dies"), EV + "OnDestroyEvent");
       var destroyed = hit(onDestroy.gameObject);
       onDestroy.set("codeEvents", evts(destroyed));
 
@@ -86,7 +83,7 @@ namespace Tests {
       Object.Destroy(onDestroy.gameObject);
       Engine.frame();
       Assert.Equal(1, destroyed.n);
-      noExceptions();
+      Kit.noExceptions();
     }
 
     [Fact]
@@ -110,7 +107,7 @@ namespace Tests {
       Engine.runFor(1f);
       Assert.Equal((1, 1), (unscaled.n, game.n));
       Assert.Equal((0, 1), (onSelf.n, detached.n));
-      noExceptions();
+      Kit.noExceptions();
     }
 
     [Fact]
@@ -181,7 +178,7 @@ namespace Tests {
       Engine.runFor(1f, 0.25f);
       control(FunTweenManager.Action.Rewind).onEvent();
       Assert.Equal((1, 1, 6), (forward.n, backward.n, both.n));
-      noExceptions();
+      Kit.noExceptions();
     }
 
     [Fact]
@@ -228,7 +225,7 @@ namespace Tests {
         go.AddComponent<CodeEventSetLocalPosition>().set("target", moved).set("localPosition", new Vector3(1, 2, 3)),
         go.AddComponent<ParticleSystemStartStop>().set("ParticleSystem", particles),
         go.AddComponent<CodeEventParticlesGravityModifier>().set("target", particles).set("value", 2f),
-        add(go, "VibrateDeviceEvent"),
+        Kit.add<CodeEvent>(go, EV + "VibrateDeviceEvent"),
         cameraOffset,
         go.AddComponent<CodeEventSpineAnimationName>().set("spineAnimation", spine).set("animationName", "run"),
         go.AddComponent<CodeEventSpineAnimationRandomSkin>().set("spineAnimation", spine).set("skins", skins)
@@ -253,7 +250,7 @@ namespace Tests {
       Object.Destroy(holder);
       Engine.frames(2);
       Assert.False(child);
-      noExceptions();
+      Kit.noExceptions();
     }
 
     [Fact]

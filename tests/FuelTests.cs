@@ -45,7 +45,7 @@ namespace Tests {
       Assert.Equal("100/100", counter.get<Text>("amount").text);
       Assert.Equal("10", game.analytics.flurry.sent.Single(e => e.name == "Buy_Energy_IAP").parameters["iap_value"]);
       Assert.Equal("PurchaseComplete", game.analytics.beltarix.sent.Last(e => e.name == "Store_IAP").parameters["IAP_action"]);
-      RaceTests.noExceptions();
+      Kit.noExceptions();
     }
 
     [Fact]
@@ -120,7 +120,7 @@ namespace Tests {
       Engine.click(shop.buyEnergyTab.watchVideo.gameObject);
       Assert.Equal("100", shop.buyEnergyTab.fuel.text);
       Assert.Contains("Buy_Energy_Ads", game.analytics.flurry.names);
-      RaceTests.noExceptions();
+      Kit.noExceptions();
     }
   }
 }

@@ -181,10 +181,12 @@ namespace Tests {
         "|ContinueByVideo_Used=0|Out_Of_Energy=No"));
       Assert.True(has(got, "Flurry|Race end|level_won=Yes"));
       Assert.True(has(got, "Flurry|World_1_Completed"));
+      Assert.Equal(("Level completed!", "World 2 unlocked!"), (fin.title.text, fin.worldUnlockedText.text));
+      Assert.True(game.models.wModels[1].isUnlocked.value);
       Engine.runFor(1.1f);
       Engine.click(fin.nextButton);
       Assert.True(has(sent(game.analytics), "Flurry|Raceend_Next_Tap"));
-      RaceTests.noExceptions();
+      Kit.noExceptions();
     }
 
     [Fact]
@@ -211,13 +213,22 @@ namespace Tests {
       Assert.True(has(got, "Flurry|Revive_By_Video|current_world=Meadow|mission_name=Collect 20 coins"));
       Assert.True(has(got, "TD|Race_End|ContinueByVideo_Used=1|ContinueByCoins_Used=0"));
       Assert.True(has(got, "Flurry|Race end|level_won=No"));
+      var fin = s.levelFinished.currentScreen;
+      Assert.Equal("Level failed", fin.title.text);
 
-      Engine.click(s.levelFinished.currentScreen.restartButton);
+      Engine.click(fin.restartButton);
       Engine.frame();
       got = sent(game.analytics);
       Assert.True(has(got, "Flurry|Raceend_Retry_Tap|mission_complete=No"));
       Assert.True(has(got, "TD|Race_Start|Attempt_Type=RETRY|Race_Start_Page=Level Finished"));
-      RaceTests.noExceptions();
+
+      // Lost again and given up: home on the finished screen goes back to car select.
+      s.play.lose();
+      Engine.click(s.revive.cancel.gameObject);
+      Engine.click(fin.homeButton);
+      Assert.True(s.carSelect.gameObject.activeSelf);
+      Assert.True(has(sent(game.analytics), "Flurry|Raceend_Home_Tap"));
+      Kit.noExceptions();
     }
 
     static MissionDataEditor mission(string desc, MissionType type, WorldLevelId? level = null, WorldLevelId? min = null, bool on = true) =>

@@ -1,6 +1,8 @@
 using System.Collections.Immutable;
+using System.Linq;
 using System.Reflection;
 using Assets.Code.Ads.GreedyGame;
+using Assets.modules.code_events.Events;
 using Code.Ads.GreedyGame;
 using com.beltelor.LORVARELLib.Concurrent;
 using UnityEngine;
@@ -44,6 +46,18 @@ namespace Tests {
     /// <summary>A new object holding a new component, named as given.</summary>
     public static C make<C>(string name = null) where C : Component =>
       new GameObject(name ?? typeof(C).Name).AddComponent<C>();
+
+    /// <summary>Adds one of the game's components by full type name: many are internal to the game, as a scene would hold them.</summary>
+    public static C add<C>(GameObject go, string type) where C : Component =>
+      (C) go.AddComponent(typeof(CodeEvent).Assembly.GetType(type, true));
+
+    public static void near(Vector3 want, Vector3 got, float eps = 1e-3f) => Assert.True((want - got).magnitude < eps, $"{want} != {got}");
+
+    /// <summary>Fails with their messages if any exception or error was logged.</summary>
+    public static void noExceptions() {
+      var bad = Debug.logs.Where(l => l.type == LogType.Exception || l.type == LogType.Error).Select(l => l.message).ToList();
+      if (bad.Any()) Assert.Fail(string.Join("\n", bad));
+    }
   }
 
   class MissingFieldException : System.Exception { public MissingFieldException(string n) : base(n) { } }

@@ -52,14 +52,6 @@ namespace Tests {
       Assert.Equal(true, DConsole.instance.run("AdsInitPart", "bannerIsShowing"));
       Assert.True(part.bannerIsShowing.value);
       Assert.Equal(false, DConsole.instance.run("AdsInitPart", "greedyGameNativeAdsAvailable"));
-
-      // The direct branch: the TD ads are there at once, no delayed ones.
-      var beltarix = new BeltarixApiStandIn();
-      var direct = new AdsInitPart(new OfferwallButtonPositions(), new LORVARELAnalytics(),
-        Future.unfulfilled<LORVARELConfig>(), F.none<GreedyGameLORVARELManager>(),
-        F.right<IDelayedInitSubsystem<LORVARELAds>, Option<IBeltarixApi>>(F.some<IBeltarixApi>(beltarix)));
-      Assert.Same(beltarix, direct.beltarixAds.get);
-      Assert.True(direct.lorvarelAds.isNone);
     }
 
     [Fact]
@@ -81,7 +73,7 @@ namespace Tests {
 
       RaceScene.playFirstLevel(game);
       Assert.Same(game.greedyGameTexture, billboard.sprite.texture);
-      Assert.DoesNotContain(Debug.logs, l => l.type == LogType.Exception || l.type == LogType.Error);
+      Kit.noExceptions();
     }
 
     /// <summary>The texts of the dialogs showing now.</summary>
@@ -157,7 +149,7 @@ namespace Tests {
       Assert.Equal(new[] { "You received 100 coins!" }, dialogs(game));
       Engine.click(game.dialogsParent.GetComponentInChildren<DialogBinding>().get<GameObject>("button1"));
       Assert.False(shop.gameObject.activeSelf);
-      Assert.DoesNotContain(Debug.logs, l => l.type == LogType.Exception || l.type == LogType.Error);
+      Kit.noExceptions();
 
       // The whole game paid: a buy-all click unlocks every world and car, shown on world select.
       game.billing.get.markPaid(game.gameData.gameIAPs.fullGame);

@@ -28,7 +28,7 @@ namespace Tests {
     public readonly List<LevelCompletedData> finished = new List<LevelCompletedData>();
     public readonly PlayScreen ps;
     public readonly GameCoinsModel coins = new GameCoinsModel(RxRef.a(0));
-    public readonly FensaniaPatluAnims anims = new FensaniaPatluAnims();
+    readonly FensaniaPatluAnims anims = new FensaniaPatluAnims();
     readonly Car carPrefab;
     readonly WorldBinding world;
 
@@ -105,7 +105,7 @@ namespace Tests {
     }
 
     /// <summary>A level scene's objects: "Level" with its start and finish, and an EndlessLevel with one part.</summary>
-    public static void buildLevel(float finishX) {
+    static void buildLevel(float finishX) {
       var level = at("Level", 0);
       level.AddComponent<Level>().worldBindingLp = ScriptableObject.CreateInstance<WorldBindingLevelPart>();
       at("Start Position", 0, 0, level);

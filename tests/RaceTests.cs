@@ -26,11 +26,6 @@ using S = Assets.Code.Screens.PlayScreen.PlayState;
 
 namespace Tests {
   public class RaceTests {
-    internal static void noExceptions() {
-      var bad = Debug.logs.Where(l => l.type == LogType.Exception || l.type == LogType.Error).Select(l => l.message).ToList();
-      if (bad.Any()) Assert.Fail(string.Join("\n", bad));
-    }
-
     [Fact]
     public void J28_Race_drive_to_finish_counts_coins_star_mission_and_wins() {
       Engine.reset();
@@ -61,7 +56,7 @@ namespace Tests {
       Engine.frame();
       Assert.True(PlayScreen.instance.isNone);
       Assert.Null(r.ps.GetComponentInChildren<Assets.Code.Screens.PlayUI.PlayUI>(true));
-      noExceptions();
+      Kit.noExceptions();
     }
   
     [Fact]
@@ -91,7 +86,7 @@ namespace Tests {
       Assert.Equal(S.PLAYING, r.ps.state.value);
       Assert.True(r.car.body.position.x > 1);
       Assert.Empty(r.finished);
-      noExceptions();
+      Kit.noExceptions();
     }
 
     [Fact]
@@ -124,7 +119,7 @@ namespace Tests {
       Engine.click(((LevelFinishedScreen) game.screens.levelFinished.currentScreen).restartButton);
       Engine.frame();
       Assert.Equal("Collect 20 coins", r.ps.get<Option<MissionDataWithDesc>>("currentMission").get.description);
-      noExceptions();
+      Kit.noExceptions();
     }
 
     [Fact]
@@ -149,7 +144,7 @@ namespace Tests {
       Assert.Equal("Collect a coin: completed", popup.text.text);
       Engine.click(r.ui.homeButton);
       Assert.False(popup.gameObject.activeSelf);
-      noExceptions();
+      Kit.noExceptions();
     }
 
     [Fact]
@@ -163,13 +158,13 @@ namespace Tests {
       var chase = Kit.make<CameraChaseEvent>().set("transformToChase", target.transform).set("duration", 0.1f);
       chase.onEvent();
       Engine.runFor(1);
-      Assert.Equal(new Vector3(100, 50, -40), cam.position, new Vec3Near(0.5f));
+      Kit.near(new Vector3(100, 50, -40), cam.position, 0.5f);
       Kit.make<CameraResetChaseEvent>().set("duration", 0.5f).onEvent();
       Engine.runFor(0.25f);
       Assert.InRange(cam.position.x, 20, 90);
       Engine.runFor(0.5f);
       Assert.True(cam.position.x < 10);
-      noExceptions();
+      Kit.noExceptions();
     }
 
     [Fact]
@@ -188,7 +183,7 @@ namespace Tests {
       Assert.Same(own, coin.sprite);
       Assert.True(coin.gameObject.activeSelf);
       Assert.False(billboard.gameObject.activeSelf);
-      noExceptions();
+      Kit.noExceptions();
     }
 
     /// <summary>A native ad on a sprite of its own.</summary>
@@ -282,7 +277,7 @@ namespace Tests {
       fin.refresh(new LevelId(0), data(false), F.none<AdvancedLevelResult>(), F.none<Tpl<GameCoinsModel, Assets.Code.Currency.GameCoinsView>>(), F.none<uint>(), (n, rs) => { });
       Assert.True(fin.buttons.activeSelf);
       Assert.False(fin.nextButton.activeSelf);
-      noExceptions();
+      Kit.noExceptions();
     }
 
     class Popup {
@@ -366,14 +361,7 @@ namespace Tests {
       r.ps.initDrasator(none.models);
       r.init();
       Assert.False(none.popup.gameObject.activeSelf);
-      noExceptions();
+      Kit.noExceptions();
     }
-  }
-
-  class Vec3Near : IEqualityComparer<Vector3> {
-    readonly float tolerance;
-    public Vec3Near(float tolerance) { this.tolerance = tolerance; }
-    public bool Equals(Vector3 a, Vector3 b) => (a - b).magnitude <= tolerance;
-    public int GetHashCode(Vector3 v) => 0;
   }
 }

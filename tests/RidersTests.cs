@@ -66,7 +66,7 @@ namespace Tests {
       r.ui.setGo(true);
       Engine.runFor(1);
       Assert.True(r.car.body.position.x > 14);
-      RaceTests.noExceptions();
+      Kit.noExceptions();
     }
 
     [Fact]
@@ -95,7 +95,7 @@ namespace Tests {
       Assert.Equal(44, furthest, 0.001);
       Assert.Equal(0, coins);
       Assert.False(r.ui.actionButton.activeSelf);
-      RaceTests.noExceptions();
+      Kit.noExceptions();
     }
 
     [Fact]
@@ -130,7 +130,7 @@ namespace Tests {
       Assert.Equal(1, Time.timeScale);
       Engine.runFor(20);
       Assert.False(hand2.activeSelf);
-      RaceTests.noExceptions();
+      Kit.noExceptions();
     }
   }
 }

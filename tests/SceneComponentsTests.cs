@@ -10,26 +10,17 @@ using Xunit;
 namespace Tests {
   public class SceneComponentsTests {
     /// An inactive object: components added to it get their fields set before Awake/OnEnable, as from a scene.
-    static GameObject off(string name = "off") { var go = new GameObject(name); go.SetActive(false); return go; }
-    /// Adds one of the game's internal components by full type name.
-    static Component add(GameObject go, string type) => go.AddComponent(typeof(ChangeRotation).Assembly.GetType(type));
-    static void near(Vector3 want, Vector3 got, float eps = 1e-3f) => Assert.True((want - got).magnitude < eps, $"{want} != {got}");
-    static void noExceptions() => Assert.DoesNotContain(Debug.logs, l => l.type == LogType.Exception);
+    static GameObject off() { var go = new GameObject("off"); go.SetActive(false); return go; }
     /// A body with a box collider on a layer at a position, not falling.
-    static Rigidbody2D body(Vector3 at, int layer, bool trigger = false) {
+    static Rigidbody2D body(Vector3 at, int layer) {
       var go = new GameObject("body") { layer = layer };
       go.transform.position = at;
       var b = go.AddComponent<Rigidbody2D>();
       b.gravityScale = 0;
-      go.AddComponent<BoxCollider2D>().isTrigger = trigger;
+      go.AddComponent<BoxCollider2D>();
       return b;
     }
-    static GameObject trigger(Vector3 at) {
-      var go = new GameObject("trigger");
-      go.transform.position = at;
-      go.AddComponent<BoxCollider2D>().isTrigger = true;
-      return go;
-    }
+    static GameObject trigger(Vector3 at) => RaceScene.trigger(RaceScene.at("trigger", at.x, at.y));
 
     [Fact]
     public void J1_TransformHelpers_rotate_reparent_turn_and_scale() {
@@ -49,14 +40,14 @@ namespace Tests {
       child.transform.localPosition = new Vector3(1, 0, 0);
       child.SetNullParent();
       Assert.Null(child.transform.parent);
-      near(new Vector3(6, 1, 0), child.transform.position);
+      Kit.near(new Vector3(6, 1, 0), child.transform.position);
 
       var toggle = Kit.make<ToggleAnimation>();
       toggle.ToggleX();
-      near(Vector3.back, toggle.transform.rotation * Vector3.forward);
+      Kit.near(Vector3.back, toggle.transform.rotation * Vector3.forward);
       toggle.ToggleX(); toggle.ToggleY();
-      near(Vector3.down, toggle.transform.rotation * Vector3.up);
-      near(Vector3.forward, toggle.transform.rotation * Vector3.forward);
+      Kit.near(Vector3.down, toggle.transform.rotation * Vector3.up);
+      Kit.near(Vector3.forward, toggle.transform.rotation * Vector3.forward);
       var rnd = off().AddComponent<ToggleAnimation>();
       rnd.randomFlipX = true;
       var seen = Enumerable.Range(0, 20).Select(_ => {
@@ -124,7 +115,7 @@ namespace Tests {
       light.DoLightening();
       Engine.frame();
       Assert.Equal(0.1f, alpha.color.a, 4);
-      noExceptions();
+      Kit.noExceptions();
     }
 
     [Fact]
@@ -146,16 +137,16 @@ namespace Tests {
     [Fact]
     public void J4_Movement_follows_paths_targets_and_speeds() {
       Engine.reset();
-      Transform at(float x) { var t = new GameObject("p").transform; t.position = new Vector3(x, 0, 0); return t; }
+      Transform at(float x) => RaceScene.at("p", x).transform;
       var path = Kit.make<MovePathAnimation>();
       path.speed = 6;
       path.Path = new[] { at(0), at(1) };
       Engine.frames(10);
-      near(new Vector3(1, 0, 0), path.transform.position);
+      Kit.near(new Vector3(1, 0, 0), path.transform.position);
       Engine.frames(10);
-      near(Vector3.zero, path.transform.position);
+      Kit.near(Vector3.zero, path.transform.position);
       Engine.frames(5);
-      near(new Vector3(0.5f, 0, 0), path.transform.position, 0.11f);
+      Kit.near(new Vector3(0.5f, 0, 0), path.transform.position, 0.11f);
 
       var towards = Kit.make<MoveTowardsAnimation>();
       int reached = 0;
@@ -163,41 +154,41 @@ namespace Tests {
       towards.afterReached = new UnityEvent();
       towards.afterReached.AddListener(() => reached++);
       Engine.frames(2);
-      near(new Vector3(0.3f, 0, 0), towards.transform.position);
+      Kit.near(new Vector3(0.3f, 0, 0), towards.transform.position);
       Engine.frames(10);
-      near(new Vector3(1, 0, 0), towards.transform.position);
+      Kit.near(new Vector3(1, 0, 0), towards.transform.position);
       Assert.Equal(1, reached);
 
       var acc = Kit.make<MoveTowardsAccelerated>().set("target", at(10)).set("initialSpeed", 6f).set("acceleration", 6f);
       var timed = Kit.make<MoveTowardsTimed>().set("target", at(10)).set("time", 1f);
       Engine.frame();
-      near(new Vector3(0.1f, 0, 0), acc.transform.position);
+      Kit.near(new Vector3(0.1f, 0, 0), acc.transform.position);
       Engine.runFor(0.5f - 1 / 60f);
-      near(new Vector3(5, 0, 0), timed.transform.position, 0.01f);
+      Kit.near(new Vector3(5, 0, 0), timed.transform.position, 0.01f);
       Engine.runFor(0.5f);
-      near(new Vector3(10, 0, 0), timed.transform.position);
+      Kit.near(new Vector3(10, 0, 0), timed.transform.position);
       Assert.True(acc.transform.position.x > 3.5f);
       Engine.runFor(1);
-      near(new Vector3(10, 0, 0), acc.transform.position);
+      Kit.near(new Vector3(10, 0, 0), acc.transform.position);
 
       var leader = at(1);
       var follow = off();
       follow.transform.position = new Vector3(3, 1, 0);
-      add(follow, "Assets.MiniScripts.DoTweenPathOffsetFollow").set("doTweenTarget", leader);
+      Kit.add<Component>(follow, "Assets.MiniScripts.DoTweenPathOffsetFollow").set("doTweenTarget", leader);
       follow.SetActive(true);
       leader.position = new Vector3(5, 5, 0);
       Engine.frame();
-      near(new Vector3(7, 6, 0), follow.transform.position);
+      Kit.near(new Vector3(7, 6, 0), follow.transform.position);
 
       var b = body(Vector3.zero, 0);
       b.velocity = new Vector2(3, 4);
-      add(b.gameObject, "Assets.MiniScripts.ConstantSpeedRigidBody2D").set("body", b).set("constantSpeed", 10f);
+      Kit.add<Component>(b.gameObject, "Assets.MiniScripts.ConstantSpeedRigidBody2D").set("body", b).set("constantSpeed", 10f);
       Engine.frame(0.02f);
-      near(new Vector2(6, 8), b.velocity);
+      Kit.near(new Vector2(6, 8), b.velocity);
       b.velocity = new Vector2(0, -1);
       Engine.frame(0.02f);
-      near(new Vector2(0, -10), b.velocity);
-      noExceptions();
+      Kit.near(new Vector2(0, -10), b.velocity);
+      Kit.noExceptions();
     }
 
     [Fact]
@@ -228,7 +219,7 @@ namespace Tests {
       Assert.False(target.activeSelf);
       Engine.runFor(3);
       Assert.False(target.activeSelf);
-      noExceptions();
+      Kit.noExceptions();
     }
 
     [Fact]
@@ -248,12 +239,12 @@ namespace Tests {
       Engine.reset();
       var target = new GameObject("target").transform;
       target.position = new Vector3(50, 7, 0);
-      add(trigger(Vector3.zero), "Assets.Code.Cars.CarTeleport").set("target", target);
+      Kit.add<Component>(trigger(Vector3.zero), "Assets.Code.Cars.CarTeleport").set("target", target);
       var car = body(new Vector3(0.2f, 0, 0), (int) SRLayers.Body);
       var prop = body(new Vector3(-0.2f, 0, 0), (int) SRLayers.Prop);
       Engine.frame(0.02f);
-      near(target.position, car.transform.position);
-      near(new Vector3(-0.2f, 0, 0), prop.transform.position);
+      Kit.near(target.position, car.transform.position);
+      Kit.near(new Vector3(-0.2f, 0, 0), prop.transform.position);
 
       var shown = off();
       var onTrigger = trigger(new Vector3(20, 0, 0)).AddComponent<DisableEnableGOOnTrigger>();
@@ -305,7 +296,7 @@ namespace Tests {
       leaving.transform.position = other.transform.position = new Vector3(0, 60, 0);
       Engine.frame(0.02f);
       Assert.Equal(1, exits);
-      noExceptions();
+      Kit.noExceptions();
     }
   }
 }

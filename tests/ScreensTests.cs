@@ -2,25 +2,19 @@ using System.Collections.Generic;
 using System.Collections.Immutable;
 using System.Linq;
 using Assets.Code;
-using Assets.Code.Ads.GreedyGame;
-using Assets.Code.Cars;
 using Assets.Code.Currency;
 using Assets.Code.Endless;
-using Assets.Code.Init;
 using Assets.Code.Models;
 using Assets.Code.Screens;
 using Assets.Code.Screens.Coins;
 using Assets.Code.Screens.Dialog;
 using Assets.Code.Screens.Events;
 using Assets.Code.Screens.Factories;
-using Assets.Code.Screens.Forwarded;
 using Assets.Code.Screens.PlayUI;
 using Assets.Code.UI;
-using com.beltelor.LORVARELGame.AdNetworks;
 using com.beltelor.LORVARELGame.Analytics;
 using com.beltelor.LORVARELGame.beltarix;
 using com.beltelor.LORVARELGame.Configuration;
-using com.beltelor.LORVARELGame.Init;
 using com.beltelor.LORVARELGame.Purchases;
 using com.beltelor.LORVARELGame.Services;
 using com.beltelor.LORVARELGame.tlpiab;
@@ -29,19 +23,14 @@ using com.beltelor.LORVARELLib.Concurrent;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using WL = Assets.Code.Endless.PlayerMissions.WorldLevelId;
 
 namespace Tests {
   public class ScreensTests {
-    internal static GameObject go(string name, GameObject parent = null) {
-      var g = new GameObject(name);
-      if (parent) g.transform.SetParent(parent.transform, false);
-      return g;
-    }
-    internal static C add<C>(string name, GameObject parent) where C : Component => go(name, parent).AddComponent<C>();
+    static GameObject go(string name, GameObject parent = null) => RaceScene.at(name, 0, 0, parent);
+    static C add<C>(string name, GameObject parent) where C : Component => go(name, parent).AddComponent<C>();
     static UIClickForwarder button(string name, GameObject parent) => add<UIClickForwarder>(name, parent);
     static Text text(GameObject d) => d.GetComponentsInChildren<Text>(true).First(t => t.name == "Text");
 
@@ -112,7 +101,7 @@ namespace Tests {
       Assert.Empty(shown());
     }
 
-    internal static StartScreen startScreen(GameObject parent) {
+    static StartScreen startScreen(GameObject parent) {
       var s = add<StartScreen>("Start", parent);
       s.start = button("Play", s.gameObject);
       return s.set("playButton", s.start.gameObject).set("banner", go("Banner", s.gameObject)).set("vootTv", go("Voot", s.gameObject))
@@ -178,7 +167,7 @@ namespace Tests {
       return w;
     }
 
-    internal static WorldSelectScreen worldSelect(GameObject parent) {
+    static WorldSelectScreen worldSelect(GameObject parent) {
       var s = add<WorldSelectScreen>("World select", parent);
       var b = add<WorldButton>("World button", s.gameObject);
       b.worldIcon = go("Icon", b.gameObject).transform;
@@ -221,7 +210,7 @@ namespace Tests {
       Assert.False(screen.get<GameObject[]>("noAdsObjectsToDisable")[0].activeSelf);
     }
 
-    internal static SettingsScreen settings(GameObject parent) {
+    static SettingsScreen settings(GameObject parent) {
       var s = add<SettingsScreen>("Settings", parent);
       s.restorePurchases = button("Restore", s.gameObject);
       s.close = button("Close", s.gameObject);
@@ -263,7 +252,8 @@ namespace Tests {
     [Fact]
     public void J31_ScreensBinding_hides_every_screen_and_puts_extra_screens_after_the_first() {
       Engine.reset();
-      var b = Build.binding();
+      var b = StartScene.build().screens;
+      foreach (Transform screen in b.transform) screen.gameObject.SetActive(true);
       var shop1 = Kit.make<ShopScreen>("Shop 1");
       var shop2 = Kit.make<ShopScreen>("Shop 2");
       b.init(new Screen[] { shop1, shop2 });
@@ -272,117 +262,6 @@ namespace Tests {
       Assert.Same(b.start.transform.parent, shop1.transform.parent);
       Assert.Equal(1, shop2.transform.GetSiblingIndex());
       Assert.Equal(2, shop1.transform.GetSiblingIndex());
-    }
-    [Fact]
-    public void ScreensPart_routes_start_world_car_level_race_finish_restart_revive_and_home() {
-      Engine.reset();
-      var r = new RaceScene(30);
-      var analytics = new LORVARELAnalytics();
-      var w2 = world(2, "Desert", analytics, false);
-      var race = r.get<WorldBinding>("world");
-      race.prefix = "w1"; race.numberOfLevels = 1; race.carPrefab = r.get<Car>("carPrefab"); race.riders = r.anims;
-      race.drasatorEventClickedSound = ScriptableObject.CreateInstance<Assets.modules.module_sounds.SoundInfo>();
-      var w1 = new WorldModel(F.none<IAPStateProvider>(), race, ImmutableArray<CarsSkinModel>.Empty, analytics, 1);
-      w1.unlockTemporary();
-      var b = Build.binding(r.ps);
-      // The prefabs outlive scene loads; the host builds each loaded level scene's objects.
-      foreach (var root in SceneManager.GetActiveScene().GetRootGameObjects())
-        if (root != b.gameObject && root.name != "Level" && root.name != "Part" && root.name != "Endless") Object.DontDestroyOnLoad(root);
-      System.Action<Scene, LoadSceneMode> host = (scene, _) => { if (scene.name == "w1-1") RaceScene.buildLevel(30); };
-      SceneManager.sceneLoaded += host;
-      var worlds = ImmutableArray.Create(w1, w2);
-      var ads = new AdsInitPart(new OfferwallButtonPositions(), analytics, Future.unfulfilled<LORVARELConfig>(),
-        F.none<GreedyGameLORVARELManager>(), F.right<IDelayedInitSubsystem<LORVARELAds>, Option<IBeltarixApi>>(F.none<IBeltarixApi>()));
-      Future<IRxVal<bool>>.async(out var inShop);
-      var part = new ScreensInitPartFKR(b, worlds, RxRef.a(w1), ads, analytics, F.none<ITLPIAB>(),
-        new DialogFactory(dialogPrefab(), go("Dialogs").transform), r.coins, Kit.make<ShopScreen>("Shop"), inShop,
-        F.none<RateUs>(), Future.unfulfilled<Texture2D>(), new DelayedInitSubsystem<LORVARELConfig>());
-      part.init();
-      var sc = part.sc;
-      Assert.Same(b.start, sc.active.value);
-
-      Engine.click(b.start.start.gameObject);
-      Assert.Same(b.worldSelect, sc.active.value);
-      Engine.click(b.worldSelect.get<GameObject>("grid").GetComponentsInChildren<WorldButton>()[0].gameObject);
-      Assert.Same(b.carSelect, sc.active.value);
-      Engine.click(b.carSelect.next.gameObject);
-      Assert.Same(b.levelSelect, sc.active.value);
-      Engine.click(b.levelSelect.currentScreen.levelSelectPanel.levelButtons[0]);
-      Assert.Same(b.loading, sc.active.value);
-      Engine.frame();
-      Assert.Equal("w1-1", SceneManager.GetActiveScene().name);
-      Assert.Same(b.play, sc.active.value);
-
-      r.ui.setGo(true);
-      RaceScene.runUntil(() => sc.active.value == b.levelFinished);
-      var finished = (LevelFinishedScreenNoCoins) b.levelFinished.currentScreen;
-      Assert.Equal("Level completed!", finished.title.text);
-      Assert.Equal("World 2 unlocked!", finished.worldUnlockedText.text);
-      Assert.Equal(1, w1.levelsCompleted.value);
-      Assert.True(w2.isUnlocked.value);
-      Engine.runFor(1.1f);
-      Assert.True(finished.buttons.activeSelf);
-
-      Engine.click(finished.restartButton);
-      Engine.frame();
-      Assert.Same(b.play, sc.active.value);
-      Assert.Equal(PlayScreen.PlayState.PLAYING, r.ps.state.value);
-      r.ps.lose();
-      Assert.Same(b.revive, sc.active.value);
-      Engine.click(b.revive.reviveByAd.gameObject);
-      Assert.Same(b.play, sc.active.value);
-      Assert.Equal(PlayScreen.PlayState.PLAYING, r.ps.state.value);
-      r.ps.lose();
-      Engine.click(b.revive.cancel.gameObject);
-      Assert.Same(b.levelFinished, sc.active.value);
-      Assert.Equal("Level failed", finished.title.text);
-      Assert.True(finished.buttons.activeSelf);
-
-      // Home on this finished screen goes back to car select.
-      Engine.click(finished.homeButton);
-      Assert.Same(b.carSelect, sc.active.value);
-      SceneManager.sceneLoaded -= host;
-      Assert.DoesNotContain(Debug.logs, l => l.type == LogType.Exception || l.type == LogType.Error);
-    }
-  }
-
-  static class Build {
-    static GameObject go(string name, GameObject parent) => ScreensTests.go(name, parent);
-    static C add<C>(string name, GameObject parent) where C : Component => ScreensTests.add<C>(name, parent);
-
-    /// <summary>The menu as the main scene holds it, with the world prefabs of the forwarders.</summary>
-    public static ScreensBinding binding(PlayScreen play = null) {
-      var b = new GameObject("Screens").AddComponent<ScreensBinding>();
-      var root = b.gameObject;
-      var prefabs = new GameObject("Prefabs");
-      prefabs.SetActive(false);
-      Object.DontDestroyOnLoad(prefabs);
-      var levelSelect = add<LevelSelectScreen>("Level select 1", prefabs);
-      levelSelect.levelSelectPanel = add<LevelSelectPanelBase>("Panel", levelSelect.gameObject);
-      levelSelect.levelSelectPanel.levelButtons = new[] { go("Level 1", levelSelect.gameObject) };
-      var finished = add<LevelFinishedScreenNoCoins>("Finished 1", prefabs);
-      finished.title = add<Text>("Title", finished.gameObject); finished.timeText = add<Text>("Time", finished.gameObject);
-      finished.coinsText = add<Text>("Coins", finished.gameObject); finished.worldUnlockedText = add<Text>("Unlocked", finished.gameObject);
-      finished.buttons = go("Buttons", finished.gameObject);
-      finished.nextButton = go("Next", finished.buttons); finished.restartButton = go("Restart", finished.buttons);
-      finished.homeButton = go("Home", finished.buttons);
-
-      b.start = ScreensTests.startScreen(root);
-      b.carSelect = add<CarSelectScreenForwarder>("Car select", root).set("worldScreens", new[] { add<ForwardedScreen>("Cars 1", prefabs) });
-      b.carSelect.next = add<UIClickForwarder>("Next", b.carSelect.gameObject);
-      b.levelSelect = add<LevelSelectScreenForwarder>("Level select", root).set("worldScreens", new[] { levelSelect });
-      b.worldSelect = ScreensTests.worldSelect(root);
-      b.play = play ?? add<PlayScreen>("Play", root);
-      b.play.transform.SetParent(root.transform, false);
-      b.levelFinished = add<LevelFinishedScreenForwarder>("Level finished", root).set("worldScreens", new LevelFinishedScreen[] { finished });
-      b.loading = add<LoadingScreen>("Loading", root);
-      b.settings = ScreensTests.settings(root);
-      b.revive = add<ReviveScreen>("Revive", root);
-      b.revive.reviveByAd = add<UIClickForwarder>("By ad", b.revive.gameObject);
-      b.revive.cancel = add<UIClickForwarder>("Cancel", b.revive.gameObject);
-      b.puzzleSolveScreen = add<PuzzleSolveScreen>("Puzzle", root);
-      b.background = go("Background", root);
-      return b;
     }
   }
 }

@@ -26,8 +26,6 @@ namespace Tests {
   public class SpawnPhysicsUiTests {
     const string EV = "Assets.modules.code_events.Events.";
     static readonly Assembly game = typeof(CodeEvent).Assembly;
-    // Many of these components are internal to the game: built by name, as a scene would hold them.
-    static C add<C>(GameObject go, string type) where C : Component => (C) go.AddComponent(game.GetType(type, true));
     static object rec(string type, params object[] kv) {
       var t = game.GetType(type, true); var o = Activator.CreateInstance(t);
       for (var i = 0; i < kv.Length; i += 2) t.GetField((string) kv[i]).SetValue(o, kv[i + 1]);
@@ -38,7 +36,7 @@ namespace Tests {
       for (var i = 0; i < xs.Length; i++) a.SetValue(xs[i], i);
       return a;
     }
-    static Transform at(float x, float y) { var t = new GameObject("At").transform; t.position = new Vector3(x, y, 0); return t; }
+    static Transform at(float x, float y) => RaceScene.at("At", x, y).transform;
     static Rigidbody2D body(string name, Vector2 v) { var b = Kit.make<Rigidbody2D>(name); b.velocity = v; b.gravityScale = 0; return b; }
     static string[] names(Transform t) => t.Cast<Transform>().Select(c => c.name).OrderBy(n => n).ToArray();
 
@@ -58,13 +56,13 @@ namespace Tests {
         Assert.True(c.localScale == Vector3.one * 2 && c.rotation == s.transform.rotation);
       }
 
-      var rs = add<CodeEvent>(new GameObject("RS"), EV + "RandomSpawn")
+      var rs = Kit.add<CodeEvent>(new GameObject("RS"), EV + "RandomSpawn")
         .set("toSpawn", new[] { p, q }).set("counToSpawnFrom", 2).set("counToSpawnTo", 3).set("inObject", true);
       rs.onEvent();
       Assert.Single(names(rs.transform).Distinct()); Assert.Equal(2, rs.transform.childCount);
 
       const string info = EV + "RandomSpawnOnlyOnce+SpawnInfo";
-      var once = add<CodeEvent>(new GameObject("Once"), EV + "RandomSpawnOnlyOnce").set("objectPool", new[] { p, q })
+      var once = Kit.add<CodeEvent>(new GameObject("Once"), EV + "RandomSpawnOnlyOnce").set("objectPool", new[] { p, q })
         .set("spawnTimes", arr(info, rec(info, "inObject", true, "scaleObject", true, "scale", 3f, "position", at(1, 1)),
           rec(info, "inObject", true, "scaleObject", true, "scale", 3f, "position", at(1, 1))));
       once.onEvent();
@@ -72,7 +70,7 @@ namespace Tests {
       Assert.All(once.transform.Cast<Transform>(), c => Assert.True(c.position == new Vector3(1, 1) && c.localScale == Vector3.one * 3));
 
       const string so = EV + "RandomSpawnSpecific+SpecifiedObject";
-      var spec = add<CodeEvent>(new GameObject("Spec"), EV + "RandomSpawnSpecific").set("objects", arr(so,
+      var spec = Kit.add<CodeEvent>(new GameObject("Spec"), EV + "RandomSpawnSpecific").set("objects", arr(so,
         rec(so, "toSpawn", new[] { q }, "counToSpawnFrom", 2, "counToSpawnTo", 2, "inObject", true, "position", at(0, 4))));
       spec.onEvent();
       Assert.Equal(new[] { "Q(Clone)", "Q(Clone)" }, names(spec.transform));
@@ -80,13 +78,13 @@ namespace Tests {
 
       var launch = at(0, 3); launch.rotation = Quaternion.Euler(0, 0, 90);
       var launched = body("B", Vector2.zero);
-      add<CodeEvent>(new GameObject("SB"), EV + "SpawnBodyWithForce").set("go", launched).set("position", launch)
+      Kit.add<CodeEvent>(new GameObject("SB"), EV + "SpawnBodyWithForce").set("go", launched).set("position", launch)
         .set("forceMode", ForceMode2D.Impulse).set("forceFrom", 4f).set("forceTo", 4f).set("inheritRotation", true).onEvent();
       var clone = GameObject.Find("B(Clone)").GetComponent<Rigidbody2D>();
       Assert.True(clone.velocity == new Vector2(0, 4) && clone.position == new Vector2(0, 3) && clone.transform.rotation == launch.rotation);
 
       var hit = Kit.make<BoxCollider2D>("Hit"); hit.size = new Vector2(2, 2); hit.transform.position = new Vector3(10, 0);
-      var gs = add<CodeEventGameObject>(new GameObject("GS"), "Assets.modules.code_events.EventsGameObject.Spawn")
+      var gs = Kit.add<CodeEventGameObject>(new GameObject("GS"), "Assets.modules.code_events.EventsGameObject.Spawn")
         .set("toSpawn", p).set("inCollidingObject", true).set("parentCollidingObject", true);
       gs.transform.position = new Vector3(0, -7);
       gs.onEvent(hit.gameObject);
@@ -109,7 +107,7 @@ namespace Tests {
       Assert.True(m.velocity == new Vector2(6, 8));
 
       var from = body("From", new Vector2(0, 2)); var to = body("To", new Vector2(1, 0));
-      add<CodeEvent>(new GameObject("I"), EV + "InheritVelocityFromOtherRigidbody2D").set("bodyToInheritFrom", from).set("bodyToInheritFor", to).onEvent();
+      Kit.add<CodeEvent>(new GameObject("I"), EV + "InheritVelocityFromOtherRigidbody2D").set("bodyToInheritFrom", from).set("bodyToInheritFor", to).onEvent();
       Assert.True(to.velocity == new Vector2(1, 2));
 
       var push = Kit.make<ForceToCollidingRigidbody2D>().set("randomForceToApply", new FRange(10, 10)).set("forceMode", ForceMode2D.Impulse);
@@ -121,14 +119,14 @@ namespace Tests {
       Assert.True(g.velocity == new Vector2(0, 10));
 
       var own = body("Own", Vector2.zero);
-      add<CodeEvent>(own.gameObject, EV + "RandomForce").set("from", new Vector2(50, 100)).set("to", new Vector2(50, 100)).onEvent();
+      Kit.add<CodeEvent>(own.gameObject, EV + "RandomForce").set("from", new Vector2(50, 100)).set("to", new Vector2(50, 100)).onEvent();
       var r1 = body("R1", Vector2.zero); var r2 = body("R2", Vector2.zero);
-      add<CodeEvent>(new GameObject("RM"), EV + "RandomForceMultiple").set("forceToApply", new[] { r1, r2 })
+      Kit.add<CodeEvent>(new GameObject("RM"), EV + "RandomForceMultiple").set("forceToApply", new[] { r1, r2 })
         .set("from", Vector2.zero).set("to", new Vector2(100, 100)).onEvent();
       Engine.frame(0.02f);
       Assert.True(own.velocity == new Vector2(1, 2));
       Assert.True(r1.velocity != Vector2.zero && r2.velocity != Vector2.zero && r1.velocity != r2.velocity);
-      Assert.DoesNotContain(Debug.logs, l => l.type == LogType.Exception || l.type == LogType.Error);
+      Kit.noExceptions();
     }
 
     [Fact]
@@ -136,8 +134,8 @@ namespace Tests {
       Engine.reset();
       var wheel = new GameObject("Wheel"); wheel.transform.parent = new GameObject("Car").transform;
       var assigned = body("Assigned", Vector2.zero);
-      add<CodeEvent>(wheel, EV + "RandomForce").set("forceToApply", assigned).set("from", Vector2.one).set("to", Vector2.one).onEvent();
-      add<CodeEvent>(wheel, EV + "RandomForce").onEvent();
+      Kit.add<CodeEvent>(wheel, EV + "RandomForce").set("forceToApply", assigned).set("from", Vector2.one).set("to", Vector2.one).onEvent();
+      Kit.add<CodeEvent>(wheel, EV + "RandomForce").onEvent();
       Engine.frame(0.02f);
       Assert.True(assigned.velocity != Vector2.zero);
       Assert.Single(Debug.logs, l => l.type == LogType.Error && l.message.Contains("Wheel <- Car."));
@@ -160,10 +158,11 @@ namespace Tests {
       Engine.frame(); Assert.True(flag.activeSelf);
       zombie.transform.position = new Vector3(100, 0);
       Engine.frames(3); Assert.False(flag.activeSelf);
+      Kit.noExceptions();
       var empty = Kit.make<EventInOutOfCameraView>();
       Engine.frame();
       Assert.False(empty);
-      Assert.DoesNotContain(Debug.logs, l => l.type == LogType.Exception);
+      Assert.Contains(Debug.logs, l => l.type == LogType.Error && l.message.Contains("Can't find any renderers"));
     }
 
     [Fact]
@@ -172,9 +171,9 @@ namespace Tests {
       var go = new GameObject("Zombie"); go.SetActive(false);
       var sa = go.AddComponent<SkeletonAnimation>(); sa.skeletonDataAsset = ScriptableObject.CreateInstance<SkeletonDataAsset>();
       const string an = "Assets.MiniScripts.SpineRandomAnimation+AnimationName";
-      add<MonoBehaviour>(go, "Assets.MiniScripts.SpineRandomAnimation").set("spineAnimation", sa)
+      Kit.add<MonoBehaviour>(go, "Assets.MiniScripts.SpineRandomAnimation").set("spineAnimation", sa)
         .set("animationNames", arr(an, rec(an, "name", "walk"), rec(an, "name", "run")));
-      add<MonoBehaviour>(go, "Assets.Textures.Props.Zombie_Race.miniScripts.SpineRandomTimeScale").set("random", new Vector2(2, 3));
+      Kit.add<MonoBehaviour>(go, "Assets.Textures.Props.Zombie_Race.miniScripts.SpineRandomTimeScale").set("random", new Vector2(2, 3));
       var anims = new HashSet<string>(); var scales = new HashSet<float>();
       for (var i = 0; i < 12; i++) { go.SetActive(true); anims.Add(sa.AnimationName); scales.Add(sa.timeScale); go.SetActive(false); }
       Assert.Equal(new[] { "run", "walk" }, anims.OrderBy(n => n));

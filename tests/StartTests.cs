@@ -35,7 +35,7 @@ namespace Tests {
       Engine.click(game.screens.carSelect.next.gameObject);
       Engine.click(game.screens.levelSelect.currentScreen.levelSelectPanel.levelButtons[1]);
       Assert.Equal(new[] { "Level select" }, game.screens.allScreens.Where(s => s.gameObject.activeSelf).Select(s => s.name));
-      Assert.DoesNotContain(Debug.logs, l => l.type == LogType.Exception || l.type == LogType.Error);
+      Kit.noExceptions();
 
       // The start scene's objects live across a level load.
       Engine.click(game.screens.levelSelect.currentScreen.levelSelectPanel.levelButtons[0]);
