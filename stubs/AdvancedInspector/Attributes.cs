@@ -4,45 +4,32 @@ using System;
 namespace AdvancedInspector {
 	[AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct, Inherited = true)]
 	public class AdvancedInspectorAttribute : Attribute {
-		public readonly bool inspectDefaultItems;
-		public AdvancedInspectorAttribute(bool inspectDefaultItems = false) { this.inspectDefaultItems = inspectDefaultItems; }
+		public AdvancedInspectorAttribute(bool inspectDefaultItems = false) { }
 	}
 
 	/// <summary>With a member name, the item shows only while that member equals condition.</summary>
 	public class InspectAttribute : Attribute {
-		public readonly string memberName;
-		public readonly bool condition;
 		public InspectAttribute() { }
-		public InspectAttribute(string memberName, bool condition = true) {
-			this.memberName = memberName;
-			this.condition = condition;
-		}
+		public InspectAttribute(string memberName, bool condition = true) { }
 	}
 
-	public enum HelpType { None, Info, Warning, Error, Information = Info }
+	public enum HelpType { Info, Information = Info }
 
 	[AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
 	public class HelpAttribute : Attribute {
-		public readonly HelpType type;
-		public readonly string message;
-		public HelpAttribute(HelpType type, string message) {
-			this.type = type;
-			this.message = message;
-		}
+		public HelpAttribute(HelpType type, string message) { }
 	}
 
 	public class GroupAttribute : Attribute {
-		public readonly string name;
 		public string Description { get; set; }
-		public GroupAttribute(string name) { this.name = name; }
+		public GroupAttribute(string name) { }
 	}
 
 	/// <summary>enumType names the collection's entries by that enum's values.</summary>
 	public class CollectionAttribute : Attribute {
-		public readonly Type enumType;
 		public bool AlwaysExpanded { get; set; }
 		public CollectionAttribute() { }
-		public CollectionAttribute(Type enumType) { this.enumType = enumType; }
+		public CollectionAttribute(Type enumType) { }
 	}
 
 	public class ExpandableAttribute : Attribute {
@@ -53,10 +40,9 @@ namespace AdvancedInspector {
 
 	public class CreateDerivedAttribute : Attribute { }
 
-	public enum TextFieldType { Standard, Password, Area, Tag, File, Folder }
+	public enum TextFieldType { Tag }
 
 	public class TextFieldAttribute : Attribute {
-		public readonly TextFieldType type;
-		public TextFieldAttribute(TextFieldType type) { this.type = type; }
+		public TextFieldAttribute(TextFieldType type) { }
 	}
 }

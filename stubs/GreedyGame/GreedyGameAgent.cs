@@ -19,13 +19,9 @@ namespace GreedyGame.Runtime {
 	public class GreedyGameAgent {
 		public delegate void AdunitListener(string unit_id, Texture2D texture);
 
-		public readonly Dictionary<string, Texture2D> campaign;
+		public readonly Dictionary<string, Texture2D> campaign = new Dictionary<string, Texture2D>();
 		/// <summary>Unit ids whose engagement window was asked for, in order.</summary>
 		public readonly List<string> engagementWindowsShown = new List<string>();
-
-		public GreedyGameAgent(Dictionary<string, Texture2D> campaign = null) {
-			this.campaign = campaign ?? new Dictionary<string, Texture2D>();
-		}
 
 		public void init(IAgentListener listener) {
 			if (campaign.Count == 0) { listener.onUnavailable(); return; }
@@ -37,8 +33,7 @@ namespace GreedyGame.Runtime {
 		public void getFloatUnitTexture(string unit_id, AdunitListener listener) =>
 			listener(unit_id, campaign.TryGetValue(unit_id, out var texture) ? texture : null);
 
-		public void getNativeUnitTexture(string unit_id, AdunitListener listener) =>
-			listener(unit_id, campaign.TryGetValue(unit_id, out var texture) ? texture : null);
+		public void getNativeUnitTexture(string unit_id, AdunitListener listener) => getFloatUnitTexture(unit_id, listener);
 
 		public void showEngagementWindow(string unit_id) => engagementWindowsShown.Add(unit_id);
 	}

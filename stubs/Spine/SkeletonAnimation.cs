@@ -59,17 +59,12 @@ namespace Spine.Unity {
 	/// <summary>Marks a string field holding an animation name of the skeleton in dataField.</summary>
 	[AttributeUsage(AttributeTargets.Field)]
 	public class SpineAnimation : PropertyAttribute {
-		public readonly string startsWith, dataField;
-		public SpineAnimation(string startsWith = "", string dataField = "") {
-			this.startsWith = startsWith;
-			this.dataField = dataField;
-		}
+		public SpineAnimation(string startsWith = "", string dataField = "") { }
 	}
 
 	/// <summary>Marks a string field holding a skin name of the skeleton in dataField.</summary>
 	[AttributeUsage(AttributeTargets.Field)]
 	public class SpineSkin : PropertyAttribute {
-		public readonly string dataField;
-		public SpineSkin(string dataField = "") { this.dataField = dataField; }
+		public SpineSkin(string dataField = "") { }
 	}
 }

@@ -1,53 +1,21 @@
 // Stand-in for the Spine runtime: skeleton data, skeleton, skins and the animation state with its tracks.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace Spine {
-	/// <summary>A list whose backing array is open to callers.</summary>
-	public class ExposedList<T> : IEnumerable<T> {
-		public T[] Items;
-		public int Count;
-
-		public ExposedList(int capacity = 4) { Items = new T[capacity]; }
-
-		public void Add(T item) {
-			if (Count == Items.Length) Array.Resize(ref Items, Math.Max(4, Count * 2));
-			Items[Count++] = item;
-		}
-
-		public void Clear() {
-			Array.Clear(Items, 0, Count);
-			Count = 0;
-		}
-
-		public IEnumerator<T> GetEnumerator() {
-			for (var i = 0; i < Count; i++) yield return Items[i];
-		}
-
-		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+	public class ExposedList<T> {
 	}
 
 	public class AtlasPage {
-		public string name;
 	}
 
 	public abstract class Attachment {
-		public string Name { get; }
-		protected Attachment(string name) { Name = name; }
-		public override string ToString() => Name;
 	}
 
 	public class Slot {
-		public string Name { get; }
-		public Slot(string name) { Name = name; }
 	}
 
 	public class Event {
-		public readonly string Name;
-		public readonly float Time;
-		public Event(float time, string name) { Time = time; Name = name; }
-		public override string ToString() => Name;
 	}
 
 	public class Skin {
@@ -80,7 +48,7 @@ namespace Spine {
 	public class Skeleton {
 		public readonly SkeletonData data;
 		public Skin Skin;
-		public float R = 1, G = 1, B = 1, A = 1;
+		public float A = 1;
 
 		public Skeleton(SkeletonData data) { this.data = data; }
 

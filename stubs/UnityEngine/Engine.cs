@@ -67,13 +67,12 @@ namespace UnityEngine {
     /// A pointer click on a UI object: pointer down, up and click go to the nearest handlers up from the object.
     public static void click(GameObject go) {
       if (!go || !go.activeInHierarchy) return;
-      var data = new EventSystems.PointerEventData(EventSystems.EventSystem.current) { position = go.transform.position };
+      var data = new EventSystems.PointerEventData();
       handlerOf<EventSystems.IPointerDownHandler>(go)?.OnPointerDown(data);
       handlerOf<EventSystems.IPointerUpHandler>(go)?.OnPointerUp(data);
       var press = handlerOf<EventSystems.IPointerClickHandler>(go);
       if (press == null) return;
-      data.pointerPress = ((Component) press).gameObject;
-      foreach (var h in data.pointerPress.GetComponents<EventSystems.IPointerClickHandler>())
+      foreach (var h in ((Component) press).gameObject.GetComponents<EventSystems.IPointerClickHandler>())
         if (!(h is Behaviour b) || b.isActiveAndEnabled) h.OnPointerClick(data);
     }
     static T handlerOf<T>(GameObject go) where T : class {

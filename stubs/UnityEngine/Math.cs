@@ -8,13 +8,10 @@ namespace UnityEngine {
     public Vector2(float x, float y) { this.x = x; this.y = y; }
     public static Vector2 zero => new Vector2(0, 0);
     public static Vector2 one => new Vector2(1, 1);
-    public static Vector2 up => new Vector2(0, 1);
-    public static Vector2 down => new Vector2(0, -1);
     public float magnitude => (float) Math.Sqrt(x * x + y * y);
     public float sqrMagnitude => x * x + y * y;
     public Vector2 normalized { get { var m = magnitude; return m > 1e-5f ? this / m : zero; } }
     public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
-    public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
     public static Vector2 Scale(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
     public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
     public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
@@ -51,7 +48,6 @@ namespace UnityEngine {
     public float sqrMagnitude => x * x + y * y + z * z;
     public Vector3 normalized { get { var m = magnitude; return m > 1e-5f ? this / m : zero; } }
     public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-    public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
     public static Vector3 Cross(Vector3 a, Vector3 b) =>
       new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
     public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
@@ -65,10 +61,6 @@ namespace UnityEngine {
       var dt = Time.deltaTime;
       for (var i = 0; i < 3; i++) { var v = velocity[i]; current[i] = Mathf.SmoothDamp(current[i], target[i], ref v, smoothTime, maxSpeed, dt); velocity[i] = v; }
       return current;
-    }
-    public static float Angle(Vector3 a, Vector3 b) {
-      var d = (float) Math.Sqrt(a.sqrMagnitude * b.sqrMagnitude);
-      return d < 1e-15f ? 0 : (float) Math.Acos(Mathf.Clamp(Dot(a, b) / d, -1, 1)) * Mathf.Rad2Deg;
     }
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -143,8 +135,6 @@ namespace UnityEngine {
     public static Color red => new Color(1, 0, 0);
     public static Color green => new Color(0, 1, 0);
     public static Color gray => new Color(0.5f, 0.5f, 0.5f);
-    public static Color LerpUnclamped(Color x, Color y, float t) =>
-      new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
     public static Color operator *(Color x, float d) => new Color(x.r * d, x.g * d, x.b * d, x.a * d);
     public static bool operator ==(Color x, Color y) => x.Equals(y);
     public static bool operator !=(Color x, Color y) => !x.Equals(y);

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-  public enum LogType { Error, Assert, Warning, Log, Exception }
+  public enum LogType { Error, Warning, Log, Exception }
 
   /// Logs are printed and recorded in Debug.logs, which tests read.
   public static class Debug {
@@ -33,8 +33,8 @@ namespace UnityEngine {
     public static void DeleteAll() => values.Clear();
   }
 
-  public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
-  public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+  public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+  public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
   /// Application state; tests may set platform, isEditor and internetReachability.
   public static class Application {
@@ -56,7 +56,7 @@ namespace UnityEngine {
     public static void Vibrate() => vibrations++;
   }
 
-  public enum KeyCode { None = 0, Escape = 27, Space = 32, A = 97, B = 98, D = 100, F = 102, R = 114, S = 115, W = 119 }
+  public enum KeyCode { None = 0, Escape = 27, A = 97, F = 102, R = 114 }
 
   /// Keys and mouse buttons that tests press for the current frame.
   public static class Input {

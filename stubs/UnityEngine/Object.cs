@@ -38,15 +38,11 @@ namespace UnityEngine {
       (T) Instantiate((Object) original, parent, worldPositionStays);
     public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
       (T) Instantiate((Object) original, position, rotation);
-    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-      (T) Instantiate((Object) original, position, rotation, parent);
     public static Object Instantiate(Object original) => Cloner.clone(original, t => { });
     public static Object Instantiate(Object original, Transform parent, bool worldPositionStays = false) =>
       Cloner.clone(original, t => t.SetParent(parent, worldPositionStays));
     public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
       Cloner.clone(original, t => { t.position = position; t.rotation = rotation; });
-    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) =>
-      Cloner.clone(original, t => { t.SetParent(parent, false); t.position = position; t.rotation = rotation; });
 
     public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
     public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
@@ -175,7 +171,6 @@ namespace UnityEngine {
       transform = (Transform) addRaw(typeof(Transform));
       if (register) Engine.objects.Add(this);
     }
-    public GameObject() : this("New Game Object") { }
     public GameObject(string name) : this(name, true) { }
     public GameObject(string name, params Type[] components) : this(name) { foreach (var t in components) AddComponent(t); }
 
@@ -232,7 +227,6 @@ namespace UnityEngine {
     public T GetComponentInChildren<T>(bool includeInactive = false) => (T) (object) GetComponentInChildren(typeof(T), includeInactive);
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => inChildren(typeof(T), includeInactive).Cast<T>().ToArray();
     public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-    public void GetComponentsInChildren<T>(List<T> results) => GetComponentsInChildren(false, results);
     public Component GetComponentInParent(Type type, bool includeInactive = false) => inParent(type, includeInactive).FirstOrDefault();
     public T GetComponentInParent<T>(bool includeInactive = false) => (T) (object) GetComponentInParent(typeof(T), includeInactive);
 
@@ -265,7 +259,6 @@ namespace UnityEngine {
     public T GetComponentInChildren<T>(bool includeInactive = false) => gameObjectRaw.GetComponentInChildren<T>(includeInactive);
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObjectRaw.GetComponentsInChildren<T>(includeInactive);
     public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => gameObjectRaw.GetComponentsInChildren(includeInactive, results);
-    public void GetComponentsInChildren<T>(List<T> results) => gameObjectRaw.GetComponentsInChildren(results);
     public T GetComponentInParent<T>(bool includeInactive = false) => gameObjectRaw.GetComponentInParent<T>(includeInactive);
   }
 

@@ -6,7 +6,7 @@ using System.Linq;
 namespace UnityEngine {
   public enum ForceMode2D { Force = 0, Impulse = 1 }
   public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
-  public enum RigidbodyInterpolation2D { None, Interpolate, Extrapolate }
+  public enum RigidbodyInterpolation2D { None, Interpolate }
 
   public static class Physics2D {
     public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
@@ -18,13 +18,10 @@ namespace UnityEngine {
     internal static IEnumerable<Collider2D> touching(Collider2D c) =>
       contacts.Where(p => ReferenceEquals(p.a, c) || ReferenceEquals(p.b, c)).Select(p => ReferenceEquals(p.a, c) ? p.b : p.a).Where(o => o);
 
-    static T[] live<T>() where T : Component =>
-      Engine.objects.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToArray();
-
     internal static void step(float dt) {
-      foreach (var joint in live<HingeJoint2D>()) if (joint.enabled) joint.drive();
-      foreach (var body in live<Rigidbody2D>()) body.integrate(dt);
-      var colliders = live<Collider2D>().Where(c => c.enabled).ToArray();
+      foreach (var joint in Object.FindObjectsOfType<HingeJoint2D>()) if (joint.enabled) joint.drive();
+      foreach (var body in Object.FindObjectsOfType<Rigidbody2D>()) body.integrate(dt);
+      var colliders = Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled).ToArray();
       var now = new HashSet<(Collider2D, Collider2D)>();
       for (var i = 0; i < colliders.Length; i++)
         for (var j = i + 1; j < colliders.Length; j++) {
@@ -119,14 +116,7 @@ namespace UnityEngine {
     /// Size of the shape in local space, before offset and scale.
     internal virtual Bounds shape => new Bounds(Vector3.zero, Vector3.zero);
     /// Axis-aligned world bounds of the shape (rotation not taken into account).
-    public Bounds bounds {
-      get {
-        var l = shape; var s = transform.lossyScale;
-        var center = transform.TransformPoint(l.center + (Vector3) offset);
-        var size = Vector3.Scale(l.size, new Vector3(Math.Abs(s.x), Math.Abs(s.y), 0));
-        return new Bounds(center, size);
-      }
-    }
+    public Bounds bounds { get { var l = shape; return transform.worldBounds(new Bounds(l.center + (Vector3) offset, l.size)); } }
     public bool IsTouchingLayers(int layerMask = -1) => Physics2D.touching(this).Any(o => ((1 << o.gameObject.layer) & layerMask) != 0);
   }
   public sealed class BoxCollider2D : Collider2D {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine {
-  public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
+  public enum FogMode { Linear = 1, ExponentialSquared = 3 }
 
   public static class RenderSettings {
     public static Color fogColor { get; set; }
@@ -19,7 +19,7 @@ namespace UnityEngine {
     static RenderSettings() { reset(); }
   }
 
-  public enum TransparencySortMode { Default, Perspective, Orthographic, CustomAxis }
+  public enum TransparencySortMode { Default, Orthographic }
 
   /// A camera sees what lies in its view box (looking along +z, rotation not taken into account).
   public sealed class Camera : Behaviour {
@@ -32,9 +32,7 @@ namespace UnityEngine {
     public static Camera main => all().FirstOrDefault(c => c.CompareTag("MainCamera"));
     /// The camera rendering right now (set during OnWillRenderObject).
     public static Camera current { get; private set; }
-    static IEnumerable<Camera> all() =>
-      Engine.objects.ToArray().Where(g => g.activeInHierarchy)
-        .SelectMany(g => g.GetComponents<Camera>()).Where(c => c.enabled).OrderBy(c => c.depth);
+    static IEnumerable<Camera> all() => FindObjectsOfType<Camera>().Where(c => c.enabled).OrderBy(c => c.depth);
 
     Vector2 halfSize(float distance) {
       var h = orthographic ? orthographicSize : distance * Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2);
@@ -52,8 +50,7 @@ namespace UnityEngine {
 
     /// The render pass of a frame: OnWillRenderObject per camera that draws a renderer, then visibility changes.
     internal static void renderAll() {
-      var renderers = Engine.objects.ToArray().Where(g => g.activeInHierarchy)
-        .SelectMany(g => g.GetComponents<Renderer>()).ToArray();
+      var renderers = FindObjectsOfType<Renderer>();
       var seen = new HashSet<Renderer>();
       foreach (var cam in all().ToArray())
         foreach (var r in renderers)
@@ -82,12 +79,7 @@ namespace UnityEngine {
     internal virtual bool drawable => true;
     /// Bounds of the drawn content in local space.
     internal virtual Bounds localBounds => new Bounds(Vector3.zero, Vector3.one);
-    public Bounds bounds {
-      get {
-        var l = localBounds; var s = transform.lossyScale;
-        return new Bounds(transform.TransformPoint(l.center), Vector3.Scale(l.size, new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z))));
-      }
-    }
+    public Bounds bounds => transform.worldBounds(localBounds);
   }
   public sealed class MeshRenderer : Renderer { }
   public sealed class SpriteRenderer : Renderer {

@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 
 namespace UnityEngine.SceneManagement {
-  public enum LoadSceneMode { Single, Additive }
+  public enum LoadSceneMode { Single }
 
   public struct Scene {
     public string name { get; internal set; }
@@ -62,7 +62,6 @@ namespace UnityEngine.Audio {
 namespace UnityEngine.Serialization {
   [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
   public sealed class FormerlySerializedAsAttribute : Attribute {
-    public string oldName { get; }
-    public FormerlySerializedAsAttribute(string oldName) { this.oldName = oldName; }
+    public FormerlySerializedAsAttribute(string oldName) { }
   }
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine {
-  public enum Space { World, Self }
+  public enum Space { Self }
 
   public class Transform : Component, IEnumerable {
     Vector3 lp, ls = Vector3.one;
@@ -33,7 +33,6 @@ namespace UnityEngine {
     }
 
     public Transform parent { get => _parent; set => SetParent(value, true); }
-    public Transform root => _parent == null ? this : _parent.root;
     public int childCount => children.Count;
     public Transform GetChild(int index) => children[index];
     public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
@@ -81,16 +80,15 @@ namespace UnityEngine {
     }
     public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
     public Vector3 lossyScale => _parent == null ? ls : Vector3.Scale(_parent.lossyScale, ls);
-    public Vector3 up { get => rotation * Vector3.up; set => rotation = fromTo(Vector3.up, value) * rotation; }
-    Quaternion fromTo(Vector3 from, Vector3 to) {
-      var cur = rotation * from;
-      var axis = Vector3.Cross(cur, to);
-      return axis.sqrMagnitude < 1e-12f ? Quaternion.identity : Quaternion.AngleAxis(Vector3.Angle(cur, to), axis);
-    }
 
     public Vector3 TransformPoint(Vector3 p) {
       var local = lr * Vector3.Scale(ls, p) + lp;
       return _parent == null ? local : _parent.TransformPoint(local);
+    }
+    /// Axis-aligned world bounds of bounds in local space (rotation not taken into account).
+    internal Bounds worldBounds(Bounds local) {
+      var s = lossyScale;
+      return new Bounds(TransformPoint(local.center), Vector3.Scale(local.size, new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z))));
     }
     public Vector3 InverseTransformPoint(Vector3 p) {
       var inParent = _parent == null ? p : _parent.InverseTransformPoint(p);
@@ -98,12 +96,7 @@ namespace UnityEngine {
       return new Vector3(div(v.x, ls.x), div(v.y, ls.y), div(v.z, ls.z));
     }
 
-    public void Rotate(Vector3 euler, Space relativeTo = Space.Self) {
-      var q = Quaternion.Euler(euler);
-      if (relativeTo == Space.Self) localRotation = lr * q;
-      else rotation = q * rotation;
-    }
-    public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Rotate(new Vector3(x, y, z), relativeTo);
+    public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => localRotation = lr * Quaternion.Euler(x, y, z);
   }
 
   /// A transform with a rect: its size comes from the parent rect, the anchors and sizeDelta.

@@ -1,6 +1,4 @@
-// Stand-in for the Unity engine: UI components (Canvas, Graphic, Image, Text, Button, InputField, ScrollRect...) as plain data.
-using System;
-using UnityEngine.Events;
+// Stand-in for the Unity engine: UI components (Canvas, Graphic, Image, Text, InputField, ScrollRect...) as plain data.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine {
@@ -15,13 +13,6 @@ namespace UnityEngine {
 namespace UnityEngine.EventSystems {
   /// Base of UI components: the engine sends the UI messages to its virtual methods.
   public abstract class UIBehaviour : MonoBehaviour {
-    protected virtual void Awake() { }
-    protected virtual void OnEnable() { }
-    protected virtual void Start() { }
-    protected virtual void OnDisable() { }
-    protected virtual void OnDestroy() { }
-    protected virtual void OnValidate() { }
-    protected virtual void Reset() { }
     protected virtual void OnRectTransformDimensionsChange() { }
     public virtual bool IsActive() => isActiveAndEnabled;
   }
@@ -58,11 +49,9 @@ namespace UnityEngine.UI {
     }
   }
   public class InputField : Selectable, IPointerClickHandler {
-    [Serializable] public class OnChangeEvent : UnityEvent<string> { }
     public Text textComponent;
     public Graphic placeholder;
     public int characterLimit;
-    public OnChangeEvent onValueChanged = new OnChangeEvent();
     [SerializeField] string m_Text = "";
     public bool isFocused { get; private set; }
     /// Setting the text shows it in textComponent and hides the placeholder while there is text.
@@ -75,17 +64,12 @@ namespace UnityEngine.UI {
         m_Text = v;
         if (textComponent) textComponent.text = v;
         if (placeholder) placeholder.enabled = v.Length == 0;
-        onValueChanged.Invoke(v);
       }
     }
     public void ActivateInputField() => isFocused = true;
     public void OnPointerClick(PointerEventData eventData) { if (IsActive() && IsInteractable()) ActivateInputField(); }
   }
   public class ScrollRect : UIBehaviour {
-    [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
-    public ScrollRectEvent onValueChanged = new ScrollRectEvent();
-    [SerializeField] Vector2 m_NormalizedPosition;
-    public Vector2 normalizedPosition { get => m_NormalizedPosition; set { m_NormalizedPosition = value; onValueChanged.Invoke(value); } }
-    public float horizontalNormalizedPosition { get => m_NormalizedPosition.x; set => normalizedPosition = new Vector2(value, m_NormalizedPosition.y); }
+    public float horizontalNormalizedPosition { get; set; }
   }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the outside library's analytics event interfaces and simple Flurry/Firebase events.
+// Stand-in for the outside library's analytics event interfaces, simple Flurry events and Firebase event params.
 using System.Collections.Generic;
 using System.Collections.Immutable;
 using com.beltelor.GoogleAnalytics;
@@ -43,18 +43,8 @@ namespace com.beltelor.LORVARELGame.Analytics {
     public override string ToString() => $"FlurryEvent[{eventName}]";
   }
 
-  public class FirebaseEvent : IFirebaseEvent {
-    public string eventName { get; }
-    readonly IDictionary<string, OneOf<string, long, double>> parameters;
-
-    public FirebaseEvent(string eventName, IDictionary<string, OneOf<string, long, double>> parameters) {
-      this.eventName = eventName;
-      this.parameters = parameters;
-    }
-
-    public IDictionary<string, OneOf<string, long, double>> firebaseParams() => parameters;
+  public static class FirebaseEvent {
     public static IDictionary<string, OneOf<string, long, double>> createEmptyParams() =>
       new Dictionary<string, OneOf<string, long, double>>();
-    public override string ToString() => $"FirebaseEvent[{eventName}]";
   }
 }

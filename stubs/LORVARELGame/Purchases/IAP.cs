@@ -15,7 +15,7 @@ namespace com.beltelor.LORVARELGame.Purchases {
 
     [Serializable]
     public class Listing {
-      public string title, description;
+      public string title;
     }
 
     public class Store {

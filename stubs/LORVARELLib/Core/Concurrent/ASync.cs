@@ -27,7 +27,6 @@ namespace com.beltelor.LORVARELLib.Concurrent {
     readonly MonoBehaviour behaviour;
     UnityEngine.Coroutine unityCoroutine;
     bool _finished;
-    public bool finished => _finished || !behaviour;
 
     public Coroutine(MonoBehaviour behaviour, IEnumerator enumerator) {
       this.enumerator = enumerator;

@@ -41,7 +41,6 @@ namespace com.beltelor.LORVARELLib.Concurrent {
       return f;
     }
 
-    public Future<B> map<B>(Fn<A, B> fn) => Future<B>.async(p => onComplete(a => p.complete(fn(a))));
     public Future<B> flatMap<B>(Fn<A, Future<B>> fn) =>
       Future<B>.async(p => onComplete(a => fn(a).onComplete(p.complete)));
     public Future<B> collect<B>(Fn<A, Option<B>> fn) =>

@@ -12,6 +12,5 @@ namespace com.beltelor.LORVARELLib.Concurrent {
     public static TimeScaleMultiplier a(float multiplier = 0.1f, bool active = false) => new TimeScaleMultiplier(multiplier, active);
 
     public bool active { get => multiplier.active; set => multiplier.active = value; }
-    public float value { get => multiplier.value; set => multiplier.value = value; }
   }
 }

@@ -11,16 +11,8 @@ namespace com.beltelor.LORVARELLib.Data {
 
     public float seconds => millis / 1000f;
 
-    public static Duration operator +(Duration a, Duration b) => new Duration(a.millis + b.millis);
-    public static Duration operator -(Duration a, Duration b) => new Duration(a.millis - b.millis);
     public static Duration operator *(Duration a, float m) => new Duration((int) Math.Round(a.millis * m));
     public static Duration operator *(float m, Duration a) => a * m;
-    public static bool operator <(Duration a, Duration b) => a.millis < b.millis;
-    public static bool operator >(Duration a, Duration b) => a.millis > b.millis;
-    public static bool operator <=(Duration a, Duration b) => a.millis <= b.millis;
-    public static bool operator >=(Duration a, Duration b) => a.millis >= b.millis;
-    public static bool operator ==(Duration a, Duration b) => a.millis == b.millis;
-    public static bool operator !=(Duration a, Duration b) => a.millis != b.millis;
 
     public bool Equals(Duration other) => millis == other.millis;
     public override bool Equals(object obj) => obj is Duration d && Equals(d);
@@ -32,7 +24,6 @@ namespace com.beltelor.LORVARELLib.Data {
   public static class DurationExts {
     public static Duration seconds(this int v) => Duration.fromSeconds(v);
     public static Duration seconds(this float v) => Duration.fromSeconds(v);
-    public static Duration millis(this int v) => new Duration(v);
     public static Duration toDuration(this TimeSpan ts) => new Duration((int) ts.TotalMilliseconds);
   }
 }

@@ -10,7 +10,6 @@ namespace com.beltelor.LORVARELLib.Functional {
     public static Either<A, B> left<A, B>(A a) => Either<A, B>.Left(a);
     public static Either<A, B> right<A, B>(B b) => Either<A, B>.Right(b);
     public static Tpl<A, B> t<A, B>(A a, B b) => new Tpl<A, B>(a, b);
-    public static Tpl<A, B, C> t<A, B, C>(A a, B b, C c) => new Tpl<A, B, C>(a, b, c);
     public static Tpl<A, B, C, D> t<A, B, C, D>(A a, B b, C c, D d) => new Tpl<A, B, C, D>(a, b, c, d);
     public static LazyVal<A> lazy<A>(Fn<A> f) => new LazyVal<A>(f);
     public static A[] emptyArray<A>() => Array.Empty<A>();
@@ -28,15 +27,6 @@ namespace com.beltelor.LORVARELLib.Functional {
     public override bool Equals(object obj) => Equals(obj as Tpl<P1, P2>);
     public override int GetHashCode() => HashCode.Combine(_1, _2);
     public override string ToString() => $"({_1},{_2})";
-  }
-
-  public class Tpl<P1, P2, P3> : IEquatable<Tpl<P1, P2, P3>> {
-    public readonly P1 _1; public readonly P2 _2; public readonly P3 _3;
-    public Tpl(P1 p1, P2 p2, P3 p3) { _1 = p1; _2 = p2; _3 = p3; }
-    public bool Equals(Tpl<P1, P2, P3> o) => o != null && Equals(_1, o._1) && Equals(_2, o._2) && Equals(_3, o._3);
-    public override bool Equals(object obj) => Equals(obj as Tpl<P1, P2, P3>);
-    public override int GetHashCode() => HashCode.Combine(_1, _2, _3);
-    public override string ToString() => $"({_1},{_2},{_3})";
   }
 
   public class Tpl<P1, P2, P3, P4> : IEquatable<Tpl<P1, P2, P3, P4>> {
@@ -61,13 +51,8 @@ namespace com.beltelor.LORVARELLib.Functional {
   }
 
   public class LazyVal<A> {
-    readonly Fn<A> f;
-    A obj;
-    bool initialized;
-    public LazyVal(Fn<A> f) { this.f = f; }
-    public A strict { get {
-      if (!initialized) { obj = f(); initialized = true; }
-      return obj;
-    } }
+    readonly Lazy<A> lazy;
+    public LazyVal(Fn<A> f) { lazy = new Lazy<A>(() => f()); }
+    public A strict => lazy.Value;
   }
 }

@@ -2,13 +2,10 @@
 namespace System {
   public delegate void Act();
   public delegate void Act<in A>(A a);
-  public delegate void Act<in A, in B>(A a, B b);
-  public delegate void Act<in A, in B, in C>(A a, B b, C c);
   public delegate R Fn<out R>();
   public delegate R Fn<in A, out R>(A a);
   public delegate R Fn<in A, in B, out R>(A a, B b);
   public delegate R Fn<in A, in B, in C, out R>(A a, B b, C c);
-  public delegate R Fn<in A, in B, in C, in D, out R>(A a, B b, C c, D d);
 }
 
 namespace com.beltelor.LORVARELLib.Functional {

@@ -40,8 +40,6 @@ namespace com.beltelor.LORVARELLib.Functional {
     public static Option<A> operator |(Option<A> a, Option<A> b) => a.isSome ? a : b;
     public static bool operator true(Option<A> o) => o.isSome;
     public static bool operator false(Option<A> o) => o.isNone;
-    public static bool operator ==(Option<A> a, Option<A> b) => a.Equals(b);
-    public static bool operator !=(Option<A> a, Option<A> b) => !a.Equals(b);
 
     public bool Equals(Option<A> other) =>
       isSome == other.isSome && (isNone || EqualityComparer<A>.Default.Equals(value, other.value));

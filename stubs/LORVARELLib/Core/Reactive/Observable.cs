@@ -14,7 +14,6 @@ public interface IObservable<A> : System.IObservable<A> {
 
 namespace com.beltelor.LORVARELLib.Reactive {
   public interface ISubscription : IDisposable {
-    bool isSubscribed { get; }
     void unsubscribe();
   }
 
@@ -84,9 +83,6 @@ namespace com.beltelor.LORVARELLib.Reactive {
 
     public static ISubscription subscribe<A>(this System.IObservable<A> o, GameObject gameObject, Act<A> act) =>
       o.subscribe(GameObjectDisposableTracker.of(gameObject), act);
-
-    public static ISubscription subscribe<A>(this System.IObservable<A> o, Act<A> onEvent) =>
-      o.subscribe(NeverDisposeDisposableTracker.instance, onEvent);
 
     public static ISubscription subscribeUnit(this System.IObservable<Unit> o, GameObject gameObject, Act act) =>
       o.subscribe(gameObject, _ => act());

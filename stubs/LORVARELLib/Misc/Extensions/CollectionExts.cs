@@ -35,11 +35,7 @@ namespace com.beltelor.LORVARELLib.Extensions {
     public static Option<A> get<A>(this IList<A> list, int index) =>
       index >= 0 && index < list.Count ? F.some(list[index]) : Option<A>.None;
 
-    public static B[] map<A, B>(this A[] arr, Fn<A, B> f) {
-      var result = new B[arr.Length];
-      for (var i = 0; i < arr.Length; i++) result[i] = f(arr[i]);
-      return result;
-    }
+    public static B[] map<A, B>(this A[] arr, Fn<A, B> f) => Array.ConvertAll(arr, a => f(a));
 
     public static bool isEmpty<A>(this ICollection<A> c) => c.Count == 0;
     public static bool nonEmpty<A>(this ICollection<A> c) => c.Count != 0;
@@ -56,12 +52,7 @@ namespace com.beltelor.LORVARELLib.Extensions {
     public static ImmutableArray<B> toImmutable<A, B>(this IEnumerable<A> e, Fn<A, B> mapper) =>
       e.Select(a => mapper(a)).ToImmutableArray();
 
-    public static A[] concat<A>(this A[] a, A[] b) {
-      var result = new A[a.Length + b.Length];
-      a.CopyTo(result, 0);
-      b.CopyTo(result, a.Length);
-      return result;
-    }
+    public static A[] concat<A>(this A[] a, A[] b) => Enumerable.Concat(a, b).ToArray();
   }
 
   public static class AnyExts {

@@ -39,8 +39,6 @@ namespace com.beltelor.LORVARELLib.Extensions {
     [SerializeField] ulong seed;
     public Rng __rng;
 
-    public RngOption(ulong seed) { useSeed = true; this.seed = seed; __rng = default; }
-
     public Rng rng { get {
       if (__rng.state == 0) __rng = useSeed ? new Rng(seed) : Rng.now;
       return __rng;

@@ -14,7 +14,6 @@ namespace com.beltelor.LORVARELLib.Extensions {
 
     /// Clicks on the object, as UI pointer clicks.
     public static IObservable<Unit> uiClick(this GameObject go) => go.EnsureComponent<UIClickForwarder>().onClick;
-    public static IObservable<Unit> uiClick(this Component c) => c.gameObject.uiClick();
 
     public static void setLayerRecursively(this GameObject go, int layer) {
       go.layer = layer;

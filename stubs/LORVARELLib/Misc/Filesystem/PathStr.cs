@@ -5,7 +5,6 @@ namespace com.beltelor.LORVARELLib.Filesystem {
 
     public PathStr(string path) { this.path = path.Replace('\\', '/'); }
 
-    public static implicit operator string(PathStr p) => p.path;
     public override string ToString() => path;
   }
 }

@@ -1,14 +1,10 @@
 // Stand-in for the outside library's logger: Log with levels, ILog and log entries, writing through UnityEngine.Debug.
-using System;
 using com.beltelor.LORVARELLib.Functional;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
 namespace com.beltelor.LORVARELLib.Logger {
   public class Backtrace {
-    public readonly string stackTrace;
-    public Backtrace(string stackTrace) { this.stackTrace = stackTrace; }
-    public override string ToString() => stackTrace;
   }
 
   public struct LogEntry {
@@ -31,7 +27,6 @@ namespace com.beltelor.LORVARELLib.Logger {
   }
 
   public interface ILog {
-    Log.Level level { get; set; }
     bool willLog(Log.Level l);
     void log(Log.Level l, LogEntry entry);
   }
@@ -74,7 +69,5 @@ namespace com.beltelor.LORVARELLib.Logger {
     public static void info(this ILog log, object o, Object context = null) => write(log, Log.Level.INFO, o, context);
     public static void warn(this ILog log, object o, Object context = null) => write(log, Log.Level.WARN, o, context);
     public static void error(this ILog log, object o, Object context = null) => write(log, Log.Level.ERROR, o, context);
-    public static void error(this ILog log, string msg, Exception e, Object context = null) =>
-      write(log, Log.Level.ERROR, $"{msg}: {e}", context);
   }
 }
