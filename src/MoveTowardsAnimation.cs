@@ -12,8 +12,8 @@ public class MoveTowardsAnimation : MonoBehaviour {
 	public void Update () {
 
         // spd grows every frame, so movement keeps speeding up; for example, speed 10 and
-        // accelaration 100 add 0.1 per frame.
-        spd += speed / accelaration;
+        // accelaration 100 add 0.1 per frame. With accelaration 0 it moves at speed from the start.
+        spd = accelaration == 0 ? speed : spd + speed / accelaration;
 
         if(moveTo != null)
         gameObject.transform.position = Vector3.MoveTowards(gameObject.transform.position, moveTo.position, spd * Time.deltaTime);

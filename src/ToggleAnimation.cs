@@ -20,7 +20,7 @@ public class ToggleAnimation : MonoBehaviour
 
     public void ToggleY()
     {
-        gameObject.transform.Rotate(0, 0, 180, Space.Self);
+        gameObject.transform.Rotate(180, 0, 0, Space.Self);
     }
 
     public void ToggleX()

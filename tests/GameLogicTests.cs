@@ -107,7 +107,7 @@ namespace Tests {
           "Flurry|World_Unlock_Confirmation|world=Desert|method=IAP|confirmed=Yes|price=500"),
         (new AE_WorldCompleted("3"), $"Flurry|World_3_Completed|session_number={prefs.sessionsSinceInstallation}"),
         (new AE_GameStartSession(NetworkReachability.NotReachable, hi, 25),
-          "TD|Game_Start_Session|User_Status=Offline|Currency=25|Highest_Level_Unlocked=4"),
+          "TD|Game_Start_Session|User_Type=Offline|Currency=25|Highest_Level_Unlocked=4"),
         (new AE_GameEndSession(NetworkReachability.ReachableViaLocalAreaNetwork, 25, new Duration(1500), screen, true),
           "TD|Game_End_Session|Session_Time=1500|User_Type=Online|Current_Screen=Puzzle|Shown_Ad_In_Current_Screen=True"),
         (new AE_DrasatorPauseGame(9), "TD|Game_Pause|Currency=9"),
@@ -196,7 +196,10 @@ namespace Tests {
       var game = StartScene.build();
       new RaceScene(30, game);
       Engine.frames(10);
+      DrasatorPrefs.instance.get<PrefVal<int>>("races").value = 0;
       RaceScene.playFirstLevel(game);
+      game.screens.play.levelEvents.push(Assets.Code.FensaniaCodeEvents.LevelEvent.CutSceneEnds);
+      Assert.Contains("First_Race_CutSceneEnds", game.analytics.flurry.names);
       void back() { Input.keysDown.Add(KeyCode.Escape); Engine.frame(); Input.keysDown.Clear(); }
       back();
       back();

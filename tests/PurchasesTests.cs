@@ -76,6 +76,8 @@ namespace Tests {
       Kit.noExceptions();
     }
 
+    class Disables : MonoBehaviour { public int count; void OnDisable() => count++; }
+
     /// <summary>The texts of the dialogs showing now.</summary>
     static string[] dialogs(GameStart game) =>
       game.dialogsParent.GetComponentsInChildren<DialogBinding>().Select(d => d.get<Text>("text").text).ToArray();
@@ -114,9 +116,12 @@ namespace Tests {
       Assert.Equal(new[] { "$0.99", "$3.99" }, shop.buyCoinsButtons.Select(b => b.price.text));
       Assert.Equal("500", shop.buyCoinsButtons[1].amount.text);
 
-      // The no-ads button: an unpaid purchase fails.
+      // The no-ads button: an unpaid purchase fails; the coin counter hides while it runs.
+      var hidden = coinsView.gameObject.AddComponent<Disables>();
       Engine.click(game.noAds.gameObject);
       Assert.Equal(new[] { "Purchase failed\nPlease try again later." }, dialogs(game));
+      Assert.Equal(1, hidden.count);
+      Assert.True(coinsView.gameObject.activeSelf);
       Engine.click(game.dialogsParent.GetComponentInChildren<DialogBinding>().get<GameObject>("button1"));
 
       // Buy energy (not full) opens the shop on its energy tab.

@@ -62,7 +62,10 @@ namespace Tests {
     [Fact]
     public void J28_Race_fall_loses_offers_revive_overlay_pauses_and_continueGame_resumes() {
       Engine.reset();
-      var r = new RaceScene().init();
+      // A car without custom audio.
+      var r = new RaceScene();
+      r.get<Assets.Code.Cars.Car>("carPrefab").carSprites.customAudio = null;
+      r.init();
       Physics2D.gravity = new Vector2(0, -9.81f);
       RaceScene.runUntil(() => r.ps.state.value != S.PLAYING, 5);
       Assert.Equal(S.LOST, r.ps.state.value);
@@ -95,8 +98,8 @@ namespace Tests {
       var game = StartScene.build();
       var missions = game.gameData.playerMissions;
       DrasatorPrefs.instance.missionFunnelMissonsCompleted.value = 0;
-      missions.set("missionFunnel", new[] { new MissionDataEditor { type = MissionType.CompleteHighestLevel, description = "Finish" } }
-        .Concat(missions.get<MissionDataEditor[]>("missionFunnel")).ToArray());
+      missions.set("missionFunnel", new[] { new MissionDataEditor { type = MissionType.CompleteHighestLevel, description = "Finish" },
+        new MissionDataEditor { type = MissionType.DontUsePowerup, description = "Win", hasMissionLevel = true, missionLevel = new WorldLevelId(1, 1) } });
       var r = new RaceScene(30, game);
       Engine.frames(10);
       RaceScene.playFirstLevel(game);
@@ -114,11 +117,13 @@ namespace Tests {
       Assert.Equal(1, game.gameData.worlds[0].puzzlePartsCollected.value);
       Assert.Equal(1, PlayerPrefs.GetInt("puzzle|Meadow"));
 
-      // The completed mission makes way for the next one in the next race.
+      // The completed mission makes way for the next one in the next race, which is not ended yet.
       Engine.runFor(1.1f);
       Engine.click(((LevelFinishedScreen) game.screens.levelFinished.currentScreen).restartButton);
       Engine.frame();
-      Assert.Equal("Collect 20 coins", r.ps.get<Option<MissionDataWithDesc>>("currentMission").get.description);
+      Assert.Equal("Win Meadow Level 1", r.ps.get<Option<MissionDataWithDesc>>("currentMission").get.description);
+      Engine.runFor(1.1f);
+      Assert.False(r.ps.missionCompleted);
       Kit.noExceptions();
     }
 
@@ -323,6 +328,13 @@ namespace Tests {
       Engine.click(one.tutorials.gameObject);
       Assert.Equal(B.BOOST, f.value.get.type);
       Assert.True(one.models[B.BOOST].tutorialShown.value);
+      // Shown again on the same popup: its card alone, closed by the tap with no earlier one's.
+      one.models[B.BOOST].tutorialShown.value = false;
+      f = one.init();
+      Engine.frame();
+      Assert.Single(one.tutorials.GetComponentsInChildren<LoadingScreenBinding>());
+      Engine.click(one.tutorials.gameObject);
+      Assert.Equal(B.BOOST, f.value.get.type);
 
       // Several: icons in the grid, only the unseen one lit with the hand and clickable.
       var several = new Popup((B.BOOST, true, true), (B.ROCKET, true, false), (B.JUMP, false, false));
@@ -346,6 +358,10 @@ namespace Tests {
       Engine.runFor(0.6f);
       Assert.Equal(B.ROCKET, f.value.get.type);
       Assert.Equal(300, rocket.transform.position.x, 1);
+      // Initialised again: the earlier icons are gone.
+      several.init();
+      Engine.frame();
+      Assert.Equal(2, several.grid.GetComponentsInChildren<BoostIconBinding>(true).Length);
 
       // None unlocked: the promise stays pending.
       var none = new Popup((B.BOOST, false, false), (B.NONE, true, true));

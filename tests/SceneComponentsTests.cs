@@ -47,7 +47,7 @@ namespace Tests {
       Kit.near(Vector3.back, toggle.transform.rotation * Vector3.forward);
       toggle.ToggleX(); toggle.ToggleY();
       Kit.near(Vector3.down, toggle.transform.rotation * Vector3.up);
-      Kit.near(Vector3.forward, toggle.transform.rotation * Vector3.forward);
+      Kit.near(Vector3.right, toggle.transform.rotation * Vector3.right);
       var rnd = off().AddComponent<ToggleAnimation>();
       rnd.randomFlipX = true;
       var seen = Enumerable.Range(0, 20).Select(_ => {
@@ -158,6 +158,11 @@ namespace Tests {
       Engine.frames(10);
       Kit.near(new Vector3(1, 0, 0), towards.transform.position);
       Assert.Equal(1, reached);
+      // With accelaration 0 it moves at its speed.
+      var constant = Kit.make<MoveTowardsAnimation>();
+      constant.moveTo = at(1); constant.speed = 6;
+      Engine.frames(2);
+      Kit.near(new Vector3(0.2f, 0, 0), constant.transform.position);
 
       var acc = Kit.make<MoveTowardsAccelerated>().set("target", at(10)).set("initialSpeed", 6f).set("acceleration", 6f);
       var timed = Kit.make<MoveTowardsTimed>().set("target", at(10)).set("time", 1f);

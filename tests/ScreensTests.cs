@@ -127,12 +127,15 @@ namespace Tests {
       Engine.click(offerwall.gameObject);
       Assert.Equal(1, api.showOfferWallRequests);
 
+      // One dialog a result; a zero payout shows none.
       api.offerCompleted(50);
       Assert.Equal(60, coins.coins);
-      Assert.Equal(2, shown().Length);
+      Assert.Equal("Congratulations!\nYou received 50 coins for completing offer.", text(Assert.Single(shown()).gameObject).text);
+      api.offerCompleted(0);
+      Assert.Single(shown());
       api.offerFailed("down");
       Assert.Equal(60, coins.coins);
-      Assert.Equal(4, shown().Length);
+      Assert.Equal(2, shown().Length);
 
       Assert.False(start.get<Image>("ggLogo").gameObject.activeSelf);
       logo.complete(new Texture2D(4, 4));

@@ -43,7 +43,7 @@ namespace Assets.Code {
         AE_DrasatorEvent.createParams()
         .addCurrentDateTime().addLifeTimeData().addHighestWorldLevelUnlocked(highestUnlocked)
         .addAnd("Currency", coins.ToString())
-        .addAnd("User_Status", network.asUserType());
+        .addAnd("User_Type", network.asUserType());
     }
   }
 

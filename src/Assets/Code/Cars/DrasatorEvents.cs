@@ -68,7 +68,9 @@ namespace Assets.Code.Cars {
       this.coinPrefab = coinPrefab;
       this.drasatorEventClickedSound = drasatorEventClickedSound;
 
-      carVolumeMultiplier = car.carSprites.customAudio.carVolumeMultiplier.createMultiplier(carVolumeSilencerMultiplier);
+      // A car without custom audio has no volume to silence.
+      if (car.carSprites.customAudio)
+        carVolumeMultiplier = car.carSprites.customAudio.carVolumeMultiplier.createMultiplier(carVolumeSilencerMultiplier);
 
       car.gameObject.EnsureComponent<OnDisableObs>().onDisable.subscribeUnit(
         gameObject: car.gameObject, act: () => timeScale.active = false
@@ -118,7 +120,7 @@ namespace Assets.Code.Cars {
     public bool eventRunning;
 
     IEnumerator eventRoutine(DrasatorEvent ce) {
-      carVolumeMultiplier.active = true;
+      if (carVolumeMultiplier != null) carVolumeMultiplier.active = true;
       ps.animationsSkippable.value = true;
 
       var eventData = ce.events[0];
@@ -276,7 +278,7 @@ namespace Assets.Code.Cars {
 
       eventRunning = false;
       ps.animationsSkippable.value = false;
-      carVolumeMultiplier.active = false;
+      if (carVolumeMultiplier != null) carVolumeMultiplier.active = false;
     }
 
     private bool everyFrame() {

@@ -160,6 +160,7 @@ namespace Assets.Code.Init {
                             )
                         )
                     );
+                    inPurchasePromise.complete(PurchasesInitPart.inPurchase);
                     // Fuel refill IAP is set through an initializer because the constructor does
                     // not take it.
                     return new PurchasesInitPartFKRs(

@@ -37,6 +37,8 @@ namespace Assets.Code.Init {
     protected readonly DialogFactory dialogFactory;
     protected readonly Future<Unit> noAdsDisabled;
     protected readonly IDisposableTracker tracker = NeverDisposeDisposableTracker.instance;
+    /// <summary>True from a purchase's start until the store answers it.</summary>
+    public static readonly IRxRef<bool> inPurchase = RxRef.a(false);
 
     protected ScreenController sc => screenInitPart.sc;
     protected bool useParentalGate => screenInitPart.useParentalGate;
@@ -188,8 +190,10 @@ namespace Assets.Code.Init {
       Action purchase = () => {
         // Runs before the store call, so callers can change UI or state first.
         if (beforePurchase != null) beforePurchase();
+        inPurchase.value = true;
         var purchaseF = iab.purchase(iap);
         purchaseF.onComplete(opt => {
+          inPurchase.value = false;
           // Every attempt is reported, both successes and failures, keyed by the item id.
           analytics.report(new AE_IAPPurchase(iap.uniqueId, opt.isSome));
           if (opt.isNone) {

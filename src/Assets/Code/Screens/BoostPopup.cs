@@ -10,6 +10,7 @@ using com.beltelor.LORVARELLib.Components;
 using com.beltelor.LORVARELLib.Concurrent;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
+using com.beltelor.LORVARELLib.Reactive;
 using UnityEngine;
 using UnityEngine.UI;
 using F = com.beltelor.LORVARELLib.Functional.F;
@@ -29,6 +30,7 @@ namespace Assets.Code.Screens {
 
     [SerializeField] Transform tutorialParent;
     [SerializeField] SinusoidMove animatedHandPrefab;
+    List<BoostIconBinding> icons = new List<BoostIconBinding>();
 
     [Serializable]
     public struct BoostPopupData {
@@ -56,6 +58,8 @@ namespace Assets.Code.Screens {
         // run faded the block out.
         backing.tutorialParent.gameObject.SetActive(false);//hide tutorial parent
         backing.raycastBlock.gameObject.SetActive(true); //reenable raycast block
+        // The icons cloned by a previous run go before this run clones its own.
+        foreach (var icon in backing.icons) Object.Destroy(icon.gameObject);
 
         // show active/inactive boost icons
         var unlockedBoosts = 
@@ -83,7 +87,7 @@ namespace Assets.Code.Screens {
         } else {
           const DrasatorPlayUI.BoostType noBoost = DrasatorPlayUI.BoostType.NONE;
 
-          List <BoostIconBinding> instList = new List<BoostIconBinding>();
+          List <BoostIconBinding> instList = backing.icons = new List<BoostIconBinding>();
 
           // The first unlocked power-up whose tutorial is still unseen. When one exists, only its
           // icon takes clicks.
@@ -177,9 +181,13 @@ namespace Assets.Code.Screens {
 
                 b.title.text = tutorialTitleText;
                 model.tutorialShown.value = true;
-                backing.tutorialParent.gameObject.uiClick()
+                // Each tap closes only this tutorial: its subscription and its card go with it.
+                ISubscription closed = null;
+                closed = backing.tutorialParent.gameObject.uiClick()
                   .subscribe(
                     backing.tutorialParent.gameObject, __ => {
+                      closed.unsubscribe();
+                      Object.Destroy(b.gameObject);
                       backing.tutorialParent.gameObject.SetActive(false);
                       p.complete(F.unit);
                     }

@@ -329,6 +329,9 @@ namespace Assets.Code.Screens
 
         public void LateUpdate()
         {
+            // car and playUI exist only after the full init.
+            if (!initialized) return;
+
             if (TestingShortcuts.enabled)
             {
                 if (Input.GetKeyDown(KeyCode.R))
@@ -456,6 +459,18 @@ namespace Assets.Code.Screens
             #region init
 
             levelGO = GameObject.Find("Level");
+            var startLocation = GameObject.Find("Level/Start Position");
+
+            // On this early return initialized stays false, so the instance stays hidden and
+            // FixedUpdate and LateUpdate do nothing.
+            if (levelGO == null || startLocation == null)
+            {
+                ILogExts.error(Log.d,
+                    string.Format("Can't initialize level. [scene name={0}]", SceneManager.GetActiveScene().name) +
+                    string.Format("[levelGO={0}][startPos={1}]", levelGO, startLocation)
+                );
+                return this;
+            }
             level = levelGO.GetComponent<Level>();
             endless = FindObjectOfType<EndlessLevel>();
             this.worldLp = F.opt(level.worldBindingLp).getOrElse(delegate
@@ -467,18 +482,6 @@ namespace Assets.Code.Screens
 
             // Levels without their own finish delay wait 0.5 s before counting as won.
             finishDelaySeconds = level.useFinishDelay ? level.finishDelaySeconds : 0.5f;
-            var startLocation = GameObject.Find("Level/Start Position");
-
-            // On this early return initialized stays false, so the instance stays hidden and
-            // FixedUpdate does nothing.
-            if (levelGO == null || startLocation == null)
-            {
-                ILogExts.error(Log.d,
-                    string.Format("Can't initialize level. [scene name={0}]", SceneManager.GetActiveScene().name) +
-                    string.Format("[levelGO={0}][startPos={1}]", levelGO, startLocation)
-                );
-                return this;
-            }
             #endregion
             prevGoForward = false;
             clickedGoTimes = 0;
@@ -686,7 +689,7 @@ namespace Assets.Code.Screens
             });
 
             // Swaps in distance-based volume for the whole game. The tracker puts the old function
-            // back when the level ends.
+            // back when the level ends or the race is left.
             var oldVolumeFromPosition = SoundEffectPlayer.volumeFromPosition;
             SoundEffectPlayer.volumeFromPosition = soundEffectVolume;
             tracker.track(new Subscription(() => SoundEffectPlayer.volumeFromPosition = oldVolumeFromPosition));
@@ -744,6 +747,7 @@ namespace Assets.Code.Screens
                 this.refreshMission(); return true;
             });
             missionCompleted = false;
+            _levelEnded.value = false;
             this.currentWorldLevel = currentWorldLevel;
             this.highestWorldLevel = highestLevel;
             foreach (var mission in missionOpt) {
@@ -783,6 +787,7 @@ namespace Assets.Code.Screens
             {
                 disable();
                 Destroy(playUI.gameObject);
+                tracker.Dispose();
 
                 initialized = false;
             }
@@ -828,7 +833,7 @@ namespace Assets.Code.Screens
             if (reviveCount < maxRevives)
             {
                 eventStream.push(new ScreenEventOpenReviveScreen(reviveCount));
-                car.carSprites.customAudio.pause();
+                if (car.carSprites && car.carSprites.customAudio) car.carSprites.customAudio.pause();
             }
             else
             {
@@ -844,7 +849,7 @@ namespace Assets.Code.Screens
             // Only a car that is waiting for a revive can continue.
             if (_state.value != PlayState.LOST) return;
             setStartCarFunctionValues();
-            car.carSprites.customAudio.resume();
+            if (car.carSprites && car.carSprites.customAudio) car.carSprites.customAudio.resume();
             stopTime.active = false;
             playUI.gameObject.SetActive(true);
             _state.value = PlayState.PLAYING;
@@ -878,7 +883,7 @@ namespace Assets.Code.Screens
             
             playUI.completedLevel(getLevelPlayTime());
             // Only this line sets _levelEnded to true, so missions that need it can only complete
-            // after a finish, never after a loss.
+            // after a finish, never after a loss. init sets it back to false for the next race.
             _levelEnded.value = true;
             ASync.WithDelay(finishDelaySeconds, delegate
             {
@@ -891,7 +896,7 @@ namespace Assets.Code.Screens
         {
             analytics.report(won ? AE_FirstRace.Action.Cleared : AE_FirstRace.Action.Failed);
             // In endless mode the run always counts as won, even when it ended by losing.
-            levelWon = endless.gameMode == EndlessLevel.GameMode.Endless || won;
+            levelWon = endless?.gameMode == EndlessLevel.GameMode.Endless || won;
             // The final mission check must run before the pinger stops and before currentMission
             // is cleared below.
             refreshMission();
@@ -906,7 +911,7 @@ namespace Assets.Code.Screens
             _finished.push(new LevelCompletedData(
                 won, this._coins.value, achievementStars.value, clickedGoTimes, drasatorEventsActivatedCount, totalDrasatorEventsCount, puzzlePartsCollected, getLevelPlayTime(), fps,
                 F.opt(this.car as AdvancedCar).map(adv => new LevelCompletedAdvancedData(adv.backflips.value, adv.frontflips.value, adv.perfectRun.value)),
-                distance, finishedPlace, endless.gameMode
+                distance, finishedPlace, endless?.gameMode ?? EndlessLevel.GameMode.Normal
             ));
             foreach (var mission in this.currentMission)
             {

@@ -46,14 +46,7 @@ namespace Assets.Code.Screens {
       this.beltarixApiOpt = beltarixApiOpt;
       foreach (var beltarixApi in beltarixApiOpt) {
         beltarixApi.onOfferwallResult.subscribe(gameObject, result => {
-          dialogFactory.createShortInfo(
-            result.value.fold(
-              err => "Fyber error:\n" + err,
-              coins => $"Congratulations!\nYou received {coins.amount} coins."
-            ),
-            "Close", ModalDialog.ButtonColor.ORANGE
-          );
-          // An error or a positive payout gets a second dialog; a zero payout gets none.
+          // An error or a positive payout gets one dialog; a zero payout gets none.
           var wasOk = result.value.fold(
             err => F.some($"Fyber error:\n{err}"),
             coins => (coins.amount > 0).opt(

@@ -49,8 +49,8 @@ namespace Assets.MiniScripts.CodeEvents {
       }
       else if (state == ChaseState.Returning) {
         // Progress uses unscaled time, so the return glide keeps its length when time scale is
-        // zero. Example: duration 2, 1 second elapsed gives 0.5.
-        var progress = (Time.unscaledTime - resetStartTime) / resetDuration;
+        // zero. Example: duration 2, 1 second elapsed gives 0.5. A zero duration returns at once.
+        var progress = resetDuration > 0 ? (Time.unscaledTime - resetStartTime) / resetDuration : 1;
         newCameraPosition = Vector3.Lerp(resetStartPos, playerCamPos, progress);
 
         // Once progress reaches 1 the state drops to None and later calls return Vector3.zero, so

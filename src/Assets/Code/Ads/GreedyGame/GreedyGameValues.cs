@@ -72,7 +72,7 @@ namespace Assets.Code.Ads.GreedyGame {
              $"{nameof(floatUnitIdCarSelect)}: {floatUnitIdCarSelect}, " +
              $"{nameof(floatUnitIdFinish)}: {floatUnitIdFinish}, " +
              $"{nameof(mainLogoUnitId)}: {mainLogoUnitId}, " +
-             $"{nameof(finishFlagNativeUnitIds)}: {finishFlagNativeUnitIds}, " +
+             $"{nameof(finishFlagNativeUnitIds)}: {finishFlagNativeUnitIds.mkStringEnum()}, " +
              $"{nameof(uiTopBarNativeUnitId)}: {uiTopBarNativeUnitId}, " +
              $"{nameof(billboardNativeUnitIds)}: {billboardNativeUnitIds.mkStringEnum()}, " +
              $"{nameof(coinNativeUnitIds)}: {coinNativeUnitIds.mkStringEnum()}" +
