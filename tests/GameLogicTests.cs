@@ -103,8 +103,8 @@ namespace Tests {
         (new AE_LinkClicked("more-games"), "Flurry|Link_Clicked|url=more-games"),
         (new AE_UnlockVehicle(race, "van"), "Flurry|Unlock_Vehicle|vehicle_name=van|current_world=Forest"),
         (new AE_UpgradeBoost(race, DrasatorPlayUI.BoostType.JUMP, 3), "Flurry|Upgrade_Boost|boost_type=JUMP|boost_value=3"),
-        (new AE_WorldUnlockConfirmation("Desert", AE_WorldUnlockConfirmation.Method.IAP, true, 500),
-          "Flurry|World_Unlock_Confirmation|world=Desert|method=IAP|confirmed=Yes|price=500"),
+        (new AE_WorldUnlockConfirmation("Desert", AE_WorldUnlockConfirmation.Method.Coins, true, 500),
+          "Flurry|World_Unlock_Confirmation|world=Desert|method=Coins|confirmed=Yes|price=500"),
         (new AE_WorldCompleted("3"), $"Flurry|World_3_Completed|session_number={prefs.sessionsSinceInstallation}"),
         (new AE_GameStartSession(NetworkReachability.NotReachable, hi, 25),
           "TD|Game_Start_Session|User_Type=Offline|Currency=25|Highest_Level_Unlocked=4"),
@@ -171,7 +171,7 @@ namespace Tests {
       Engine.click(s.levelSelect.currentScreen.levelSelectPanel.levelButtons[0]);
       Engine.frame();
       RaceScene.trigger(RaceScene.at("Coin", 10)).tag = "coin";
-      s.play.GetComponentInChildren<DrasatorPlayUI>().setGo(true);
+      s.play.GetComponentInChildren<DrasatorPlayUI>().goHeld = true;
       RaceScene.runUntil(() => s.levelFinished.gameObject.activeSelf);
       var fin = s.levelFinished.currentScreen;
       var got = sent(game.analytics);
@@ -299,8 +299,9 @@ namespace Tests {
       b.numberOfLevels = 3;
       b.advancedMode = advanced;
       b.cars = cars;
-      var a = new WorldBinding.LevelAchievements(
-        new WorldBinding.Achievement(WorldBinding.AchievementType.STAR, 2), new WorldBinding.Achievement(WorldBinding.AchievementType.TIME, 30));
+      var a = new WorldBinding.LevelAchievements {
+        achievement1 = new WorldBinding.Achievement { type = WorldBinding.AchievementType.STAR, goal = 2 },
+        achievement2 = new WorldBinding.Achievement { type = WorldBinding.AchievementType.TIME, goal = 30 } };
       b.levelAchievements = new[] { a, a, a };
       return b;
     }

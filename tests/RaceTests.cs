@@ -38,7 +38,7 @@ namespace Tests {
       Assert.True(PlayScreen.instance.isSome);
       Assert.Equal(0, r.car.body.position.x, 1);
 
-      r.ui.setGo(true);
+      r.ui.goHeld = true;
       RaceScene.runUntil(() => r.ps.state.value == S.WON);
       Assert.Equal(new[] { S.PLAYING, S.FINISHED, S.WON }, r.states);
       Assert.True(r.car.body.position.x > 55);
@@ -84,7 +84,7 @@ namespace Tests {
       Assert.Equal(S.PLAYING, r.ps.state.value);
       Assert.Equal(0, r.car.body.position.y, 1);
       Assert.True(r.ui.gameObject.activeSelf);
-      r.ui.setGo(true);
+      r.ui.goHeld = true;
       Engine.runFor(1);
       Assert.Equal(S.PLAYING, r.ps.state.value);
       Assert.True(r.car.body.position.x > 1);
@@ -112,7 +112,7 @@ namespace Tests {
       Engine.runFor(1);
       Assert.Equal(y + 10, r.ps.camera.transform.position.y, 1);
 
-      r.ui.setGo(true);
+      r.ui.goHeld = true;
       RaceScene.runUntil(() => game.screens.levelFinished.gameObject.activeSelf);
       Assert.Equal(1, game.gameData.worlds[0].puzzlePartsCollected.value);
       Assert.Equal(1, PlayerPrefs.GetInt("puzzle|Meadow"));
@@ -144,7 +144,7 @@ namespace Tests {
       Assert.True(popup.gameObject.activeSelf);
       Assert.Equal("Collect a coin", popup.text.text);
 
-      r.ui.setGo(true);
+      r.ui.goHeld = true;
       RaceScene.runUntil(() => r.ps.missionCompleted);
       Assert.Equal("Collect a coin: completed", popup.text.text);
       Engine.click(r.ui.homeButton);

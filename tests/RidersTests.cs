@@ -30,9 +30,9 @@ namespace Tests {
 
     /// <summary>Drives on until the action button offers a spot, then presses it.</summary>
     static void driveToSpotAndActivate(RaceScene r) {
-      r.ui.setGo(true);
+      r.ui.goHeld = true;
       RaceScene.runUntil(() => r.ui.actionButton.activeSelf, 10);
-      r.ui.setGo(false);
+      r.ui.goHeld = false;
       Assert.Equal(0.5f, Time.timeScale, 3);
       Engine.click(r.ui.actionButton);
       Assert.False(r.ps.controlsActive);
@@ -63,7 +63,7 @@ namespace Tests {
       Assert.Equal(r.car.body.position.x + 15, coin.transform.position.x, 0.5);
       Assert.Equal(r.car.carSprites.GetComponentInChildren<DrasatorCarSpritesBinding>().fensaniaPosition.position, fensania.position);
       Assert.False(r.ui.actionButton.activeSelf);
-      r.ui.setGo(true);
+      r.ui.goHeld = true;
       Engine.runFor(1);
       Assert.True(r.car.body.position.x > 14);
       Kit.noExceptions();

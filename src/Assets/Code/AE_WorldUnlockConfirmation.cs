@@ -6,7 +6,7 @@ namespace Assets.Code {
   /// The player's answer to the world unlock question, with how it would be paid.
   /// </summary>
   public class AE_WorldUnlockConfirmation : AE_DrasatorEvent {
-    public enum Method { Coins, IAP }
+    public enum Method { Coins }
 
     readonly string worldName;
     readonly Method method;

@@ -20,17 +20,12 @@ namespace Assets.Code {
     public struct Achievement {
       public AchievementType type;
       public int goal;
-      public Achievement(AchievementType type, int goal) { this.type = type; this.goal = goal; }
       public override string ToString() => $"{type}:{goal}";
     }
 
     [Serializable]
     public struct LevelAchievements {
       public Achievement achievement1, achievement2;
-      public LevelAchievements(Achievement achievement1, Achievement achievement2) {
-        this.achievement1 = achievement1;
-        this.achievement2 = achievement2;
-      }
       public override string ToString() => $"[{achievement1}, {achievement2}]";
     }
 

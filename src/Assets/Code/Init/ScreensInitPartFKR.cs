@@ -23,7 +23,7 @@ namespace Assets.Code.Init {
   /// Adds coins and the shop to the screens: the shop opens on its tab when asked, and the start
   /// screen gets the coins for offerwall rewards.
   /// </summary>
-  public class ScreensInitPartFKR : ScreensInitPart {
+  public abstract class ScreensInitPartFKR : ScreensInitPart {
     protected readonly GameCoinsModel gameCoins;
     protected readonly ShopScreen shopScreen;
     readonly Promise<IRxVal<bool>> inShopScreenPromise;
@@ -56,9 +56,6 @@ namespace Assets.Code.Init {
       );
       inShopScreenPromise.complete(sc.active.map(s => s == shopScreen));
     }
-
-    protected override void initPlay(WorldModel world, LevelId level) =>
-      initPlay(world, level, F.none<MissionDataWithDesc>(), false);
 
     /// <summary>
     /// Races the world's car with its first unlocked skin; the boost chosen in the race becomes

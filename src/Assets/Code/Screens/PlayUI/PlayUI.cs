@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace Assets.Code.Screens.PlayUI {
   /// <summary>
-  /// The race's controls. The go button calls setGo as it is pressed and released. Back pauses and
+  /// The race's controls: goHeld, backHeld and tilt hold what the player presses. Back pauses and
   /// resumes the race.
   /// </summary>
   public class PlayUI : MonoBehaviour {
@@ -20,8 +20,6 @@ namespace Assets.Code.Screens.PlayUI {
     /// The play time once the level is completed; the controls give nothing after that.
     /// </summary>
     public Option<float> completedTime { get; private set; } = F.none<float>();
-
-    public void setGo(bool held) => goHeld = held;
 
     public virtual PlayScreen.CarInput fixedUpdateControls() =>
       completedTime.isSome || pauseState.value == PauseState.PAUSED
