@@ -4,15 +4,8 @@ using System;
 namespace DG.Tweening {
 	public enum Ease {
 		Unset, Linear,
-		InSine, OutSine, InOutSine,
 		InQuad, OutQuad, InOutQuad,
 		InCubic, OutCubic, InOutCubic,
-		InQuart, OutQuart, InOutQuart,
-		InQuint, OutQuint, InOutQuint,
-		InExpo, OutExpo, InOutExpo,
-		InCirc, OutCirc, InOutCirc,
-		InElastic, OutElastic, InOutElastic,
-		InBack, OutBack, InOutBack,
 		InBounce, OutBounce, InOutBounce
 	}
 
@@ -23,7 +16,7 @@ namespace DG.Tweening {
 		/// </summary>
 		public static float evaluate(Ease ease, float t) {
 			if (ease <= Ease.Linear) return t;
-			var family = (int) ease - (int) Ease.InSine;
+			var family = (int) ease - (int) Ease.InQuad;
 			Func<float, float> easeIn = familyIn(family / 3);
 			switch (family % 3) {
 				case 0: return easeIn(t);
@@ -34,15 +27,8 @@ namespace DG.Tweening {
 
 		static Func<float, float> familyIn(int family) {
 			switch (family) {
-				case 0: return t => 1 - (float) Math.Cos(t * Math.PI / 2);
-				case 1: return t => t * t;
-				case 2: return t => t * t * t;
-				case 3: return t => t * t * t * t;
-				case 4: return t => t * t * t * t * t;
-				case 5: return t => t == 0 ? 0 : (float) Math.Pow(2, 10 * (t - 1));
-				case 6: return t => 1 - (float) Math.Sqrt(1 - t * t);
-				case 7: return t => t == 0 || t == 1 ? t : -(float) (Math.Pow(2, 10 * (t - 1)) * Math.Sin((t - 1.075) * 2 * Math.PI / 0.3));
-				case 8: return t => t * t * (2.70158f * t - 1.70158f);
+				case 0: return t => t * t;
+				case 1: return t => t * t * t;
 				default: return t => 1 - bounceOut(1 - t);
 			}
 		}

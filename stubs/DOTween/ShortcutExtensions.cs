@@ -20,9 +20,6 @@ namespace DG.Tweening {
 		public static Tweener DOMove(this Transform target, Vector3 endValue, float duration) =>
 			new TweenerCore<Vector3>(() => target.position, v => target.position = v, endValue, duration, lerpV3);
 
-		public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration) =>
-			new TweenerCore<Vector3>(() => target.localPosition, v => target.localPosition = v, endValue, duration, lerpV3);
-
 		public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration) =>
 			new TweenerCore<float>(
 				() => target.localPosition.y,

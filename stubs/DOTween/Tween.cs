@@ -37,10 +37,7 @@ namespace DG.Tweening {
 		internal virtual void startup() { }
 		internal abstract void apply(float easedPosition);
 
-		public void Kill(bool complete = false) {
-			if (complete) goTo(delay + Duration());
-			active = false;
-		}
+		public void Kill() => active = false;
 	}
 
 	public abstract class Tweener : Tween {

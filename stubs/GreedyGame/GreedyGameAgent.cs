@@ -20,8 +20,6 @@ namespace GreedyGame.Runtime {
 		public delegate void AdunitListener(string unit_id, Texture2D texture);
 
 		public readonly Dictionary<string, Texture2D> campaign = new Dictionary<string, Texture2D>();
-		/// <summary>Unit ids whose engagement window was asked for, in order.</summary>
-		public readonly List<string> engagementWindowsShown = new List<string>();
 
 		public void init(IAgentListener listener) {
 			if (campaign.Count == 0) { listener.onUnavailable(); return; }
@@ -35,6 +33,6 @@ namespace GreedyGame.Runtime {
 
 		public void getNativeUnitTexture(string unit_id, AdunitListener listener) => getFloatUnitTexture(unit_id, listener);
 
-		public void showEngagementWindow(string unit_id) => engagementWindowsShown.Add(unit_id);
+		public void showEngagementWindow(string unit_id) { }
 	}
 }

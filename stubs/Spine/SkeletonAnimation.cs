@@ -58,13 +58,13 @@ namespace Spine.Unity {
 
 	/// <summary>Marks a string field holding an animation name of the skeleton in dataField.</summary>
 	[AttributeUsage(AttributeTargets.Field)]
-	public class SpineAnimation : PropertyAttribute {
+	public class SpineAnimation : Attribute {
 		public SpineAnimation(string startsWith = "", string dataField = "") { }
 	}
 
 	/// <summary>Marks a string field holding a skin name of the skeleton in dataField.</summary>
 	[AttributeUsage(AttributeTargets.Field)]
-	public class SpineSkin : PropertyAttribute {
+	public class SpineSkin : Attribute {
 		public SpineSkin(string dataField = "") { }
 	}
 }

@@ -56,7 +56,6 @@ namespace UnityEngine {
       SceneManager.reset();
       Debug.logs.Clear();
       Handheld.vibrations = 0;
-      Application.openedUrls.Clear();
       Application.platform = RuntimePlatform.LinuxPlayer;
       Application.isEditor = false;
       Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -214,14 +213,13 @@ namespace UnityEngine {
     }
   }
 
-  public class YieldInstruction { }
-  public sealed class WaitForSeconds : YieldInstruction {
+  public sealed class WaitForSeconds {
     internal readonly float seconds;
     public WaitForSeconds(float seconds) { this.seconds = seconds; }
   }
-  public sealed class WaitForFixedUpdate : YieldInstruction { }
+  public sealed class WaitForFixedUpdate { }
   /// A running coroutine; yield it to wait until it ends.
-  public sealed class Coroutine : YieldInstruction {
+  public sealed class Coroutine {
     internal MonoBehaviour owner;
     internal IEnumerator routine;
     internal Coroutine parent;

@@ -43,9 +43,8 @@ namespace UnityEngine {
     public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
     public static string version { get; set; } = "1.0";
     public static int targetFrameRate { get; set; } = -1;
-    /// Every URL the game asked to open, in order.
-    public static readonly List<string> openedUrls = new List<string>();
-    public static void OpenURL(string url) => openedUrls.Add(url);
+    /// No browser here: the URL is not opened.
+    public static void OpenURL(string url) { }
     /// Sends OnApplicationQuit; the host ends the run.
     public static void Quit() => Engine.applicationQuit();
   }
@@ -81,7 +80,6 @@ namespace UnityEngine {
   public sealed class CreateAssetMenuAttribute : Attribute {
     public string menuName { get; set; }
   }
-  public abstract class PropertyAttribute : Attribute { }
   [AttributeUsage(AttributeTargets.Field)]
-  public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute(int minLines = 3, int maxLines = 3) { } }
+  public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute(int minLines = 3, int maxLines = 3) { } }
 }

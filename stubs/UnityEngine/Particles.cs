@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: ParticleSystem with its main and emission modules (counts particles, draws nothing).
+// Stand-in for the Unity engine: ParticleSystem with its main and emission modules (draws nothing).
 using System;
 
 namespace UnityEngine {
@@ -24,12 +24,10 @@ namespace UnityEngine {
     public MainModule main => new MainModule(this);
     public EmissionModule emission => new EmissionModule(this);
     public bool isPlaying => playing;
-    /// Particles emitted (by Emit) so far.
-    public int particleCount { get; private set; }
 
     public void Play(bool withChildren = true) => each(withChildren, p => p.playing = true);
     public void Stop(bool withChildren = true) => each(withChildren, p => p.playing = false);
-    public void Emit(int count) => particleCount += count;
+    public void Emit(int count) { }
     void each(bool withChildren, Action<ParticleSystem> f) {
       if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) f(p);
       else f(this);

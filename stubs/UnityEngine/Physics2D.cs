@@ -133,12 +133,10 @@ namespace UnityEngine {
   public struct JointMotor2D {
     public float motorSpeed;
   }
-  public class Joint2D : Behaviour {
+  /// A hinge whose motor turns its body at motorSpeed relative to the connected body (no torque limit).
+  public sealed class HingeJoint2D : Behaviour {
     public Rigidbody2D connectedBody;
     public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
-  }
-  /// A hinge whose motor turns its body at motorSpeed relative to the connected body (no torque limit).
-  public sealed class HingeJoint2D : Joint2D {
     public JointMotor2D motor;
     public bool useMotor;
     float? referenceAngleRaw;

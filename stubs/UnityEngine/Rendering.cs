@@ -97,11 +97,9 @@ namespace UnityEngine {
   }
   public class Mesh : Object {
   }
-  public class Texture : Object {
-    public virtual int width { get; set; }
-    public virtual int height { get; set; }
-  }
-  public sealed class Texture2D : Texture {
+  public sealed class Texture2D : Object {
+    public int width { get; }
+    public int height { get; }
     public Texture2D(int width, int height) { this.width = width; this.height = height; }
   }
   public sealed class Sprite : Object {
@@ -158,14 +156,12 @@ namespace UnityEngine {
     public bool loop, playOnAwake = true;
     public Audio.AudioMixerGroup outputAudioMixerGroup;
     double startedAt = double.NaN;
-    /// Every clip started on this source, in order.
-    public readonly List<AudioClip> played = new List<AudioClip>();
     public bool isPlaying =>
       !double.IsNaN(startedAt) && clip != null && (loop || Time.unscaledTimeD - startedAt < clip.length / Math.Max(pitch, 1e-3f));
-    public void Play() { startedAt = Time.unscaledTimeD; played.Add(clip); }
+    public void Play() => startedAt = Time.unscaledTimeD;
     public void Stop() => startedAt = double.NaN;
     public void Pause() => startedAt = double.NaN;
-    public void PlayOneShot(AudioClip c, float volumeScale = 1) => played.Add(c);
+    public void PlayOneShot(AudioClip c, float volumeScale = 1) { }
     void Awake() { if (playOnAwake && clip != null) Play(); }
   }
 }

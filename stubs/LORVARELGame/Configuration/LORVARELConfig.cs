@@ -1,7 +1,6 @@
-// Stand-in for the outside library's remote config document as fetched at start.
+// Stand-in for the outside library's remote config as fetched at start (the scripts only pass it on, so the document is not kept).
 namespace com.beltelor.LORVARELGame.Configuration {
   public class LORVARELConfig {
-    public readonly string document;
-    public LORVARELConfig(string document) { this.document = document; }
+    public LORVARELConfig(string document) { }
   }
 }

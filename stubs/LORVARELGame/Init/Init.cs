@@ -22,30 +22,10 @@ namespace com.beltelor.LORVARELGame.Init {
     void closeScope();
   }
 
+  /// Nothing reads the timings here, so none are taken.
   public class Timing : ITiming {
-    public struct Scope {
-      public readonly string name;
-      public readonly int iterations;
-      public readonly long millis;
-      public Scope(string name, int iterations, long millis) {
-        this.name = name; this.iterations = iterations; this.millis = millis;
-      }
-    }
-
-    readonly Stack<KeyValuePair<string, Stopwatch>> open = new Stack<KeyValuePair<string, Stopwatch>>();
-    readonly Stack<int> iterations = new Stack<int>();
-    public readonly List<Scope> closed = new List<Scope>();
-
-    public void openScope(string name) {
-      open.Push(new KeyValuePair<string, Stopwatch>(name, Stopwatch.StartNew()));
-      iterations.Push(0);
-    }
-
-    public void scopeIteration() => iterations.Push(iterations.Pop() + 1);
-
-    public void closeScope() {
-      var scope = open.Pop();
-      closed.Add(new Scope(scope.Key, iterations.Pop(), scope.Value.ElapsedMilliseconds));
-    }
+    public void openScope(string name) { }
+    public void scopeIteration() { }
+    public void closeScope() { }
   }
 }

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Concurrent;
 using System.Threading;
 using com.beltelor.LORVARELLib.Data;
+using com.beltelor.LORVARELLib.Extensions;
 using UnityEngine;
 
 namespace com.beltelor.LORVARELLib.Concurrent {
@@ -98,18 +99,13 @@ namespace com.beltelor.LORVARELLib.Concurrent {
       return _helper;
     } }
 
-    static MonoBehaviour behaviourOf(GameObject go) {
-      var b = go.GetComponent<Helper>();
-      return b ? b : go.AddComponent<Helper>();
-    }
-
     public static Coroutine StartCoroutine(IEnumerator e) => new Coroutine(helper, e);
     public static Coroutine StartCoroutine(MonoBehaviour behaviour, IEnumerator e) => new Coroutine((object) behaviour == null ? helper : behaviour, e);
 
     public static Coroutine WithDelay(float seconds, Act act, MonoBehaviour behaviour = null, TimeScale scale = TimeScale.Unity) =>
       StartCoroutine(behaviour, delayEnum(seconds, act, scale));
     public static Coroutine WithDelay(GameObject go, float seconds, Act act, TimeScale scale = TimeScale.Unity) =>
-      new Coroutine(behaviourOf(go), delayEnum(seconds, act, scale));
+      new Coroutine(go.EnsureComponent<Helper>(), delayEnum(seconds, act, scale));
 
     public static Coroutine WithDelayFixedUpdate(GameObject go, float seconds, Act act) =>
       WithDelay(go, seconds, act, TimeScale.fixedUpdate);

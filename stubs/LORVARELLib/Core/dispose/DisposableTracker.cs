@@ -1,6 +1,7 @@
 // Stand-in for the outside library's disposable trackers: they hold subscriptions and dispose them together.
 using System;
 using System.Collections.Generic;
+using com.beltelor.LORVARELLib.Extensions;
 using UnityEngine;
 
 namespace com.beltelor.LORVARELLib.dispose {
@@ -31,9 +32,6 @@ namespace com.beltelor.LORVARELLib.dispose {
     public void Dispose() => tracker.Dispose();
     public void OnDestroy() => tracker.Dispose();
 
-    public static IDisposableTracker of(GameObject go) {
-      var t = go.GetComponent<GameObjectDisposableTracker>();
-      return t ? t : go.AddComponent<GameObjectDisposableTracker>();
-    }
+    public static IDisposableTracker of(GameObject go) => go.EnsureComponent<GameObjectDisposableTracker>();
   }
 }

@@ -9,19 +9,18 @@ namespace com.beltelor.LORVARELLib.Logger {
 
   public struct LogEntry {
     public readonly string message;
-    public readonly bool reportToErrorTracking;
     public readonly Option<Backtrace> backtrace;
     public readonly Object context;
 
-    public LogEntry(string message, bool reportToErrorTracking, Option<Backtrace> backtrace, Object context) {
+    public LogEntry(string message, Option<Backtrace> backtrace, Object context) {
       this.message = message;
-      this.reportToErrorTracking = reportToErrorTracking;
       this.backtrace = backtrace;
       this.context = context;
     }
 
+    /// There is no error tracking here: reportToErrorTracking is not kept.
     public static LogEntry simple(string message, bool reportToErrorTracking = true, Option<Backtrace> backtrace = default, Object context = null) =>
-      new LogEntry(message, reportToErrorTracking, backtrace, context);
+      new LogEntry(message, backtrace, context);
 
     public override string ToString() => backtrace.isSome ? $"{message}\n{backtrace.get}" : message;
   }
@@ -61,7 +60,7 @@ namespace com.beltelor.LORVARELLib.Logger {
     public static bool isWarn(this ILog log) => log.willLog(Log.Level.WARN);
 
     static void write(ILog log, Log.Level l, object o, Object context) {
-      if (log.willLog(l)) log.log(l, LogEntry.simple(o?.ToString(), l == Log.Level.ERROR, default, context));
+      if (log.willLog(l)) log.log(l, new LogEntry(o?.ToString(), default, context));
     }
 
     public static void verbose(this ILog log, object o, Object context = null) => write(log, Log.Level.VERBOSE, o, context);
