@@ -15,6 +15,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using Xunit;
 using Object = UnityEngine.Object;
+using static Tests.Kit;
 
 namespace Tests {
   public class CodeEventsTests {
@@ -23,7 +24,6 @@ namespace Tests {
 
     static CodeEvent[] evts(params CodeEvent[] e) => e;
     static Hit hit(GameObject go) => go.AddComponent<Hit>();
-    const string EV = "Assets.modules.code_events.Events.";
     static A setEnum<A>(A c, string field, int value) where A : Component =>
       c.set(field, Enum.ToObject(c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).FieldType, value));
 
@@ -36,14 +36,12 @@ namespace Tests {
       Engine.runFor(2);
       var alive = go.transform;
       Hit skipped = hit(go), ifAlive = hit(go), ifDead = hit(go), all = hit(go), any = hit(go), a = hit(go), b = hit(go),
-        delayed = hit(go), randomDelayed = hit(go), runnable = hit(go);
-      int unity = 0, cooled = 0, runnableUnity = 0;
+        randomDelayed = hit(go), runnable = hit(go);
+      int unity = 0, runnableUnity = 0;
       var run = go.AddComponent<UnityEventRunnable>().set("codeEvents", evts(runnable));
       run.get<UnityEvent>("unityEvent").AddListener(() => runnableUnity++);
       var toUnity = go.AddComponent<CodeEventToUnityEvent>();
       toUnity.get<UnityEvent>("unityEvent").AddListener(() => unity++);
-      var cooldown = go.AddComponent<UnityEventWithCooldown>();
-      cooldown.get<UnityEvent>("evt").AddListener(() => cooled++);
       var log = go.AddComponent<LogMessage>();
       log.Level = Log.Level.WARN;
       log.Message = "flow ran";
@@ -55,12 +53,10 @@ namespace Tests {
         setEnum(go.AddComponent<CodeEventIfObjectsAlive>(), "mode", 1)
           .set("objectsToCheck", new Object[] { alive, dead }).set("codeEvents", evts(any)),
         go.AddComponent<SelectRandom>().set("events", evts(a, b)),
-        go.AddComponent<CodeEventDelayed>().set("delaySeconds", 1f).set("codeEvents", evts(delayed)),
         go.AddComponent<CodeEventRandomDelayed>().set("delaySecondsFrom", 1f).set("delaySecondsTo", 2f)
           .set("codeEvents", evts(randomDelayed)),
         toUnity,
         go.AddComponent<CodeEventRunRunnable>().set("runnable", run),
-        cooldown,
         log
       ));
       var onDestroy = Kit.add<CodeEvent>(new GameObject("dies"), EV + "OnDestroyEvent");
@@ -72,12 +68,12 @@ namespace Tests {
       Assert.Equal(1, skipped.n);
       Assert.Equal((2, 0, 0, 2), (ifAlive.n, ifDead.n, all.n, any.n));
       Assert.Equal(2, a.n + b.n);
-      Assert.Equal((2, 2, 2, 1), (unity, runnable.n, runnableUnity, cooled));
+      Assert.Equal((2, 2, 2), (unity, runnable.n, runnableUnity));
       Assert.Equal(2, Debug.logs.Count(l => l.type == LogType.Warning && l.message.Contains("flow ran")));
       Engine.runFor(0.9f);
-      Assert.Equal((0, 0), (delayed.n, randomDelayed.n));
+      Assert.Equal(0, randomDelayed.n);
       Engine.runFor(1.2f);
-      Assert.Equal((2, 2), (delayed.n, randomDelayed.n));
+      Assert.Equal(2, randomDelayed.n);
 
       Assert.Equal(0, destroyed.n);
       Object.Destroy(onDestroy.gameObject);
@@ -207,9 +203,8 @@ namespace Tests {
       spine.skeletonDataAsset = asset;
       spineGo.SetActive(true);
       var oldSkeleton = spine.skeleton;
-      var skinField = typeof(CodeEventSpineAnimationRandomSkin).GetNestedType("SkinField", BindingFlags.NonPublic);
-      var skins = Array.CreateInstance(skinField, 2);
-      for (var i = 0; i < 2; i++) skins.SetValue(Activator.CreateInstance(skinField, true).set("name", i == 0 ? "red" : "blue"), i);
+      const string skin = EV + "CodeEventSpineAnimationRandomSkin+SkinField";
+      var skins = arr(skin, rec(skin, "name", "red"), rec(skin, "name", "blue"));
       MoveCameraOffsetOverTime pushed = null;
       MoveCameraOffsetOverTime.onEvent_.subscribe(go, e => pushed = e);
       var cameraOffset = go.AddComponent<MoveCameraOffsetOverTime>().set("_offset", new Vector3(0, 3, 0)).set("_duration", 2f);

@@ -34,7 +34,7 @@ namespace Tests {
       Engine.click(side.get<UIClickForwarder>("button").gameObject);
     }
 
-    static string coins(GameStart game) => game.additionalButtonsPanel.GetComponentInChildren<GameCoinsView>().get<Text>("amount").text;
+    internal static string coins(GameStart game) => game.additionalButtonsPanel.GetComponentInChildren<GameCoinsView>().get<Text>("amount").text;
 
     static IReadOnlyDictionary<string, string> reported(GameStart game) =>
       game.analytics.beltarix.sent.Last(e => e.name == "Daily_Reward").parameters;
@@ -59,7 +59,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void DailyRewards_not_again_the_same_day_next_day_the_next_entry_doubled_by_video_and_day_1_after_the_last() {
+    public void J35_DailyRewards_not_again_the_same_day_next_day_the_next_entry_doubled_by_video_and_day_1_after_the_last() {
       var (game, panel) = start();
       claim(panel, panel.left);
       (game, panel) = start(keepPrefs: true);
@@ -78,9 +78,7 @@ namespace Tests {
       // Day 3 in the same session, back on the start screen: its claim adds the coins once.
       panel.get<DailyRewardsModel>("model").lastClaim.value = DateTime.Now.AddDays(-1);
       Engine.click(game.screens.start.start.gameObject);
-      Input.keysDown.Add(KeyCode.Escape);
-      Engine.frame();
-      Input.keysDown.Clear();
+      Kit.back();
       claim(panel, panel.left);
       Assert.Equal("450", coins(game));
       (game, panel) = nextDay(panel);

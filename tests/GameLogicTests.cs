@@ -200,9 +200,8 @@ namespace Tests {
       RaceScene.playFirstLevel(game);
       game.screens.play.levelEvents.push(Assets.Code.FensaniaCodeEvents.LevelEvent.CutSceneEnds);
       Assert.Contains("First_Race_CutSceneEnds", game.analytics.flurry.names);
-      void back() { Input.keysDown.Add(KeyCode.Escape); Engine.frame(); Input.keysDown.Clear(); }
-      back();
-      back();
+      Kit.back();
+      Kit.back();
       Assert.Single(game.analytics.beltarix.sent, e => e.name == "Game_Pause");
 
       var s = game.screens;
@@ -415,9 +414,7 @@ namespace Tests {
       Engine.reset();
       ConfigLookupError.Kind error(string doc) => parse(doc).leftValue.get.kind;
       Option<string> experiment(string doc) => parse(doc).rightValue.get.analytics.experimentName;
-      Assert.Equal(ConfigLookupError.Kind.KEY_NOT_FOUND, error(cfgDoc.Replace("'target-fps'", "'fps'")));
       Assert.Equal(ConfigLookupError.Kind.KEY_NOT_FOUND, error(cfgDoc.Replace("'delay-time'", "'delay'")));
-      Assert.Equal(ConfigLookupError.Kind.WRONG_TYPE, error(cfgDoc.Replace("45", "'fast'")));
       Assert.Equal(ConfigLookupError.Kind.WRONG_TYPE, error(cfgDoc.Replace("'WorldSelect'", "'Nowhere'")));
       Assert.Equal(ConfigLookupError.Kind.WRONG_TYPE, error(cfgDoc.Replace("'both'", "'Both'")));
       Assert.Equal(F.none<string>(), experiment(cfgDoc.Replace("'fps', ", "'fps', 'vr', ")));

@@ -47,9 +47,34 @@ namespace Tests {
     public static C make<C>(string name = null) where C : Component =>
       new GameObject(name ?? typeof(C).Name).AddComponent<C>();
 
+    /// <summary>The code events' namespace, for types named in full.</summary>
+    public const string EV = "Assets.modules.code_events.Events.";
+
+    static System.Type gameType(string name) => typeof(CodeEvent).Assembly.GetType(name, true);
+
     /// <summary>Adds one of the game's components by full type name: many are internal to the game, as a scene would hold them.</summary>
-    public static C add<C>(GameObject go, string type) where C : Component =>
-      (C) go.AddComponent(typeof(CodeEvent).Assembly.GetType(type, true));
+    public static C add<C>(GameObject go, string type) where C : Component => (C) go.AddComponent(gameType(type));
+
+    /// <summary>A serialized record of one of the game's types, by full name, its fields set from name/value pairs.</summary>
+    public static object rec(string type, params object[] kv) {
+      var o = System.Activator.CreateInstance(gameType(type), true);
+      for (var i = 0; i < kv.Length; i += 2) o.set((string) kv[i], kv[i + 1]);
+      return o;
+    }
+
+    /// <summary>An array of one of the game's types, by full name.</summary>
+    public static System.Array arr(string type, params object[] xs) {
+      var a = System.Array.CreateInstance(gameType(type), xs.Length);
+      for (var i = 0; i < xs.Length; i++) a.SetValue(xs[i], i);
+      return a;
+    }
+
+    /// <summary>The back key pressed for one frame.</summary>
+    public static void back() {
+      Input.keysDown.Add(KeyCode.Escape);
+      Engine.frame();
+      Input.keysDown.Clear();
+    }
 
     public static void near(Vector3 want, Vector3 got, float eps = 1e-3f) => Assert.True((want - got).magnitude < eps, $"{want} != {got}");
 

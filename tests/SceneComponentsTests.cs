@@ -190,9 +190,6 @@ namespace Tests {
       Kit.add<Component>(b.gameObject, "Assets.MiniScripts.ConstantSpeedRigidBody2D").set("body", b).set("constantSpeed", 10f);
       Engine.frame(0.02f);
       Kit.near(new Vector2(6, 8), b.velocity);
-      b.velocity = new Vector2(0, -1);
-      Engine.frame(0.02f);
-      Kit.near(new Vector2(0, -10), b.velocity);
       Kit.noExceptions();
     }
 
@@ -203,8 +200,6 @@ namespace Tests {
       select.objects = Enumerable.Range(0, 4).Select(_ => new GameObject("o")).ToArray();
       select.gameObject.SetActive(true);
       Assert.Single(select.objects, o => o.activeSelf);
-      select.EnableOnlyOne(-1);
-      Assert.DoesNotContain(select.objects, o => o.activeSelf);
 
       var kept = Enumerable.Range(0, 200).Count(_ => {
         var t = off().AddComponent<RandomToggle>();

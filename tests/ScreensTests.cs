@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections.Immutable;
 using System.Linq;
 using Assets.Code;
-using Assets.Code.Currency;
 using Assets.Code.Endless;
 using Assets.Code.Models;
 using Assets.Code.Screens;
@@ -157,7 +156,7 @@ namespace Tests {
       game.beltarixAds = true;
       Engine.frames(10);
       game.beltarix.offerCompleted(50);
-      Assert.Equal("50", game.additionalButtonsPanel.GetComponentInChildren<GameCoinsView>().get<Text>("amount").text);
+      Assert.Equal("50", DailyRewardsTests.coins(game));
     }
 
     static WorldModel world(uint nr, string title, LORVARELAnalytics analytics, bool unlocked) {

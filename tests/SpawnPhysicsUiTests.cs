@@ -1,7 +1,5 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Assets.Code.Advanced;
 using Assets.Code.Bindings;
 using Assets.Code.Daily;
@@ -21,21 +19,10 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 using Spawn = Assets.modules.code_events.Events.Spawn;
+using static Tests.Kit;
 
 namespace Tests {
   public class SpawnPhysicsUiTests {
-    const string EV = "Assets.modules.code_events.Events.";
-    static readonly Assembly game = typeof(CodeEvent).Assembly;
-    static object rec(string type, params object[] kv) {
-      var t = game.GetType(type, true); var o = Activator.CreateInstance(t);
-      for (var i = 0; i < kv.Length; i += 2) t.GetField((string) kv[i]).SetValue(o, kv[i + 1]);
-      return o;
-    }
-    static Array arr(string type, params object[] xs) {
-      var a = Array.CreateInstance(game.GetType(type, true), xs.Length);
-      for (var i = 0; i < xs.Length; i++) a.SetValue(xs[i], i);
-      return a;
-    }
     static Transform at(float x, float y) => RaceScene.at("At", x, y).transform;
     static Rigidbody2D body(string name, Vector2 v) { var b = Kit.make<Rigidbody2D>(name); b.velocity = v; b.gravityScale = 0; return b; }
     static string[] names(Transform t) => t.Cast<Transform>().Select(c => c.name).OrderBy(n => n).ToArray();
@@ -118,26 +105,26 @@ namespace Tests {
       push.onEvent(new GameObject("No body"));
       Assert.True(g.velocity == new Vector2(0, 10));
 
-      var own = body("Own", Vector2.zero);
-      Kit.add<CodeEvent>(own.gameObject, EV + "RandomForce").set("from", new Vector2(50, 100)).set("to", new Vector2(50, 100)).onEvent();
       var r1 = body("R1", Vector2.zero); var r2 = body("R2", Vector2.zero);
       Kit.add<CodeEvent>(new GameObject("RM"), EV + "RandomForceMultiple").set("forceToApply", new[] { r1, r2 })
         .set("from", Vector2.zero).set("to", new Vector2(100, 100)).onEvent();
       Engine.frame(0.02f);
-      Assert.True(own.velocity == new Vector2(1, 2));
       Assert.True(r1.velocity != Vector2.zero && r2.velocity != Vector2.zero && r1.velocity != r2.velocity);
       Kit.noExceptions();
     }
 
     [Fact]
-    public void J11_RandomForce_uses_assigned_body_else_logs_error_with_path() {
+    public void J11_RandomForce_uses_assigned_body_else_its_own_else_logs_error_with_path() {
       Engine.reset();
       var wheel = new GameObject("Wheel"); wheel.transform.parent = new GameObject("Car").transform;
       var assigned = body("Assigned", Vector2.zero);
       Kit.add<CodeEvent>(wheel, EV + "RandomForce").set("forceToApply", assigned).set("from", Vector2.one).set("to", Vector2.one).onEvent();
+      var own = body("Own", Vector2.zero);
+      Kit.add<CodeEvent>(own.gameObject, EV + "RandomForce").set("from", new Vector2(50, 100)).set("to", new Vector2(50, 100)).onEvent();
       Kit.add<CodeEvent>(wheel, EV + "RandomForce").onEvent();
       Engine.frame(0.02f);
       Assert.True(assigned.velocity != Vector2.zero);
+      Assert.True(own.velocity == new Vector2(1, 2));
       Assert.Single(Debug.logs, l => l.type == LogType.Error && l.message.Contains("Wheel <- Car."));
     }
 

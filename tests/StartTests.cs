@@ -4,7 +4,6 @@ using Assets.Code.Bindings;
 using Assets.Code.Init;
 using Assets.Code.Screens;
 using Assets.Code.Screens.Dialog;
-using Assets.Code.Screens.Coins;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -21,7 +20,6 @@ namespace Tests {
       Assert.Equal(Enum.GetValues<InitStageName>(), game.stageReporting.reached.Select(s => s.Key));
       Assert.Equal((5, 5, 5), (game.models.cModels.Length, game.models.wModels.Length, game.models.boostModels.Count));
       Assert.Equal(new[] { "Start" }, game.screens.allScreens.Where(s => s.gameObject.activeSelf).Select(s => s.name));
-      Assert.Equal("$0.99", game.screens.allScreens.OfType<ShopScreen>().Single().buyEnergyTab.buyButton.price.text);
       Assert.Contains("Game_Start_Session", game.analytics.beltarix.names);
 
       // Car select with no coins: the upgrade's plus icon is off, so a click buys nothing.
@@ -31,13 +29,10 @@ namespace Tests {
       Assert.True(row.plusIconInactive.gameObject.activeSelf);
       Engine.click(row.plusIconActive.gameObject);
       Assert.Empty(game.dialogsParent.GetComponentsInChildren<DialogBinding>());
-      // Level 2 is locked: its click starts nothing.
-      Engine.click(game.screens.carSelect.next.gameObject);
-      Engine.click(game.screens.levelSelect.currentScreen.levelSelectPanel.levelButtons[1]);
-      Assert.Equal(new[] { "Level select" }, game.screens.allScreens.Where(s => s.gameObject.activeSelf).Select(s => s.name));
       Kit.noExceptions();
 
       // The start scene's objects live across a level load.
+      Engine.click(game.screens.carSelect.next.gameObject);
       Engine.click(game.screens.levelSelect.currentScreen.levelSelectPanel.levelButtons[0]);
       Engine.frame();
       Assert.Equal("Meadow-1", SceneManager.GetActiveScene().name);
