@@ -35,11 +35,11 @@ namespace Assets.Code.Screens {
         var newB = Instantiate(button);
         // Only Drasator world bindings with an image get an icon; other buttons keep the
         // template's icon.
-        var bck = worlds[i].binding as WorldBindingDrasator;
-        if (bck != null && bck.worldImage != null) {
-          var img = Instantiate(((WorldBindingDrasator) worlds[i].binding).worldImage);
-          newB.worldIcon.localScale = Vector3.one * bck.worldImageScale;
-          newB.worldIcon.localPosition = bck.worldImageOffset;
+        var drasatorBinding = worlds[i].binding as WorldBindingDrasator;
+        if (drasatorBinding != null && drasatorBinding.worldImage != null) {
+          var img = Instantiate(drasatorBinding.worldImage);
+          newB.worldIcon.localScale = Vector3.one * drasatorBinding.worldImageScale;
+          newB.worldIcon.localPosition = drasatorBinding.worldImageOffset;
           img.transform.SetParent(newB.worldIcon, false);
           img.setLayerRecursively(5);
 
