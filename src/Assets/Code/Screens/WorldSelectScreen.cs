@@ -41,7 +41,7 @@ namespace Assets.Code.Screens {
           newB.worldIcon.localScale = Vector3.one * drasatorBinding.worldImageScale;
           newB.worldIcon.localPosition = drasatorBinding.worldImageOffset;
           img.transform.SetParent(newB.worldIcon, false);
-          img.setLayerRecursively(5);
+          img.setLayerRecursively((int) SRLayers.UI);
 
           var rendererss = img.GetComponentsInChildren<SpriteRenderer>();
           foreach (var mesh in rendererss) {
