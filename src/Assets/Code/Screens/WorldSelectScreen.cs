@@ -43,11 +43,11 @@ namespace Assets.Code.Screens {
           img.transform.SetParent(newB.worldIcon, false);
           img.setLayerRecursively((int) SRLayers.UI);
 
-          var rendererss = img.GetComponentsInChildren<SpriteRenderer>();
-          foreach (var mesh in rendererss) {
+          var renderers = img.GetComponentsInChildren<SpriteRenderer>();
+          foreach (var spriteRenderer in renderers) {
             // Moves the sprites onto a sorting layer that draws them in front of the button
             // graphics.
-            mesh.sortingLayerName = "Foreground";
+            spriteRenderer.sortingLayerName = "Foreground";
           }
         }
         newB.transform.SetParent(grid.transform, false);
