@@ -2,7 +2,6 @@ using Assets.Code.Endless;
 using Assets.Code.Screens.Dialog;
 using Assets.Code.Screens.Factories;
 using Assets.Code.Models;
-using com.beltelor.LORVARELGame.Purchases;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
@@ -105,7 +104,7 @@ namespace Assets.Code.Screens {
       if (world.isUnlocked.value)
         _worldClick.push(worlds[number]);
       else
-        dialogFactory.createShortInfo($"To unlock this world finish {((IAP)worlds[number - 1].binding.iapData).defaultLanguageListing.title}", "Close", ModalDialog.ButtonColor.ORANGE);
+        dialogFactory.createShortInfo($"To unlock this world finish {worlds[number - 1].binding.iapData.defaultLanguageListing.title}", "Close", ModalDialog.ButtonColor.ORANGE);
     }
 
     /// <summary>
