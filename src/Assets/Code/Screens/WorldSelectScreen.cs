@@ -81,8 +81,8 @@ namespace Assets.Code.Screens {
           for (var i = 0; i < buttons.Count; i++) {
             var btn = buttons[i];
             // Worlds are passed 1-based here, e.g. buttons[0] is checked as world 1.
-            var curWorld = data.isMissionForWorld((uint) (i + 1), highestLevel);
-            btn.setMissionLabelActive(curWorld);
+            var missionForWorld = data.isMissionForWorld((uint) (i + 1), highestLevel);
+            btn.setMissionLabelActive(missionForWorld);
           }
         }
       }
