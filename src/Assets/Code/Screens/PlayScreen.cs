@@ -496,7 +496,7 @@ namespace Assets.Code.Screens
 
             _state.value = PlayState.PLAYING;
 
-            car = (BaseCar)Instantiate(carPrefab);
+            car = Instantiate(carPrefab);
             car.transform.position = startLocation.transform.position.with3(z: F.some(world.carZ));
             foreach (var cs in carSprites)
             {
