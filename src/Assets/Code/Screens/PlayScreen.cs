@@ -716,7 +716,7 @@ namespace Assets.Code.Screens
             // level. Test mode starts none of them.
             if (!isTestMode)
             {
-                if (levelId.value == 5)
+                if (levelId == EndlessLevel.ENDLESS_LVL)
                 {
                     endless.startEndless(car);
                 }
