@@ -616,7 +616,7 @@ namespace Assets.Code.Screens
                 }
                 else
                 {
-                    var star = go.GetComponent<Assets.Code.Advanced.AchievementStar>();
+                    var star = go.GetComponent<AchievementStar>();
                     if (star)
                     {
                         this.achievementStars.value++;
@@ -703,7 +703,7 @@ namespace Assets.Code.Screens
 
             foreach (var v in 
                 // Set bodies interpolation values, to reduce jitter
-                SceneExts.findObjectsOfTypeAll<Rigidbody2D>(UnityEngine.SceneManagement.SceneManager.GetActiveScene())
+                SceneExts.findObjectsOfTypeAll<Rigidbody2D>(SceneManager.GetActiveScene())
             ) { v.interpolation = RigidbodyInterpolation2D.Interpolate; }
 
             // Init BaseGamePlugins
@@ -1114,7 +1114,7 @@ namespace Assets.Code.Screens
                 drasatorUI.puzzlePickUp.partPickedUp(puzzleBox, material, partMesh, delayUI, currentWorld.iapData.uniqueId);
         }
 
-        private Assets.Code.Models.GameCoinsModel coinsModel;
+        private GameCoinsModel coinsModel;
         private Dictionary<DrasatorPlayUI.BoostType, DrasatorBoostModel> boostModels;
 
         public struct CarInput
