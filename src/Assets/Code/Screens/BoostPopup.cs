@@ -80,9 +80,7 @@ namespace Assets.Code.Screens {
           // If boostList has no entry for this type, no tutorial plays and the promise is never
           // completed.
           foreach (var popup in backing.boostList.find(b => b.icon.boostType == model.type)) {
-            var tutorialFtr = this.tutorialFtr(model, popup);
-
-            tutorialFtr.onComplete(a => promise.complete(model));
+            tutorialFtr(model, popup).onComplete(a => promise.complete(model));
           }
         } else {
           const DrasatorPlayUI.BoostType noBoost = DrasatorPlayUI.BoostType.NONE;
@@ -118,8 +116,7 @@ namespace Assets.Code.Screens {
                   Object.Destroy(hand.gameObject);
                 }
 
-                var tutorialFtr = this.tutorialFtr(model, boost);
-                tutorialFtr.onComplete(___ => {
+                tutorialFtr(model, boost).onComplete(___ => {
                   foreach (var inst in instList) {
                     if (inst != boostIcon) inst.gameObject.SetActive(false);
                   }
