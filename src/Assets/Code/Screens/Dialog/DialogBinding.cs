@@ -54,12 +54,12 @@ namespace Assets.Code.Screens.Dialog {
     /// </summary>
     public IObservable<ButtonAction> setupForModalInputDialog(
       string body, string inputPlaceholder, These<ModalInputDialog.ButtonData, ModalInputDialog.ButtonData> buttons, bool showClose,
-      ButtonAction buttonAction
+      ButtonAction closeAction
     ) {
       input.placeholder.GetComponent<Text>().text = inputPlaceholder;
       input.text = "";
       return setupForModalDialog(
-        body, buttons, showClose, buttonAction, true,
+        body, buttons, showClose, closeAction, true,
         b => b.common,
         b => b.action.Invoke(input.text)
       );
