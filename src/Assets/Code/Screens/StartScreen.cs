@@ -47,13 +47,13 @@ namespace Assets.Code.Screens {
       foreach (var beltarixApi in beltarixApiOpt) {
         beltarixApi.onOfferwallResult.subscribe(gameObject, result => {
           // An error or a positive payout gets one dialog; a zero payout gets none.
-          var wasOk = result.value.fold(
+          var message = result.value.fold(
             err => F.some($"Fyber error:\n{err}"),
             coins => (coins.amount > 0).opt(
               $"Congratulations!\nYou received {coins.amount} coins for completing offer.")
           );
-          foreach (var okStr in wasOk)
-            dialogFactory.createShortInfo(okStr, "Close", ModalDialog.ButtonColor.ORANGE, 300f);
+          foreach (var msg in message)
+            dialogFactory.createShortInfo(msg, "Close", ModalDialog.ButtonColor.ORANGE, 300f);
 
           // Coins are credited only on success. Errors change nothing.
           foreach (var coins in result.value.rightValue)
