@@ -39,7 +39,7 @@ namespace Assets.Code.Screens {
 
       // Each init resets the redeem field and hides its line.
       redeemField.text = "";
-      redeemCodeLine.gameObject.SetActive(false);
+      redeemCodeLine.SetActive(false);
     }
   }
 }

@@ -77,7 +77,7 @@ namespace Assets.Code.Screens {
       });
 
       // Hidden at start, but its click handler is attached anyway.
-      vootTv.gameObject.SetActive(false);
+      vootTv.SetActive(false);
       vootTv.uiClick().subscribe(gameObject, _ => {
         VootView.show(analytics);
       });
