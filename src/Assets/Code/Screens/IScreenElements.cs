@@ -9,7 +9,7 @@ namespace Assets.Code.Screens {
   }
 
   public interface IAdvancedScreenElement {
-    void initAdvanced(AdvancedGameModel world);
+    void initAdvanced(AdvancedGameModel model);
   }
 
   public interface IScreenElementTick {
