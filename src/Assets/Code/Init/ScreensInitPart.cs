@@ -168,7 +168,7 @@ namespace Assets.Code.Init {
     protected virtual void onEvent(ScreenEvent e) {
       if (e is ScreenEventHomeClicked) sc.backTo(screens.start);
       else if (e is ScreenEventCarSelectClicked) sc.backTo(screens.carSelect);
-      else if (e is ScreenEventBackToStarAndShowAnimation) {
+      else if (e is ScreenEventBackToStartAndShowAnimation) {
         sc.backTo(screens.start);
         screens.start.resetAnimations();
       }

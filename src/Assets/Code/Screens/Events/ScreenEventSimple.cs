@@ -106,10 +106,10 @@ namespace Assets.Code.Screens.Events {
     public static ScreenEventClaimDailyReward instance = new ScreenEventClaimDailyReward();
   }
 
-  public class ScreenEventBackToStarAndShowAnimation : ScreenEvent {
-     private ScreenEventBackToStarAndShowAnimation() {}
+  public class ScreenEventBackToStartAndShowAnimation : ScreenEvent {
+     private ScreenEventBackToStartAndShowAnimation() {}
 
-     public static ScreenEventBackToStarAndShowAnimation instance = new ScreenEventBackToStarAndShowAnimation();
+     public static ScreenEventBackToStartAndShowAnimation instance = new ScreenEventBackToStartAndShowAnimation();
   }
 
   public class ScreenEventRefillClicked : ScreenEvent {
