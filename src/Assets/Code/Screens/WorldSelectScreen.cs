@@ -2,7 +2,6 @@ using Assets.Code.Endless;
 using Assets.Code.Screens.Dialog;
 using Assets.Code.Screens.Factories;
 using Assets.Code.Models;
-using com.beltelor.LORVARELGame.Purchases;
 using com.beltelor.LORVARELLib.Extensions;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
@@ -35,19 +34,19 @@ namespace Assets.Code.Screens {
         var newB = Instantiate(button);
         // Only Drasator world bindings with an image get an icon; other buttons keep the
         // template's icon.
-        var bck = worlds[i].binding as WorldBindingDrasator;
-        if (bck != null && bck.worldImage != null) {
-          var img = Instantiate(((WorldBindingDrasator) worlds[i].binding).worldImage);
-          newB.worldIcon.localScale = Vector3.one * bck.worldImageScale;
-          newB.worldIcon.localPosition = bck.worldImageOffset;
+        var drasatorBinding = worlds[i].binding as WorldBindingDrasator;
+        if (drasatorBinding != null && drasatorBinding.worldImage != null) {
+          var img = Instantiate(drasatorBinding.worldImage);
+          newB.worldIcon.localScale = Vector3.one * drasatorBinding.worldImageScale;
+          newB.worldIcon.localPosition = drasatorBinding.worldImageOffset;
           img.transform.SetParent(newB.worldIcon, false);
-          img.setLayerRecursively(5);
+          img.setLayerRecursively((int) SRLayers.UI);
 
-          var rendererss = img.GetComponentsInChildren<SpriteRenderer>();
-          foreach (var mesh in rendererss) {
+          var renderers = img.GetComponentsInChildren<SpriteRenderer>();
+          foreach (var spriteRenderer in renderers) {
             // Moves the sprites onto a sorting layer that draws them in front of the button
             // graphics.
-            mesh.sortingLayerName = "Foreground";
+            spriteRenderer.sortingLayerName = "Foreground";
           }
         }
         newB.transform.SetParent(grid.transform, false);
@@ -82,8 +81,8 @@ namespace Assets.Code.Screens {
           for (var i = 0; i < buttons.Count; i++) {
             var btn = buttons[i];
             // Worlds are passed 1-based here, e.g. buttons[0] is checked as world 1.
-            var curWorld = data.isMissionForWorld((uint) (i + 1), highestLevel);
-            btn.setMissionLabelActive(curWorld);
+            var missionForWorld = data.isMissionForWorld((uint) (i + 1), highestLevel);
+            btn.setMissionLabelActive(missionForWorld);
           }
         }
       }
@@ -105,7 +104,7 @@ namespace Assets.Code.Screens {
       if (world.isUnlocked.value)
         _worldClick.push(worlds[number]);
       else
-        dialogFactory.createShortInfo($"To unlock this world finish {((IAP)worlds[number - 1].binding.iapData).defaultLanguageListing.title}", "Close", ModalDialog.ButtonColor.ORANGE);
+        dialogFactory.createShortInfo($"To unlock this world finish {worlds[number - 1].binding.iapData.defaultLanguageListing.title}", "Close", ModalDialog.ButtonColor.ORANGE);
     }
 
     /// <summary>
