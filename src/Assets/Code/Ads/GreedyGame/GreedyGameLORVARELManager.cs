@@ -147,7 +147,7 @@ namespace Assets.Code.Ads.GreedyGame {
     static Future<Texture2D> fetchTexture(string unitId, Fetch fetch) {
       return Future.a<Texture2D>(promise => {
         if (Log.d.isDebug()) Log.d.debug($"GreedyGame fetch for unit '{unitId}' starting.");
-        fetch(unitId, (unitId2, texture) => {
+        fetch(unitId, (_, texture) => {
           // yep, we need to do this...
           if (texture) ASync.OnMainThread(() => promise.complete(texture), true);
           if (Log.d.isDebug()) Log.d.debug($"GreedyGame fetch for unit '{unitId}' done, texture='{texture}'.");
