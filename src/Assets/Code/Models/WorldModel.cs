@@ -192,25 +192,25 @@ namespace Assets.Code.Models {
           // BitVector32 is indexed by mask here, not by position. Masks 1, 2 and 4 are bits 0, 1
           // and 2, so a stored 5 means the first and third achievements.
           var bits = new BitVector32(achievement.value);
-          var year1Check = bits[1];
-          var year2Check = bits[2];
-          var year3Check = bits[4];
-          var year1New = data.checkAchievement(achievments.achievement1);
-          var year2New = data.checkAchievement(achievments.achievement2);
+          var star1Check = bits[1];
+          var star2Check = bits[2];
+          var star3Check = bits[4];
+          var star1New = data.checkAchievement(achievments.achievement1);
+          var star2New = data.checkAchievement(achievments.achievement2);
           // The advanced result is read without a check, so it has to be present whenever an
           // advanced level is won.
-          var year3New = data.advanced.get.perfectRun;
+          var star3New = data.advanced.get.perfectRun;
           // Bits are only ever set, never cleared, so a weaker run keeps stars already earned.
-          bits[1] = year1Check || year1New;
-          bits[2] = year2Check || year2New;
-          bits[4] = year3Check || year3New;
+          bits[1] = star1Check || star1New;
+          bits[2] = star2Check || star2New;
+          bits[4] = star3Check || star3New;
           achievement.value = bits.Data;
 
           starState = new AdvancedLevelResult(
             AdvancedLevelResult.StarState.GOT_NOW,
-            AdvancedLevelResult.calcStarState(year1Check, year1New),
-            AdvancedLevelResult.calcStarState(year2Check, year2New),
-            AdvancedLevelResult.calcStarState(year3Check, year3New),
+            AdvancedLevelResult.calcStarState(star1Check, star1New),
+            AdvancedLevelResult.calcStarState(star2Check, star2New),
+            AdvancedLevelResult.calcStarState(star3Check, star3New),
             newBestTime: isNewBestTime
           ).some();
         }
@@ -223,15 +223,15 @@ namespace Assets.Code.Models {
     public Tpl<bool, bool, bool, bool> getCompletedAchievements(LevelId levelId) {
       // Level id 2 counts as completed once levelsCompleted is at least 3.
       bool wasCompleted = levelId.value+1 <= levelsCompleted.value;
-      bool year1 = false, year2 = false, year3 = false;
+      bool star1 = false, star2 = false, star3 = false;
       if (isAdvanced) {
         var achievement = achievements[levelId.value];
         var bits = new BitVector32(achievement.value);
-        year1 = bits[1];
-        year2 = bits[2];
-        year3 = bits[4];
+        star1 = bits[1];
+        star2 = bits[2];
+        star3 = bits[4];
       }
-      return F.t(wasCompleted, year1, year2, year3);
+      return F.t(wasCompleted, star1, star2, star3);
     }
 
     public bool canPlayLevel(LevelId levelId) {
