@@ -92,9 +92,9 @@ namespace Assets.Code.Models {
       unlockedEndDate = PrefVal.player.dateTime("time|" + binding.prefix, new DateTime(2000, 1, 1));
 
       {
-        int i2 = 0;
-        for (; i2 < binding.numberOfLevels; i2++) {
-          string levelLabel = getLevelLabel(new LevelId(i2));
+        int levelIdx = 0;
+        for (; levelIdx < binding.numberOfLevels; levelIdx++) {
+          string levelLabel = getLevelLabel(new LevelId(levelIdx));
           timesPlayed.Add(PrefVal.player.integer("times|" + levelLabel, 0));
           // A best time of -1 means the level has never been won.
           bestTimes.Add(PrefVal.player.flt("best-time|" + levelLabel, -1));
