@@ -188,15 +188,15 @@ namespace Assets.Code.Models {
         if (isAdvanced) {
           var achievement = achievements[levelId.value];
 
-          var achievments = binding.getAchievements(levelId);
+          var levelAchievements = binding.getAchievements(levelId);
           // BitVector32 is indexed by mask here, not by position. Masks 1, 2 and 4 are bits 0, 1
           // and 2, so a stored 5 means the first and third achievements.
           var bits = new BitVector32(achievement.value);
           var star1Check = bits[1];
           var star2Check = bits[2];
           var star3Check = bits[4];
-          var star1New = data.checkAchievement(achievments.achievement1);
-          var star2New = data.checkAchievement(achievments.achievement2);
+          var star1New = data.checkAchievement(levelAchievements.achievement1);
+          var star2New = data.checkAchievement(levelAchievements.achievement2);
           // The advanced result is read without a check, so it has to be present whenever an
           // advanced level is won.
           var star3New = data.advanced.get.perfectRun;
