@@ -53,7 +53,7 @@ namespace Assets.Code.Init {
             );
 
             // RXable marking if billing is supported.
-            var tlpiab = iabOpt.fold(RxVal.cached(false), iab => iab.billingSupported.toRxVal().map(opt => opt.flatten().isSome));
+            var billingSupported = iabOpt.fold(RxVal.cached(false), iab => iab.billingSupported.toRxVal().map(opt => opt.flatten().isSome));
 
             #endregion
 
@@ -70,7 +70,7 @@ namespace Assets.Code.Init {
             // The coin counter is active only when billing is supported, the shop screen is closed
             // and no purchase is running.
             var gameCoinsViewRx     = 
-            tlpiab.zip(
+            billingSupported.zip(
               inBuyCoinsScreenRx
             , inPurchaseRx
             , (bs, ibcs, ips) => bs && !ibcs && !ips
