@@ -77,12 +77,12 @@ namespace Assets.Code.Init {
             );
             var notifications = LocalNotifications.createInstance();
             
-            var g = new UnlockedFeatures();
+            var unlockedFeatures = new UnlockedFeatures();
             // Each death costs 10 fuel, fuel refills over 180 seconds, and it can run out unless
             // the infinite fuel feature is unlocked.
             var fuelGameModel = new AdvancedGameModel(
                 new AdvancedSettings(fuelDecreaseOnDeath: 10, fuelRestoreTime: 180.seconds(), fuelCanRunOut: true),
-                g.infiniteFuel
+                unlockedFeatures.infiniteFuel
             );
             var gameEnergyView = gameData.currencyModule.GameEnergyView.clone(parent: additionalButtonsPanel).init(fuelGameModel.currentFuel, fuelGameModel.maxFuel);
             var gameCoinsView = gameData.currencyModule.gameCoinsView.clone(parent: additionalButtonsPanel).init(gameState.gameCoins.rx, gameCoinsViewRx);
