@@ -61,7 +61,7 @@ namespace Assets.Code.Init {
             // do not reach this state model.
             var gameState = new FKRsStateModel(rewardedAdAvailable, modelsInitPart.boostModels.Values.ToImmutableArray());
 
-            // The buy coins screen is created later by the screens part, which completes this
+            // Whether the buy coins screen is showing; the screens part, built later, completes this
             // promise. Until then the value reads false.
             Promise<IRxVal<bool>> inBuyCoinsScreenPromise;
             var inBuyCoinsScreenRx = Future<IRxVal<bool>>.async(out inBuyCoinsScreenPromise).toRxVal(false);
