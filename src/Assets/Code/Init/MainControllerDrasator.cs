@@ -23,7 +23,6 @@ using com.beltelor.LORVARELGame.AdNetworks;
 using com.beltelor.LORVARELGame.Init;
 using com.beltelor.LORVARELGame.beltarix;
 using com.beltelor.LORVARELLib.Components;
-using AdvancedGameModel = Assets.Code.Models.AdvancedGameModel;
 
 namespace Assets.Code.Init {
     public class MainControllerDrasator : MainController<AdsInitPartFKRs, ScreensInitPartDrasator, PurchasesInitPartFKRs> {
