@@ -142,12 +142,12 @@ namespace Assets.Code.Init {
                     // Taken once when the session starts, so the end session event reports the
                     // wall-clock length of the whole session.
                     var sessionStart = DateTime.Now;
-                    var internerReachable = Application.internetReachability;
+                    var internetReachable = Application.internetReachability;
                     // Refreshes the cached reachability every 10 seconds. Returning true keeps the
                     // timer running. The end session event then uses this last value rather than
                     // querying at abandon time.
                     ASync.EveryXSeconds(10, () => {
-                        internerReachable = Application.internetReachability;
+                        internetReachable = Application.internetReachability;
                         return true;
                     });
                     // Tied to the never-dispose tracker, so this subscription lasts for the whole
@@ -155,7 +155,7 @@ namespace Assets.Code.Init {
                     DrasatorAnalytics.onAppAbandoned.subscribe(
                         NeverDisposeDisposableTracker.instance, _ => analytics.report(
                             new AE_GameEndSession(
-                                internerReachable, gameState.gameCoins.coins, (DateTime.Now - sessionStart).toDuration(), screensPart.sc.active.value, screensPart.sc.adShownFromCurrentScreen
+                                internetReachable, gameState.gameCoins.coins, (DateTime.Now - sessionStart).toDuration(), screensPart.sc.active.value, screensPart.sc.adShownFromCurrentScreen
                             )
                         )
                     );
