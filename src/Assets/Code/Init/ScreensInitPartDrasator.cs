@@ -138,10 +138,10 @@ namespace Assets.Code.Init {
     void died() {
       fuelGameModel.died();
       if (fuelGameModel.currentFuel.value > 0) return;
-      var world = selectedWorld.value.name;
+      var worldName = selectedWorld.value.name;
       var level = currentLevel.value + 1;
-      analytics.report(new AE_OutOfEnergyEvent(world, level));
-      if (!ranOutOfFuelBefore.value) analytics.report(new AE_FirstOutOfEnergyEvent(world, level));
+      analytics.report(new AE_OutOfEnergyEvent(worldName, level));
+      if (!ranOutOfFuelBefore.value) analytics.report(new AE_FirstOutOfEnergyEvent(worldName, level));
       ranOutOfFuelBefore.value = true;
     }
 
