@@ -26,8 +26,7 @@ namespace Assets.Code.Ads.GreedyGame {
       });
 
       // wait for listener & textures before trigerring
-      var t = listenerF.zip(texturesF);
-      t.onComplete(tuple => {
+      listenerF.zip(texturesF).onComplete(tuple => {
         if (shouldLog) log("listener & textures complete");
         tuple._1.onAvailable();
       });
