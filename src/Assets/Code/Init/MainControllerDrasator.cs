@@ -23,7 +23,6 @@ using com.beltelor.LORVARELGame.AdNetworks;
 using com.beltelor.LORVARELGame.Init;
 using com.beltelor.LORVARELGame.beltarix;
 using com.beltelor.LORVARELLib.Components;
-using AdvancedGameModel = Assets.Code.Models.AdvancedGameModel;
 
 namespace Assets.Code.Init {
     public class MainControllerDrasator : MainController<AdsInitPartFKRs, ScreensInitPartDrasator, PurchasesInitPartFKRs> {
@@ -53,7 +52,7 @@ namespace Assets.Code.Init {
             );
 
             // RXable marking if billing is supported.
-            var tlpiab = iabOpt.fold(RxVal.cached(false), iab => iab.billingSupported.toRxVal().map(opt => opt.flatten().isSome));
+            var billingSupported = iabOpt.fold(RxVal.cached(false), iab => iab.billingSupported.toRxVal().map(opt => opt.flatten().isSome));
 
             #endregion
 
@@ -61,7 +60,7 @@ namespace Assets.Code.Init {
             // do not reach this state model.
             var gameState = new FKRsStateModel(rewardedAdAvailable, modelsInitPart.boostModels.Values.ToImmutableArray());
 
-            // The buy coins screen is created later by the screens part, which completes this
+            // Whether the buy coins screen is showing; the screens part, built later, completes this
             // promise. Until then the value reads false.
             Promise<IRxVal<bool>> inBuyCoinsScreenPromise;
             var inBuyCoinsScreenRx = Future<IRxVal<bool>>.async(out inBuyCoinsScreenPromise).toRxVal(false);
@@ -70,19 +69,19 @@ namespace Assets.Code.Init {
             // The coin counter is active only when billing is supported, the shop screen is closed
             // and no purchase is running.
             var gameCoinsViewRx     = 
-            tlpiab.zip(
+            billingSupported.zip(
               inBuyCoinsScreenRx
             , inPurchaseRx
             , (bs, ibcs, ips) => bs && !ibcs && !ips
             );
             var notifications = LocalNotifications.createInstance();
             
-            var g = new UnlockedFeatures();
+            var unlockedFeatures = new UnlockedFeatures();
             // Each death costs 10 fuel, fuel refills over 180 seconds, and it can run out unless
             // the infinite fuel feature is unlocked.
             var fuelGameModel = new AdvancedGameModel(
                 new AdvancedSettings(fuelDecreaseOnDeath: 10, fuelRestoreTime: 180.seconds(), fuelCanRunOut: true),
-                g.infiniteFuel
+                unlockedFeatures.infiniteFuel
             );
             var gameEnergyView = gameData.currencyModule.GameEnergyView.clone(parent: additionalButtonsPanel).init(fuelGameModel.currentFuel, fuelGameModel.maxFuel);
             var gameCoinsView = gameData.currencyModule.gameCoinsView.clone(parent: additionalButtonsPanel).init(gameState.gameCoins.rx, gameCoinsViewRx);
@@ -143,12 +142,12 @@ namespace Assets.Code.Init {
                     // Taken once when the session starts, so the end session event reports the
                     // wall-clock length of the whole session.
                     var sessionStart = DateTime.Now;
-                    var internerReachable = Application.internetReachability;
+                    var internetReachable = Application.internetReachability;
                     // Refreshes the cached reachability every 10 seconds. Returning true keeps the
                     // timer running. The end session event then uses this last value rather than
                     // querying at abandon time.
                     ASync.EveryXSeconds(10, () => {
-                        internerReachable = Application.internetReachability;
+                        internetReachable = Application.internetReachability;
                         return true;
                     });
                     // Tied to the never-dispose tracker, so this subscription lasts for the whole
@@ -156,7 +155,7 @@ namespace Assets.Code.Init {
                     DrasatorAnalytics.onAppAbandoned.subscribe(
                         NeverDisposeDisposableTracker.instance, _ => analytics.report(
                             new AE_GameEndSession(
-                                internerReachable, gameState.gameCoins.coins, (DateTime.Now - sessionStart).toDuration(), screensPart.sc.active.value, screensPart.sc.adShownFromCurrentScreen
+                                internetReachable, gameState.gameCoins.coins, (DateTime.Now - sessionStart).toDuration(), screensPart.sc.active.value, screensPart.sc.adShownFromCurrentScreen
                             )
                         )
                     );
