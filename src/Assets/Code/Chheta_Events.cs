@@ -23,8 +23,7 @@ namespace Assets.Code {
     public override IDictionary<string, string> flurryParams() {
       // The parameters leave out worldNumber because the event name already carries it; they hold
       // only the race-day session data.
-      var parms = AE_DrasatorEventExts.addRaceDaySessionParams(AE_DrasatorEvent.createParams());
-      return parms;
+      return AE_DrasatorEventExts.addRaceDaySessionParams(AE_DrasatorEvent.createParams());
     }
   }
 
