@@ -59,8 +59,7 @@ namespace Assets.Code.Cars {
                 // loops have played.
                 backing.animation.state.Complete += (state, index, loop) => {
                     var current = state.GetCurrent(index);
-                    var animation = current.animation;
-                    var currentName = animation.Name;
+                    var currentName = current.animation.Name;
 
                     if (currentName == lastCompletedAnimationName) lastCompletedAnimationCount++;
                     else {
@@ -122,12 +121,12 @@ namespace Assets.Code.Cars {
             /// waits for the third completion; eventTimes of 0 or less returns on the first frame.
             /// Time scale is reset to 1 before going idle.
             /// </summary>
-            public IEnumerator eventAnimationRoutine(DrasatorEvent.AnimData type) {
+            public IEnumerator eventAnimationRoutine(DrasatorEvent.AnimData animData) {
                 backing.animation.loop = true;
-                backing.animation.timeScale = type.actionTimeScale;
-                runAnimation(eventAnimationName(type.eventType));
+                backing.animation.timeScale = animData.actionTimeScale;
+                runAnimation(eventAnimationName(animData.eventType));
 
-                while (this.lastAnimationCompletedTimes < type.eventTimes) {
+                while (this.lastAnimationCompletedTimes < animData.eventTimes) {
                     yield return null;
                 }
                 backing.animation.timeScale = 1;
@@ -240,11 +239,10 @@ namespace Assets.Code.Cars {
                 var landingPos = driveAnimation == DrasatorCarSpritesBinding.DriveAnimation.CAR
                     ? goUpPos
                     : carPosition + new Vector3(0, -1, 0);
-                var endPos = landingPos;
-                scaleMovement(endPos.x > startPos.x);
+                scaleMovement(landingPos.x > startPos.x);
 
                 foreach (var progress in new CoroutineInterval(1.0f.seconds(), TimeScale.gameTime)) {
-                    t.position = Vector3.Lerp(startPos, endPos, progress.value);
+                    t.position = Vector3.Lerp(startPos, landingPos, progress.value);
                     yield return null;
                 }
 
