@@ -262,9 +262,9 @@ namespace Assets.Code.Cars {
       }
       // recover back
       {
-        var initedRoutine = car.StartCoroutine(initedFensania.goBackRoutine());
+        var fensaniaResetRoutine = car.StartCoroutine(initedFensania.goBackRoutine());
         var patluResetRoutine = car.StartCoroutine(initedPatlu.goBackRoutine());
-        yield return initedRoutine;
+        yield return fensaniaResetRoutine;
         yield return patluResetRoutine;
       }
 
