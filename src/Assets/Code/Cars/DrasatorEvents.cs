@@ -42,8 +42,7 @@ namespace Assets.Code.Cars {
 
     [NotNull]
     public Option<DrasatorEvent> getDrasatorEvent() {
-      var activeColl = activeTarget.opt();
-      var ret = activeColl.flatMap(col => {
+      var ret = activeTarget.opt().flatMap(col => {
         var comp = col.GetComponent<DrasatorEvent>();
         // The trigger collider may sit on a child of the DrasatorEvent's object.
         if (!comp) comp = col.transform.parent.GetComponent<DrasatorEvent>();
@@ -123,9 +122,8 @@ namespace Assets.Code.Cars {
       if (carVolumeMultiplier != null) carVolumeMultiplier.active = true;
       ps.animationsSkippable.value = true;
 
-      var eventData = ce.events[0];
       // Later steps fire buttonClicked only after their wait, further down.
-      eventData.buttonClicked.invoke();
+      ce.events[0].buttonClicked.invoke();
       eventRunning = true;
 
       ce.used = true;
