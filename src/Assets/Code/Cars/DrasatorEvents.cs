@@ -33,9 +33,6 @@ namespace Assets.Code.Cars {
     [NotNull] private readonly Subject<Unit> _onActivateEvent = new Subject<Unit>();
 
     private readonly ToggleableMultiplier carVolumeMultiplier;
-    /// <summary>
-    /// Also used as the wait in seconds between actionStart and action.
-    /// </summary>
     private const float carVolumeSilencerMultiplier = 0.3f;
 
     private readonly TimeScaleMultiplier timeScale = TimeScaleMultiplier.a(0.5f);
@@ -238,7 +235,7 @@ namespace Assets.Code.Cars {
         step.actionStart.invoke();
         // we have this here so that when the middle road car blows its horn as we touch it,
         // we don't hear the horn, which was the case in peppa too
-        yield return new WaitForSeconds(carVolumeSilencerMultiplier);
+        yield return new WaitForSeconds(0.3f);
         step.action.invoke();
 
         yield return fensaniaIdle;
