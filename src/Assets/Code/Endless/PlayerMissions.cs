@@ -137,8 +137,7 @@ namespace Assets.Code.Endless {
         // none.
         var mission = nextFunnelMission(topLevelUnlocked, worlds) || randomMission(topLevelUnlocked, worlds);
 
-        var isInfo = Log.d.isInfo();
-        if (isInfo) {
+        if (Log.d.isInfo()) {
           Log.d.info($"_currentMission.value {_currentMission.strict.value} , mission {mission}");
         }
         _currentMission.strict.value = mission;
