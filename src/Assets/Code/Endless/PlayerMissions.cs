@@ -170,12 +170,12 @@ namespace Assets.Code.Endless {
       // are never offered again. The loop ends when the completed count reaches the funnel length.
       while (missionFunnel.Length > DrasatorPrefs.instance.missionFunnelMissonsCompleted.value) {
         var mission = missionFunnel[DrasatorPrefs.instance.missionFunnelMissonsCompleted.value];
-        var rndMission = mission.data;
+        var data = mission.data;
         DrasatorPrefs.instance.missionFunnelMissonsCompleted.value++;
 
-        if (!rndMission.inBounds(topLevelUnlocked)) continue;
+        if (!data.inBounds(topLevelUnlocked)) continue;
 
-        if (rndMission.type == MissionType.CompleteHighestLevel) {
+        if (data.type == MissionType.CompleteHighestLevel) {
           if (topLevelUnlocked.worldNr != 1) continue;
           // The count has already been incremented, so this compares the top unlocked level with
           // the one-based position of this funnel entry. For example, the third entry needs world
@@ -183,7 +183,7 @@ namespace Assets.Code.Endless {
           if (topLevelUnlocked.levelNr != DrasatorPrefs.instance.missionFunnelMissonsCompleted.value) continue;
         }
         
-        if (skipMissionForPuzzleLevel(rndMission, worlds)) continue;
+        if (skipMissionForPuzzleLevel(data, worlds)) continue;
         
         return missionDataWithDesc(topLevelUnlocked, mission).some();
       }
