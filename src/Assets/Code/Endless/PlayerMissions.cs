@@ -117,9 +117,7 @@ namespace Assets.Code.Endless {
         "last_mission", Option<MissionType>.None,
         missionOpt => missionOpt.fold(-1, mission => (int) mission).ToString(),
         j => {
-          var parseInt = j.parseInt();
-          var i = parseInt.rightValue;
-          return F.some(i.flatMap(code => Enum.IsDefined(typeof(MissionType), code) ? F.some((MissionType) code) : Option<MissionType>.None));
+          return F.some(j.parseInt().rightValue.flatMap(code => Enum.IsDefined(typeof(MissionType), code) ? F.some((MissionType) code) : Option<MissionType>.None));
         }));
 
     PrefVal<Option<MissionType>> lastMissionType => _lastMissionType.strict;
@@ -214,8 +212,7 @@ namespace Assets.Code.Endless {
 
       foreach (var type in randomMissionType) {
         var unsorted = validMissions.Where(m => m.data.type == type).ToArray();
-        var missiondata = unsorted.random();
-        return missiondata.map(rnd => missionDataWithDesc(topLevelUnlocked, rnd));
+        return unsorted.random().map(rnd => missionDataWithDesc(topLevelUnlocked, rnd));
       }
       return Option<MissionDataWithDesc>.None;
     }
