@@ -217,14 +217,14 @@ namespace Assets.Code.Endless {
       return Option<MissionDataWithDesc>.None;
     }
 
-    MissionDataWithDesc missionDataWithDesc(WorldLevelId topLevelUnlocked, MissionDataEditor rnd) {
+    MissionDataWithDesc missionDataWithDesc(WorldLevelId topLevelUnlocked, MissionDataEditor mission) {
       var desc = "";
-      if (rnd.data.type == MissionType.CompleteHighestLevel)
+      if (mission.data.type == MissionType.CompleteHighestLevel)
         desc = getAddedDescription(topLevelUnlocked);
       else
-        foreach (var level in rnd.data.missionLevel)
+        foreach (var level in mission.data.missionLevel)
           desc = getAddedDescription(level);
-      return new MissionDataWithDesc(rnd, desc);
+      return new MissionDataWithDesc(mission, desc);
     }
 
     string getAddedDescription(WorldLevelId levelId) {
