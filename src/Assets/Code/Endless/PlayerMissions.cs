@@ -227,15 +227,15 @@ namespace Assets.Code.Endless {
       return new MissionDataWithDesc(mission, desc);
     }
 
-    string getAddedDescription(WorldLevelId levelId) {
+    string getAddedDescription(WorldLevelId level) {
       // World names are indexed from zero while worldNr starts at 1. A world with no name gives an
       // empty description.
-      foreach (var worldString in worldNames.get((int) levelId.worldNr - 1)) {
-        if (levelId.levelId == EndlessLevel.ENDLESS_LVL)
+      foreach (var worldString in worldNames.get((int) level.worldNr - 1)) {
+        if (level.levelId == EndlessLevel.ENDLESS_LVL)
           return $" {worldString} Endless Level";
-        else if (levelId.levelId == EndlessLevel.PUZZLE_LEVEL)
+        else if (level.levelId == EndlessLevel.PUZZLE_LEVEL)
           return $" {worldString} Puzzle Level";
-        else return $" {worldString} Level {levelId.levelNr}";
+        else return $" {worldString} Level {level.levelNr}";
       }
 
       return "";
