@@ -13,7 +13,7 @@ namespace Assets.Code
         IFlurryEvents
     {
         /// <summary>
-        /// The name feeds both the params and the flurry event prefix.
+        /// The beltarix event's name, and the prefix of the Flurry event's name.
         /// </summary>
         public string eventName { get; } = "First_Race";
         public IDictionary<string, string> beltarixParams { get; }
