@@ -26,7 +26,7 @@ namespace Assets.Code.UI
             // Casting throws unless this component sits on a RectTransform.
             var rt = (RectTransform)transform;
             // Width between minWidth and maxWidth is mapped onto scaleFactor up to 1. Clamp01
-            // keeps the result within 0 to 1, so the target never grows past its own scale.
+            // keeps the result within 0 to 1, so the target is never scaled above 1.
             var scale = Mathf.Clamp01(
                 MathUtils.remap(
                     rt.rect.width,
