@@ -33,17 +33,13 @@ namespace Assets.Code.Cars {
     [NotNull] private readonly Subject<Unit> _onActivateEvent = new Subject<Unit>();
 
     private readonly ToggleableMultiplier carVolumeMultiplier;
-    /// <summary>
-    /// Also used as the wait in seconds between actionStart and action.
-    /// </summary>
     private const float carVolumeSilencerMultiplier = 0.3f;
 
     private readonly TimeScaleMultiplier timeScale = TimeScaleMultiplier.a(0.5f);
 
     [NotNull]
     public Option<DrasatorEvent> getDrasatorEvent() {
-      var activeColl = activeTarget.opt();
-      var ret = activeColl.flatMap(col => {
+      var ret = activeTarget.opt().flatMap(col => {
         var comp = col.GetComponent<DrasatorEvent>();
         // The trigger collider may sit on a child of the DrasatorEvent's object.
         if (!comp) comp = col.transform.parent.GetComponent<DrasatorEvent>();
@@ -123,9 +119,8 @@ namespace Assets.Code.Cars {
       if (carVolumeMultiplier != null) carVolumeMultiplier.active = true;
       ps.animationsSkippable.value = true;
 
-      var eventData = ce.events[0];
       // Later steps fire buttonClicked only after their wait, further down.
-      eventData.buttonClicked.invoke();
+      ce.events[0].buttonClicked.invoke();
       eventRunning = true;
 
       ce.used = true;
@@ -240,7 +235,7 @@ namespace Assets.Code.Cars {
         step.actionStart.invoke();
         // we have this here so that when the middle road car blows its horn as we touch it,
         // we don't hear the horn, which was the case in peppa too
-        yield return new WaitForSeconds(carVolumeSilencerMultiplier);
+        yield return new WaitForSeconds(0.3f);
         step.action.invoke();
 
         yield return fensaniaIdle;
@@ -262,9 +257,9 @@ namespace Assets.Code.Cars {
       }
       // recover back
       {
-        var initedRoutine = car.StartCoroutine(initedFensania.goBackRoutine());
+        var fensaniaResetRoutine = car.StartCoroutine(initedFensania.goBackRoutine());
         var patluResetRoutine = car.StartCoroutine(initedPatlu.goBackRoutine());
-        yield return initedRoutine;
+        yield return fensaniaResetRoutine;
         yield return patluResetRoutine;
       }
 

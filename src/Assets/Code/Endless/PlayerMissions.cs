@@ -117,9 +117,7 @@ namespace Assets.Code.Endless {
         "last_mission", Option<MissionType>.None,
         missionOpt => missionOpt.fold(-1, mission => (int) mission).ToString(),
         j => {
-          var parseInt = j.parseInt();
-          var i = parseInt.rightValue;
-          return F.some(i.flatMap(code => Enum.IsDefined(typeof(MissionType), code) ? F.some((MissionType) code) : Option<MissionType>.None));
+          return F.some(j.parseInt().rightValue.flatMap(code => Enum.IsDefined(typeof(MissionType), code) ? F.some((MissionType) code) : Option<MissionType>.None));
         }));
 
     PrefVal<Option<MissionType>> lastMissionType => _lastMissionType.strict;
@@ -137,8 +135,7 @@ namespace Assets.Code.Endless {
         // none.
         var mission = nextFunnelMission(topLevelUnlocked, worlds) || randomMission(topLevelUnlocked, worlds);
 
-        var isInfo = Log.d.isInfo();
-        if (isInfo) {
+        if (Log.d.isInfo()) {
           Log.d.info($"_currentMission.value {_currentMission.strict.value} , mission {mission}");
         }
         _currentMission.strict.value = mission;
@@ -171,12 +168,12 @@ namespace Assets.Code.Endless {
       // are never offered again. The loop ends when the completed count reaches the funnel length.
       while (missionFunnel.Length > DrasatorPrefs.instance.missionFunnelMissonsCompleted.value) {
         var mission = missionFunnel[DrasatorPrefs.instance.missionFunnelMissonsCompleted.value];
-        var rndMission = mission.data;
+        var data = mission.data;
         DrasatorPrefs.instance.missionFunnelMissonsCompleted.value++;
 
-        if (!rndMission.inBounds(topLevelUnlocked)) continue;
+        if (!data.inBounds(topLevelUnlocked)) continue;
 
-        if (rndMission.type == MissionType.CompleteHighestLevel) {
+        if (data.type == MissionType.CompleteHighestLevel) {
           if (topLevelUnlocked.worldNr != 1) continue;
           // The count has already been incremented, so this compares the top unlocked level with
           // the one-based position of this funnel entry. For example, the third entry needs world
@@ -184,7 +181,7 @@ namespace Assets.Code.Endless {
           if (topLevelUnlocked.levelNr != DrasatorPrefs.instance.missionFunnelMissonsCompleted.value) continue;
         }
         
-        if (skipMissionForPuzzleLevel(rndMission, worlds)) continue;
+        if (skipMissionForPuzzleLevel(data, worlds)) continue;
         
         return missionDataWithDesc(topLevelUnlocked, mission).some();
       }
@@ -215,31 +212,30 @@ namespace Assets.Code.Endless {
 
       foreach (var type in randomMissionType) {
         var unsorted = validMissions.Where(m => m.data.type == type).ToArray();
-        var missiondata = unsorted.random();
-        return missiondata.map(rnd => missionDataWithDesc(topLevelUnlocked, rnd));
+        return unsorted.random().map(rnd => missionDataWithDesc(topLevelUnlocked, rnd));
       }
       return Option<MissionDataWithDesc>.None;
     }
 
-    MissionDataWithDesc missionDataWithDesc(WorldLevelId topLevelUnlocked, MissionDataEditor rnd) {
+    MissionDataWithDesc missionDataWithDesc(WorldLevelId topLevelUnlocked, MissionDataEditor mission) {
       var desc = "";
-      if (rnd.data.type == MissionType.CompleteHighestLevel)
+      if (mission.data.type == MissionType.CompleteHighestLevel)
         desc = getAddedDescription(topLevelUnlocked);
       else
-        foreach (var level in rnd.data.missionLevel)
+        foreach (var level in mission.data.missionLevel)
           desc = getAddedDescription(level);
-      return new MissionDataWithDesc(rnd, desc);
+      return new MissionDataWithDesc(mission, desc);
     }
 
-    string getAddedDescription(WorldLevelId levelId) {
+    string getAddedDescription(WorldLevelId level) {
       // World names are indexed from zero while worldNr starts at 1. A world with no name gives an
       // empty description.
-      foreach (var worldString in worldNames.get((int) levelId.worldNr - 1)) {
-        if (levelId.levelId == EndlessLevel.ENDLESS_LVL)
+      foreach (var worldString in worldNames.get((int) level.worldNr - 1)) {
+        if (level.levelId == EndlessLevel.ENDLESS_LVL)
           return $" {worldString} Endless Level";
-        else if (levelId.levelId == EndlessLevel.PUZZLE_LEVEL)
+        else if (level.levelId == EndlessLevel.PUZZLE_LEVEL)
           return $" {worldString} Puzzle Level";
-        else return $" {worldString} Level {levelId.levelNr}";
+        else return $" {worldString} Level {level.levelNr}";
       }
 
       return "";
