@@ -28,10 +28,10 @@ namespace Assets.modules.code_events.Events
                     {
                         // Fields are filled only when a matching component exists here, otherwise
                         // the field keeps its value.
-                        var componentType = GetComponent(fieldType);
-                        if (componentType)
+                        var component = GetComponent(fieldType);
+                        if (component)
                         {
-                            field.SetValue(this, componentType);
+                            field.SetValue(this, component);
                         }
                     }
                 }
