@@ -15,8 +15,8 @@ namespace Assets.modules.code_events.Events
         {
             // main is a struct view, so setting a property on it still changes the particle
             // system.
-            var particleSystem = target.main;
-            particleSystem.gravityModifierMultiplier = value;
+            var main = target.main;
+            main.gravityModifierMultiplier = value;
         }
     }
 }
