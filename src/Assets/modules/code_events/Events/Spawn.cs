@@ -28,7 +28,7 @@ namespace Assets.modules.code_events.Events {
     public override void onEvent() {
       // Float range with a loop of i < count: 1.2 runs twice, so the count is effectively the
       // ceiling of the draw.
-      float howManySpawned = Random.Range((float) countToSpawnFrom, (float) countToSpawnTo);
+      float howManySpawned = Random.Range(countToSpawnFrom, countToSpawnTo);
       for(int i = 0; i < howManySpawned; i++){
         Vector3 overridingPosition = targetPosition;
         // When inArea is set, each axis is offset by up to ±area, so area is a half extent.
