@@ -15,8 +15,7 @@ namespace Assets.MiniScripts {
     /// at rest stays at rest, because normalizing a zero vector gives zero.
     /// </summary>
     public void FixedUpdate() {
-      var result = getBodyDirection() * constantSpeed ;
-      body.velocity = result;
+      body.velocity = getBodyDirection() * constantSpeed;
     }
 
     public void changeConstantSpeed(float speed) => constantSpeed = speed;
