@@ -11,7 +11,7 @@ public class RaiseZLineOfTerrain : MonoBehaviour
     {
         // Requires a scene object named Level with a Level component; the starting bottomLineZ is
         // kept for ResetZLine.
-        level = GameObject.Find("Level").gameObject.GetComponent<Level>();
+        level = GameObject.Find("Level").GetComponent<Level>();
         savedZ = level.bottomLineZ;
     }
 
