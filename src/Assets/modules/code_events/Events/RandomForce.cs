@@ -13,7 +13,7 @@ namespace Assets.modules.code_events.Events {
     /// An assigned body wins; otherwise the Rigidbody2D on this object is used, and without either
     /// only an error is logged.
     /// </summary>
-    protected override void applyFore() {
+    protected override void applyForce() {
       if(forceToApply) forceToApply.AddForce(randomForceToBody());
       else {
         Rigidbody2D rigidBody = this.GetComponent<Rigidbody2D>();

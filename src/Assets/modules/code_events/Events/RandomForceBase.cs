@@ -7,10 +7,10 @@ namespace Assets.modules.code_events.Events {
     [SerializeField] Vector2 from;
     [SerializeField] Vector2 to;
 
-    protected abstract void applyFore();
+    protected abstract void applyForce();
 
     public override void onEvent() {
-      applyFore();
+      applyForce();
     }
 
     /// <summary>

@@ -9,7 +9,7 @@ namespace Assets.modules.code_events.Events {
     /// <summary>
     /// Each body gets its own random force, not one shared value.
     /// </summary>
-    protected override void applyFore() {
+    protected override void applyForce() {
       foreach(Rigidbody2D rb2d in forceToApply) rb2d.AddForce(randomForceToBody());
     }
   }
