@@ -24,7 +24,7 @@ namespace Assets.modules.code_events.Events {
     public override void onEvent() {
       // Draws from objects, then from each chosen entry's prefabs.
       foreach(SpecifiedObject sObj in objects.random()) {
-        foreach(GameObject explodeObject in sObj.toSpawn.random())
+        foreach(GameObject prefab in sObj.toSpawn.random())
         {
           // Integer Range excludes counToSpawnTo, so equal bounds such as 0..0 or 1..1 give that
           // value.
@@ -33,7 +33,7 @@ namespace Assets.modules.code_events.Events {
           Vector3 spawnPosition = sObj.position ? sObj.position.position : gameObject.transform.position;
           for(int i = 0; i < howManySpawned; i++) { 
             GameObject go = Instantiate(
-              explodeObject, spawnPosition, Quaternion.identity
+              prefab, spawnPosition, Quaternion.identity
             );
             if(sObj.inObject) go.transform.parent = gameObject.transform;
           }
