@@ -6,7 +6,7 @@ namespace DG.Tweening {
 	public delegate void TweenCallback();
 
 	/// <summary>
-	/// Time model: elapsed counts from creation (or restart); the tween waits delay seconds, then
+	/// Time model: elapsed counts from creation; the tween waits delay seconds, then
 	/// runs duration seconds, then calls onComplete and is killed.
 	/// </summary>
 	public abstract class Tween {
