@@ -126,9 +126,6 @@ namespace UnityEngine {
   /// 3D collider: only enabled is used.
   public class Collider : Behaviour {
   }
-}
-
-namespace UnityEngine {
   [Serializable]
   public struct JointMotor2D {
     public float motorSpeed;
