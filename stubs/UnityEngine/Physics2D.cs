@@ -143,7 +143,7 @@ namespace UnityEngine {
     internal void drive() {
       var body = attachedRigidbody;
       if (!useMotor || !body) return;
-      var _ = referenceAngle;
+      _ = referenceAngle;
       body.angularVelocity = (connectedBody ? connectedBody.angularVelocity : 0) + motor.motorSpeed;
     }
   }
