@@ -22,7 +22,7 @@ namespace UnityEngine {
       foreach (var joint in Object.FindObjectsOfType<HingeJoint2D>()) if (joint.enabled) joint.drive();
       foreach (var body in Object.FindObjectsOfType<Rigidbody2D>()) body.integrate(dt);
       var colliders = Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled).ToArray();
-      var now = new HashSet<(Collider2D, Collider2D)>();
+      var now = new HashSet<(Collider2D a, Collider2D b)>();
       for (var i = 0; i < colliders.Length; i++)
         for (var j = i + 1; j < colliders.Length; j++) {
           Collider2D a = colliders[i], b = colliders[j];
@@ -35,7 +35,7 @@ namespace UnityEngine {
       contacts.Clear();
       contacts.UnionWith(now);
       foreach (var p in previous) if (!now.Contains(p)) notify(p.a, p.b, "Exit");
-      foreach (var p in now) notify(p.Item1, p.Item2, previous.Contains(p) ? "Stay" : "Enter");
+      foreach (var p in now) notify(p.a, p.b, previous.Contains(p) ? "Stay" : "Enter");
     }
 
     static bool overlap(Bounds a, Bounds b) =>
