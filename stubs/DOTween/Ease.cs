@@ -16,9 +16,9 @@ namespace DG.Tweening {
 		/// </summary>
 		public static float evaluate(Ease ease, float t) {
 			if (ease <= Ease.Linear) return t;
-			var family = (int) ease - (int) Ease.InQuad;
-			Func<float, float> easeIn = familyIn(family / 3);
-			switch (family % 3) {
+			var index = (int) ease - (int) Ease.InQuad;
+			Func<float, float> easeIn = familyIn(index / 3);
+			switch (index % 3) {
 				case 0: return easeIn(t);
 				case 1: return 1 - easeIn(1 - t);
 				default: return t < 0.5f ? easeIn(t * 2) / 2 : 1 - easeIn((1 - t) * 2) / 2;
