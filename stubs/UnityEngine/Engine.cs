@@ -69,9 +69,9 @@ namespace UnityEngine {
       var data = new EventSystems.PointerEventData();
       handlerOf<EventSystems.IPointerDownHandler>(go)?.OnPointerDown(data);
       handlerOf<EventSystems.IPointerUpHandler>(go)?.OnPointerUp(data);
-      var press = handlerOf<EventSystems.IPointerClickHandler>(go);
-      if (press == null) return;
-      foreach (var h in ((Component) press).gameObject.GetComponents<EventSystems.IPointerClickHandler>())
+      var handler = handlerOf<EventSystems.IPointerClickHandler>(go);
+      if (handler == null) return;
+      foreach (var h in ((Component) handler).gameObject.GetComponents<EventSystems.IPointerClickHandler>())
         if (!(h is Behaviour b) || b.isActiveAndEnabled) h.OnPointerClick(data);
     }
     static T handlerOf<T>(GameObject go) where T : class {
