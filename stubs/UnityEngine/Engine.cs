@@ -132,8 +132,7 @@ namespace UnityEngine {
       foreach (var t in root.transform.hierarchy().ToArray())
         foreach (var c in t.gameObject.components.ToArray()) {
           if (c.destroyed) continue;
-          var active = c.gameObject.activeInHierarchy;
-          if (active && !c.awoken) { c.awoken = true; send(c, "Awake"); }
+          if (c.gameObject.activeInHierarchy && !c.awoken) { c.awoken = true; send(c, "Awake"); }
           var want = !c.destroyed && c.gameObject.activeInHierarchy && c.isEnabled;
           if (want && !c.enabledSent) { c.enabledSent = true; send(c, "OnEnable"); }
           else if (!want && c.enabledSent) { c.enabledSent = false; send(c, "OnDisable"); }
