@@ -111,7 +111,7 @@ namespace UnityEngine {
     public Bounds bounds {
       get {
         var size = rect.size / pixelsPerUnit;
-        return new Bounds((Vector3) ((rect.size / 2 - pivot) / pixelsPerUnit), new Vector3(size.x, size.y, 0));
+        return new Bounds((rect.size / 2 - pivot) / pixelsPerUnit, new Vector3(size.x, size.y, 0));
       }
     }
     public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100) =>
