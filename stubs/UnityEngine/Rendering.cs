@@ -40,7 +40,7 @@ namespace UnityEngine {
     }
 
     /// Whether bounds lie within the view box of this camera.
-    public bool sees(Bounds b) {
+    internal bool sees(Bounds b) {
       var p = transform.position;
       float zMin = p.z + nearClipPlane, zMax = p.z + farClipPlane;
       if (b.max.z < zMin || b.min.z > zMax) return false;
