@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace AdvancedInspector {
 	public abstract class ComponentMonoBehaviour : MonoBehaviour {
-		/// <summary>Sent by the engine when the component is added or reset.</summary>
+		/// <summary>Sent when the component is reset (Engine.resetComponent, as the editor does).</summary>
 		protected virtual void Reset() { }
 	}
 }
