@@ -69,9 +69,9 @@ namespace UnityEngine {
       var data = new EventSystems.PointerEventData();
       handlerOf<EventSystems.IPointerDownHandler>(go)?.OnPointerDown(data);
       handlerOf<EventSystems.IPointerUpHandler>(go)?.OnPointerUp(data);
-      var press = handlerOf<EventSystems.IPointerClickHandler>(go);
-      if (press == null) return;
-      foreach (var h in ((Component) press).gameObject.GetComponents<EventSystems.IPointerClickHandler>())
+      var handler = handlerOf<EventSystems.IPointerClickHandler>(go);
+      if (handler == null) return;
+      foreach (var h in ((Component) handler).gameObject.GetComponents<EventSystems.IPointerClickHandler>())
         if (!(h is Behaviour b) || b.isActiveAndEnabled) h.OnPointerClick(data);
     }
     static T handlerOf<T>(GameObject go) where T : class {
@@ -132,8 +132,7 @@ namespace UnityEngine {
       foreach (var t in root.transform.hierarchy().ToArray())
         foreach (var c in t.gameObject.components.ToArray()) {
           if (c.destroyed) continue;
-          var active = c.gameObject.activeInHierarchy;
-          if (active && !c.awoken) { c.awoken = true; send(c, "Awake"); }
+          if (c.gameObject.activeInHierarchy && !c.awoken) { c.awoken = true; send(c, "Awake"); }
           var want = !c.destroyed && c.gameObject.activeInHierarchy && c.isEnabled;
           if (want && !c.enabledSent) { c.enabledSent = true; send(c, "OnEnable"); }
           else if (!want && c.enabledSent) { c.enabledSent = false; send(c, "OnDisable"); }

@@ -40,7 +40,7 @@ namespace UnityEngine {
     }
 
     /// Whether bounds lie within the view box of this camera.
-    public bool sees(Bounds b) {
+    internal bool sees(Bounds b) {
       var p = transform.position;
       float zMin = p.z + nearClipPlane, zMax = p.z + farClipPlane;
       if (b.max.z < zMin || b.min.z > zMax) return false;
@@ -111,7 +111,7 @@ namespace UnityEngine {
     public Bounds bounds {
       get {
         var size = rect.size / pixelsPerUnit;
-        return new Bounds((Vector3) ((rect.size / 2 - pivot) / pixelsPerUnit), new Vector3(size.x, size.y, 0));
+        return new Bounds((rect.size / 2 - pivot) / pixelsPerUnit, new Vector3(size.x, size.y, 0));
       }
     }
     public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100) =>
