@@ -4,7 +4,6 @@ using Assets.Code.Init;
 using Assets.Code.Models;
 using Assets.Code.Screens.Coins;
 using Assets.Code.Screens.Dialog;
-using Assets.Code.Screens.Forwarded;
 using com.beltelor.LORVARELLib.Components;
 using com.beltelor.LORVARELLib.Data;
 using com.beltelor.LORVARELLib.Reactive;
@@ -99,7 +98,7 @@ namespace Tests {
       Assert.Equal("Yes", game.analytics.beltarix.sent.Last(e => e.name == "Race_End").parameters["Out_Of_Energy"]);
       var loads = 0;
       SceneManager.sceneLoaded += (_, __) => loads++;
-      Engine.click(((LevelFinishedScreen) s.levelFinished.currentScreen).restartButton);
+      Engine.click(s.levelFinished.currentScreen.restartButton);
       Engine.frame();
       var shop = s.allScreens.OfType<ShopScreen>().Single();
       Assert.Equal(0, loads);

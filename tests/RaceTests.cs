@@ -119,7 +119,7 @@ namespace Tests {
 
       // The completed mission makes way for the next one in the next race, which is not ended yet.
       Engine.runFor(1.1f);
-      Engine.click(((LevelFinishedScreen) game.screens.levelFinished.currentScreen).restartButton);
+      Engine.click(game.screens.levelFinished.currentScreen.restartButton);
       Engine.frame();
       Assert.Equal("Win Meadow Level 1", r.ps.get<Option<MissionDataWithDesc>>("currentMission").get.description);
       Engine.runFor(1.1f);
