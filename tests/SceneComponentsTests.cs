@@ -270,7 +270,7 @@ namespace Tests {
       whileGo.transform.position = new Vector3(-20, 0, 0);
       whileGo.SetActive(false);
       whileGo.AddComponent<BoxCollider2D>();
-      whileGo.AddComponent<UnityEventWhileColliding>().set("layerMask", (LayerMask) (1 << (int) SRLayers.Terrain))
+      whileGo.AddComponent<UnityEventWhileColliding>().set("layerMask", (LayerMask) SRLayerMask.Terrain)
         .set("durationInFrames", 2).set("startCollidingUnityEvent", count(() => start++))
         .set("whileCollidingUnityEvent", count(() => during++)).set("endCollidingUnityEvent", count(() => end++));
       whileGo.GetComponent<Rigidbody2D>().gravityScale = 0;
@@ -287,7 +287,7 @@ namespace Tests {
 
       int exits = 0;
       var exit = trigger(new Vector3(0, 30, 0)).AddComponent<UnityEventOnTriggerExitLayer>()
-        .set("layers", (LayerMask) (1 << (int) SRLayers.Body));
+        .set("layers", (LayerMask) SRLayerMask.Body);
       exit.get<UnityEvent>("unityEvent").AddListener(() => exits++);
       var leaving = body(new Vector3(0, 30, 0), (int) SRLayers.Body);
       var other = body(new Vector3(0, 30, 0), (int) SRLayers.Prop);
