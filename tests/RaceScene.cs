@@ -29,8 +29,8 @@ namespace Tests {
     public readonly PlayScreen ps;
     public readonly GameCoinsModel coins = new GameCoinsModel(RxRef.a(0));
     readonly FensaniaPatluAnims anims = new FensaniaPatluAnims();
-    readonly Car carPrefab;
-    readonly WorldBinding world;
+    public readonly Car carPrefab;
+    public readonly WorldBinding world;
 
     public Car car => (Car) PlayScreen.carInstance.get;
     public DrasatorPlayUI ui => ps.GetComponentInChildren<DrasatorPlayUI>(true);

@@ -64,7 +64,7 @@ namespace Tests {
       Engine.reset();
       // A car without custom audio.
       var r = new RaceScene();
-      r.get<Assets.Code.Cars.Car>("carPrefab").carSprites.customAudio = null;
+      r.carPrefab.carSprites.customAudio = null;
       r.init();
       Physics2D.gravity = new Vector2(0, -9.81f);
       RaceScene.runUntil(() => r.ps.state.value != S.PLAYING, 5);
@@ -373,7 +373,7 @@ namespace Tests {
       // A race with none unlocked (a new player's first) leaves the popup hidden.
       none.popup.gameObject.SetActive(false);
       var r = new RaceScene();
-      ((Assets.Code.Screens.PlayUI.DrasatorPlayUI) r.get<WorldBinding>("world").playUIPrefab).boostPopup = none.popup;
+      ((Assets.Code.Screens.PlayUI.DrasatorPlayUI) r.world.playUIPrefab).boostPopup = none.popup;
       r.ps.initDrasator(none.models);
       r.init();
       Assert.False(none.popup.gameObject.activeSelf);
