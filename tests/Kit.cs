@@ -22,7 +22,7 @@ namespace Tests {
         var f = t.GetField(name, Fields | BindingFlags.DeclaredOnly);
         if (f != null) return f;
       }
-      throw new MissingFieldException(name);
+      throw new System.MissingFieldException(name);
     }
 
     public static A set<A>(this A obj, string name, object value) {
@@ -84,6 +84,4 @@ namespace Tests {
       if (bad.Any()) Assert.Fail(string.Join("\n", bad));
     }
   }
-
-  class MissingFieldException : System.Exception { public MissingFieldException(string n) : base(n) { } }
 }
