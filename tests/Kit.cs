@@ -13,7 +13,7 @@ using FloatUnit = Assets.Code.Ads.GreedyGame.GreedyGameLORVARELManager.FloatUnit
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests {
-  /// <summary>What a scene file would hold: serialized fields set as the editor would.</summary>
+  /// <summary>Helpers the tests share: serialized fields set and read as a scene file holds them, a new run, new objects and game types by name, the back key, and checks.</summary>
   public static class Kit {
     const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
