@@ -265,7 +265,7 @@ namespace Tests {
       Assert.True(shown.activeSelf);
 
       int start = 0, during = 0, end = 0;
-      UnityEvent count(System.Action a) { var e = new UnityEvent(); e.AddListener(() => a()); return e; }
+      UnityEvent count(UnityAction a) { var e = new UnityEvent(); e.AddListener(a); return e; }
       var whileGo = new GameObject("while");
       whileGo.transform.position = new Vector3(-20, 0, 0);
       whileGo.SetActive(false);
