@@ -13,7 +13,7 @@ using FloatUnit = Assets.Code.Ads.GreedyGame.GreedyGameLORVARELManager.FloatUnit
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests {
-  /// <summary>What a scene file would hold: serialized fields set as the editor would.</summary>
+  /// <summary>Helpers the tests share: serialized fields set and read as a scene file holds them, a new run, new objects and game types by name, the back key, and checks.</summary>
   public static class Kit {
     const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
@@ -22,7 +22,7 @@ namespace Tests {
         var f = t.GetField(name, Fields | BindingFlags.DeclaredOnly);
         if (f != null) return f;
       }
-      throw new MissingFieldException(name);
+      throw new System.MissingFieldException(name);
     }
 
     public static A set<A>(this A obj, string name, object value) {
@@ -84,6 +84,4 @@ namespace Tests {
       if (bad.Any()) Assert.Fail(string.Join("\n", bad));
     }
   }
-
-  class MissingFieldException : System.Exception { public MissingFieldException(string n) : base(n) { } }
 }
