@@ -87,7 +87,7 @@ namespace Tests {
       Engine.reset();
       var go = new GameObject("events");
       Hit unscaled = hit(go), game = hit(go), onSelf = hit(go), detached = hit(go);
-      CodeEventDelayed delayed(GameObject on, Hit h, bool runOnSelf = true, TimeScale ts = TimeScale.Game) =>
+      CodeEventDelayed delayed(GameObject on, Hit h, bool runOnSelf = true, TimeScale ts = TimeScale.Unity) =>
         on.AddComponent<CodeEventDelayed>().set("delaySeconds", 1f).set("codeEvents", evts(h))
           .set("runOnSelf", runOnSelf).set("timeScale", ts);
       var doomed = new GameObject("doomed");

@@ -176,7 +176,7 @@ namespace Assets.Code.Cars {
                 // Clears the rotation taken from the car seat so the jump is drawn upright.
                 t.rotation = Quaternion.identity;
 
-                foreach (var progress in new CoroutineInterval((0.1f * duration).seconds(), TimeScale.gameTime)) {
+                foreach (var progress in new CoroutineInterval((0.1f * duration).seconds(), TimeScale.Unity)) {
                     t.position = Vector3.Lerp(startPos, goingUpPos, progress.value);
                     yield return null;
                 }
@@ -186,16 +186,16 @@ namespace Assets.Code.Cars {
                 t.position = goingUpPos;
 
                 // Hold phase: the position is left unchanged while the jump animation plays.
-                foreach (var progress in new CoroutineInterval((0.2f * duration).seconds(), TimeScale.gameTime)) {
+                foreach (var progress in new CoroutineInterval((0.2f * duration).seconds(), TimeScale.Unity)) {
                     yield return null;
                 }
 
-                foreach (var progress in new CoroutineInterval((0.35f * duration).seconds(), TimeScale.gameTime)) {
+                foreach (var progress in new CoroutineInterval((0.35f * duration).seconds(), TimeScale.Unity)) {
                     t.position = Vector3.Lerp(goingUpPos, goingDownPos, progress.value);
                     yield return null;
                 }
 
-                foreach (var progress in new CoroutineInterval((0.35f * duration).seconds(), TimeScale.gameTime)) {
+                foreach (var progress in new CoroutineInterval((0.35f * duration).seconds(), TimeScale.Unity)) {
                     // No final snap here, so the end position is whatever the last progress value
                     // gives.
                     t.position = Vector3.Lerp(goingDownPos, targetPos, progress.value);
@@ -215,7 +215,7 @@ namespace Assets.Code.Cars {
                 var startPos = t.position;
                 scaleMovement(endPos.x > startPos.x);
 
-                foreach (var progress in new CoroutineInterval(duration.seconds(), TimeScale.gameTime)) {
+                foreach (var progress in new CoroutineInterval(duration.seconds(), TimeScale.Unity)) {
                     t.position = Vector3.Lerp(startPos, endPos, progress.value);
                     yield return null;
                 }
@@ -241,7 +241,7 @@ namespace Assets.Code.Cars {
                     : carPosition + new Vector3(0, -1, 0);
                 scaleMovement(landingPos.x > startPos.x);
 
-                foreach (var progress in new CoroutineInterval(1.0f.seconds(), TimeScale.gameTime)) {
+                foreach (var progress in new CoroutineInterval(1.0f.seconds(), TimeScale.Unity)) {
                     t.position = Vector3.Lerp(startPos, landingPos, progress.value);
                     yield return null;
                 }
@@ -249,7 +249,7 @@ namespace Assets.Code.Cars {
                 scaleMovement(true);
                 animateDrive();
 
-                foreach (var progress in new CoroutineInterval(0.2f.seconds(), TimeScale.gameTime)) {
+                foreach (var progress in new CoroutineInterval(0.2f.seconds(), TimeScale.Unity)) {
                     t.position = Vector3.Lerp(landingPos, carPosition, progress.value);
                     yield return null;
                 }

@@ -161,7 +161,7 @@ namespace Assets.Code.Cars {
       animationsRunning = true;
 
       ce.beforeJump.invoke();
-      foreach (var flc in new CoroutineInterval(ce.delayBeforeJump.seconds(), TimeScale.normal)) yield return null;
+      foreach (var flc in new CoroutineInterval(ce.delayBeforeJump.seconds(), TimeScale.Unity)) yield return null;
 
       // Resumes from ce.step. After a cancel, step stays at the index of the step that did not
       // play. After a full run, it equals events.Length.

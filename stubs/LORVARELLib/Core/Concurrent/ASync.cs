@@ -8,7 +8,7 @@ using com.beltelor.LORVARELLib.Extensions;
 using UnityEngine;
 
 namespace com.beltelor.LORVARELLib.Concurrent {
-  public enum TimeScale { Unity, Unscaled, fixedUpdate, Game = Unity, gameTime = Unity, normal = Unity }
+  public enum TimeScale { Unity, Unscaled, fixedUpdate }
 
   public static class TimeScaleExts {
     public static float now(this TimeScale ts) {

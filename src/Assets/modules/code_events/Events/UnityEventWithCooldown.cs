@@ -9,7 +9,7 @@ namespace Assets.modules.code_events.Events {
   public class UnityEventWithCooldown : CodeEvent {
     [SerializeField, NotNull] UnityEvent evt;
     [SerializeField] float cooldownSeconds = 1.5f;
-    [SerializeField] TimeScale timeScale = TimeScale.Game;
+    [SerializeField] TimeScale timeScale = TimeScale.Unity;
     float _savedTime = 0;
 
     public override void onEvent() {
