@@ -4,7 +4,7 @@ using UnityEngine;
 
 [AdvancedInspector]
 public class RandomToggle : MonoBehaviour, IMB_OnEnable {
-	[Help(HelpType.Information, "Probability to keep object enabled, 0 - always disabled, 1 always enabled")]
+	[Help(HelpType.Info, "Probability to keep object enabled, 0 - always disabled, 1 always enabled")]
 	public float randomProbability = 0.5f;
 
     public void OnEnable() {

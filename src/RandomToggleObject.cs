@@ -7,7 +7,7 @@ using UnityEngine;
 public class RandomToggleObject : MonoBehaviour, IMB_OnEnable {
 	public GameObject gameObj;
 
-	[Help(HelpType.Information, "Random time between 0 and this value")]
+	[Help(HelpType.Info, "Random time between 0 and this value")]
 	public float duringTime = 1;
 
     public void OnEnable() {

@@ -13,7 +13,7 @@ namespace AdvancedInspector {
 		public InspectAttribute(string memberName, bool condition = true) { }
 	}
 
-	public enum HelpType { Info, Information = Info }
+	public enum HelpType { Info }
 
 	[AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
 	public class HelpAttribute : Attribute {
