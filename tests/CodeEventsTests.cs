@@ -28,7 +28,7 @@ namespace Tests {
       c.set(field, Enum.ToObject(c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).FieldType, value));
 
     [Fact]
-    public void J8_CodeEventFlow_runs_blocks_branches_and_delays() {
+    public void CodeEventFlow_runs_blocks_branches_and_delays() {
       Engine.reset();
       var go = new GameObject("events");
       var dead = new GameObject("dead");
@@ -83,7 +83,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J8_CodeEventDelayed_uses_its_time_scale_and_runOnSelf_not_after_destroy() {
+    public void CodeEventDelayed_uses_its_time_scale_and_runOnSelf_not_after_destroy() {
       Engine.reset();
       var go = new GameObject("events");
       Hit unscaled = hit(go), game = hit(go), onSelf = hit(go), detached = hit(go);
@@ -107,7 +107,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J8_UnityEventWithCooldown_is_not_extended_by_blocked_calls() {
+    public void UnityEventWithCooldown_is_not_extended_by_blocked_calls() {
       Engine.reset();
       var cooldown = Kit.make<UnityEventWithCooldown>();
       var fired = 0;
@@ -125,7 +125,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J8_DoReferenceEvent_runs_every_enabled_ReferenceEvent_of_its_ID_and_warns_when_none() {
+    public void DoReferenceEvent_runs_every_enabled_ReferenceEvent_of_its_ID_and_warns_when_none() {
       Engine.reset();
       var go = new GameObject("refs");
       Hit one = hit(go), two = hit(go), other = hit(go), off = hit(go);
@@ -148,7 +148,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J8_Callback_CodeEvent_fires_in_its_direction_when_CodeEventControlFunTween_plays() {
+    public void Callback_CodeEvent_fires_in_its_direction_when_CodeEventControlFunTween_plays() {
       Engine.reset();
       var go = new GameObject("tween");
       Hit forward = hit(go), backward = hit(go), both = hit(go);
@@ -178,7 +178,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J9_CodeEvents_on_objects_change_their_targets() {
+    public void CodeEvents_on_objects_change_their_targets() {
       Engine.reset();
       var go = new GameObject("events");
       var door = new GameObject("door");
@@ -249,7 +249,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J9_CodeEvent_Reset_fills_reference_fields_only_from_components_on_its_object() {
+    public void CodeEvent_Reset_fills_reference_fields_only_from_components_on_its_object() {
       Engine.reset();
       var particles = Kit.make<ParticleSystem>("fx");
       var otherCollider = Kit.make<BoxCollider2D>("other");
@@ -263,7 +263,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J9_CodeEventCameraFarClipPlane_overrides_then_restores_the_first_value() {
+    public void CodeEventCameraFarClipPlane_overrides_then_restores_the_first_value() {
       Engine.reset();
       var camera = Kit.make<Camera>("camera");
       camera.gameObject.tag = "MainCamera";

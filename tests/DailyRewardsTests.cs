@@ -42,7 +42,7 @@ namespace Tests {
     static bool[] shown(IEnumerable<GameObject> gos) => gos.Select(go => go.activeSelf).ToArray();
 
     [Fact]
-    public void J35_DailyRewards_open_on_the_first_start_and_the_left_side_collects_day_1() {
+    public void DailyRewards_open_on_the_first_start_and_the_left_side_collects_day_1() {
       var (game, panel) = start();
       Assert.True(panel.gameObject.activeInHierarchy);
       Assert.Equal(new[] { true, false, false }, shown(panel.days.Select(d => d.activeBackground)));
@@ -59,7 +59,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J35_DailyRewards_not_again_the_same_day_next_day_the_next_entry_doubled_by_video_and_day_1_after_the_last() {
+    public void DailyRewards_not_again_the_same_day_next_day_the_next_entry_doubled_by_video_and_day_1_after_the_last() {
       var (game, panel) = start();
       claim(panel, panel.left);
       (game, panel) = start(keepPrefs: true);

@@ -27,7 +27,7 @@ namespace Tests {
     static void dies(GameStart game) => RaceScene.runUntil(() => game.screens.revive.gameObject.activeSelf, 5);
 
     [Fact]
-    public void J34_Fuel_from_the_start_a_death_costs_10_and_the_refill_is_bought() {
+    public void Fuel_from_the_start_a_death_costs_10_and_the_refill_is_bought() {
       Kit.newRun();
       var game = raceFalling();
       var counter = game.additionalButtonsPanel.GetComponentInChildren<GameEnergyView>(true);
@@ -48,7 +48,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J34_Fuel_rules_death_cost_floor_refill_over_time_kept_in_prefs_and_infinite_fuel() {
+    public void Fuel_rules_death_cost_floor_refill_over_time_kept_in_prefs_and_infinite_fuel() {
       Engine.reset();
       var settings = new AdvancedSettings(fuelDecreaseOnDeath: 10, fuelRestoreTime: 180.seconds(), fuelCanRunOut: true);
       var infinite = RxRef.a(false);
@@ -80,7 +80,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J34_Fuel_run_out_reports_first_once_a_level_start_opens_the_energy_tab_unpaid_fails_video_fills() {
+    public void Fuel_run_out_reports_first_once_a_level_start_opens_the_energy_tab_unpaid_fails_video_fills() {
       Kit.newRun();
       PlayerPrefs.SetInt("fuel", 10);
       var game = raceFalling();

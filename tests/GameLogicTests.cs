@@ -55,7 +55,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J15_Analytics_every_event_reaches_the_services_with_name_and_params() {
+    public void Analytics_every_event_reaches_the_services_with_name_and_params() {
       Engine.reset();
       var prefs = DrasatorPrefs.instance;
       var race = new RaceEventData("Forest", 3, true, "jeep");
@@ -128,7 +128,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J15_FirstRace_step_sent_once_and_only_in_race_1_unless_told() {
+    public void FirstRace_step_sent_once_and_only_in_race_1_unless_told() {
       Engine.reset();
       var races = DrasatorPrefs.instance.get<PrefVal<int>>("races");
       var before = races.value;
@@ -152,7 +152,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J15_Race_from_the_start_reports_boost_upgrade_start_end_world_completed_and_next_tap() {
+    public void Race_from_the_start_reports_boost_upgrade_start_end_world_completed_and_next_tap() {
       Kit.newRun();
       PlayerPrefs.SetInt("coins", 100);
       PlayerPrefs.SetInt("completed|Desert", 1);
@@ -190,7 +190,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J15_Race_from_the_start_reports_pause_video_revive_lost_end_and_restart() {
+    public void Race_from_the_start_reports_pause_video_revive_lost_end_and_restart() {
       Kit.newRun();
       DrasatorPrefs.instance.missionFunnelMissonsCompleted.value = 0;
       var game = StartScene.build();
@@ -240,7 +240,7 @@ namespace Tests {
       };
 
     [Fact]
-    public void J16_Missions_funnel_first_then_random_avoiding_last_type_kept_until_reset() {
+    public void Missions_funnel_first_then_random_avoiding_last_type_kept_until_reset() {
       Engine.reset();
       DrasatorPrefs.instance.missionFunnelMissonsCompleted.value = 0;
       var worlds = new List<WorldModel>();
@@ -278,7 +278,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J16_WorldLevelId_round_trips_bytes_and_network_and_orders_world_first() {
+    public void WorldLevelId_round_trips_bytes_and_network_and_orders_world_first() {
       Engine.reset();
       var id = wl(2, 5);
       Assert.Equal(id, WorldLevelId.deserialize(id.serialize()).getOrThrow);
@@ -313,7 +313,7 @@ namespace Tests {
         F.none<FinishPlace>(), EndlessLevel.GameMode.Normal);
 
     [Fact]
-    public void J17_WorldProgress_levelCompleted_counts_best_time_stars_and_unlocks_cars() {
+    public void WorldProgress_levelCompleted_counts_best_time_stars_and_unlocks_cars() {
       Engine.reset();
       var analytics = new LORVARELAnalytics();
       var starCar = car("star", 3);
@@ -353,7 +353,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J17_WorldProgress_unlocks_temporary_permanent_and_timed() {
+    public void WorldProgress_unlocks_temporary_permanent_and_timed() {
       Engine.reset();
       Engine.runFor(1);
       var b = world("desert", false);
@@ -391,7 +391,7 @@ namespace Tests {
     static Either<ConfigLookupError, GameConfigCommon> parse(string doc) => Config.parse(doc.Replace('\'', '"'), GameConfigCommon.parser);
 
     [Fact]
-    public void J18_RemoteConfig_parses_every_section_and_offerwall_bans() {
+    public void RemoteConfig_parses_every_section_and_offerwall_bans() {
       Engine.reset();
       var c = parse(cfgDoc).fold(e => throw new Exception(e.ToString()), x => x);
       Assert.Equal(90500, c.rateUs.delay.millis);
@@ -411,7 +411,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J18_RemoteConfig_errors_and_dropped_experiments() {
+    public void RemoteConfig_errors_and_dropped_experiments() {
       Engine.reset();
       ConfigLookupError.Kind error(string doc) => parse(doc).leftValue.get.kind;
       Option<string> experiment(string doc) => parse(doc).rightValue.get.analytics.experimentName;
@@ -426,7 +426,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J32_AgeGate_age_from_birth_date_and_parental_gate_for_GA_Firebase_Flurry() {
+    public void AgeGate_age_from_birth_date_and_parental_gate_for_GA_Firebase_Flurry() {
       Engine.reset();
       var today = DateTime.Now.Date;
       Assert.Equal(20, new AgeGateData(today.AddYears(-20), Gender.Female).age.years);

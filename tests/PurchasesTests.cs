@@ -30,7 +30,7 @@ namespace Tests {
       F.left<IDelayedInitSubsystem<LORVARELAds>, Option<IBeltarixApi>>(d);
 
     [Fact]
-    public void J19_AdsInitPart_takes_delayed_ads_and_banner_follows_them() {
+    public void AdsInitPart_takes_delayed_ads_and_banner_follows_them() {
       Engine.reset();
       var delayed = new DelayedInitSubsystem<LORVARELAds>();
       var part = new AdsInitPartFKRs(
@@ -55,7 +55,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J20_GreedyGame_from_the_start_fetches_float_units_logo_and_native_ads_shown_in_a_level() {
+    public void GreedyGame_from_the_start_fetches_float_units_logo_and_native_ads_shown_in_a_level() {
       var units = Kit.newRun();
       var game = StartScene.build();
       game.greedyGameValues.set("_mainLogoNativeUnitId", "logo").set("_billboardNativeUnitIds", new[] { "billboard" })
@@ -98,7 +98,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J21_Purchases_unpaid_fails_paid_adds_coins_and_switches_ads_off() {
+    public void Purchases_unpaid_fails_paid_adds_coins_and_switches_ads_off() {
       var game = start(out var unlock);
       PlayerPrefs.SetInt("fuel", 50);
       Engine.frames(10);

@@ -27,7 +27,7 @@ using S = Assets.Code.Screens.PlayScreen.PlayState;
 namespace Tests {
   public class RaceTests {
     [Fact]
-    public void J28_Race_drive_to_finish_counts_coins_star_mission_and_wins() {
+    public void Race_drive_to_finish_counts_coins_star_mission_and_wins() {
       Engine.reset();
       var r = new RaceScene(60);
       var coin = RaceScene.trigger(RaceScene.at("Coin", 20)); coin.tag = "coin";
@@ -60,7 +60,7 @@ namespace Tests {
     }
   
     [Fact]
-    public void J28_Race_fall_loses_offers_revive_overlay_pauses_and_continueGame_resumes() {
+    public void Race_fall_loses_offers_revive_overlay_pauses_and_continueGame_resumes() {
       Engine.reset();
       // A car without custom audio.
       var r = new RaceScene();
@@ -93,7 +93,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J28_Race_from_the_start_counts_puzzle_parts_per_world_moves_the_camera_offset_and_advances_missions() {
+    public void Race_from_the_start_counts_puzzle_parts_per_world_moves_the_camera_offset_and_advances_missions() {
       Kit.newRun();
       var game = StartScene.build();
       var missions = game.gameData.playerMissions;
@@ -128,7 +128,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J28_Race_from_the_start_shows_the_mission_popup_then_completed_and_hides_it_when_left() {
+    public void Race_from_the_start_shows_the_mission_popup_then_completed_and_hides_it_when_left() {
       Kit.newRun();
       var game = StartScene.build();
       DrasatorPrefs.instance.missionFunnelMissonsCompleted.value = 0;
@@ -153,7 +153,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J33_CameraChaseEvent_and_reset_steer_the_race_camera() {
+    public void CameraChaseEvent_and_reset_steer_the_race_camera() {
       Engine.reset();
       var r = new RaceScene().init();
       Engine.runFor(0.5f);
@@ -173,7 +173,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J20_GreedyGameNativeAd_replaces_texture_when_play_screen_is_initialised() {
+    public void GreedyGameNativeAd_replaces_texture_when_play_screen_is_initialised() {
       Kit.newRun();
       var r = new RaceScene();
       var ad = new Texture2D(4, 4);
@@ -217,7 +217,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J30_Level_screens_forward_per_world_start_levels_and_show_finished_buttons() {
+    public void Level_screens_forward_per_world_start_levels_and_show_finished_buttons() {
       Engine.reset();
       var sc = new ScreenController(new GameObject("Background"));
       var events = new List<ScreenEvent>();
@@ -317,7 +317,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J23_BoostPopup_single_several_and_no_boosts() {
+    public void BoostPopup_single_several_and_no_boosts() {
       Engine.reset();
       // One unlocked boost with its tutorial unseen: the tutorial, then the promise.
       var one = new Popup((B.BOOST, true, false), (B.ROCKET, false, false));

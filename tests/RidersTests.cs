@@ -39,7 +39,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J29_Rider_event_moves_car_plays_steps_on_advance_gives_coin_and_returns() {
+    public void Rider_event_moves_car_plays_steps_on_advance_gives_coin_and_returns() {
       Engine.reset();
       var r = new RaceScene(200);
       var ev = spot(10, step(14), step(18));
@@ -70,7 +70,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J29_Rider_event_timeout_plays_or_returns_and_cancel_gives_no_coin() {
+    public void Rider_event_timeout_plays_or_returns_and_cancel_gives_no_coin() {
       Engine.reset();
       var r = new RaceScene(200);
       var timed = spot(10, step(14), step(18, 0.5f, Timeout.AutoPlayEvent), step(22, 0.5f, Timeout.ReturnToCar));
@@ -99,7 +99,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J29_DrasatorEventForcer_slows_time_and_shows_hand_unless_clicked() {
+    public void DrasatorEventForcer_slows_time_and_shows_hand_unless_clicked() {
       Engine.reset();
       DrasatorEventForcer forcerWith(GameObject hand) {
         var go = new GameObject("Forcer");

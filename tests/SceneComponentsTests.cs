@@ -23,7 +23,7 @@ namespace Tests {
     static GameObject trigger(Vector3 at) => RaceScene.trigger(RaceScene.at("trigger", at.x, at.y));
 
     [Fact]
-    public void J1_TransformHelpers_rotate_reparent_turn_and_scale() {
+    public void TransformHelpers_rotate_reparent_turn_and_scale() {
       Engine.reset();
       var rot = Kit.make<ChangeRotation>();
       rot.x = 10; rot.y = 20; rot.z = 30;
@@ -65,7 +65,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J2_SpriteHelpers_flip_copy_alpha_and_flash() {
+    public void SpriteHelpers_flip_copy_alpha_and_flash() {
       Engine.reset();
       var flip = Kit.make<ToggleSpriteRenderer>();
       var sr = flip.GetComponent<SpriteRenderer>();
@@ -119,7 +119,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J3_EditFogColor_sets_colour_on_trigger_and_global_fog() {
+    public void EditFogColor_sets_colour_on_trigger_and_global_fog() {
       Engine.reset();
       var fog = trigger(Vector3.zero).AddComponent<EditFogColor>();
       fog.color = Color.green;
@@ -135,7 +135,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J4_Movement_follows_paths_targets_and_speeds() {
+    public void Movement_follows_paths_targets_and_speeds() {
       Engine.reset();
       Transform at(float x) => RaceScene.at("p", x).transform;
       var path = Kit.make<MovePathAnimation>();
@@ -194,7 +194,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J5_RandomActivation_selects_one_toggles_by_chance_and_flips_later() {
+    public void RandomActivation_selects_one_toggles_by_chance_and_flips_later() {
       Engine.reset();
       var select = off().AddComponent<RandomSelectObject>();
       select.objects = Enumerable.Range(0, 4).Select(_ => new GameObject("o")).ToArray();
@@ -223,7 +223,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J6_RaiseZLineOfTerrain_raises_and_resets_the_Level_line() {
+    public void RaiseZLineOfTerrain_raises_and_resets_the_Level_line() {
       Engine.reset();
       var level = Kit.make<Level>("Level");
       level.bottomLineZ = -3;
@@ -235,7 +235,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J7_Triggers_teleport_enable_and_fire_by_layer() {
+    public void Triggers_teleport_enable_and_fire_by_layer() {
       Engine.reset();
       var target = new GameObject("target").transform;
       target.position = new Vector3(50, 7, 0);

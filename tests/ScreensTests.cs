@@ -56,7 +56,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J22_Dialogs_short_info_yes_no_input_and_floating_window_over_one_pooled_binding() {
+    public void Dialogs_short_info_yes_no_input_and_floating_window_over_one_pooled_binding() {
       Engine.reset();
       var prefab = dialogPrefab();
       prefab.gameObject.SetActive(false);
@@ -109,7 +109,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J25_StartScreen_reports_home_offerwall_logo_and_back() {
+    public void StartScreen_reports_home_offerwall_logo_and_back() {
       Engine.reset();
       var events = new List<ScreenEvent>();
       var sc = controller(events);
@@ -180,7 +180,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J26_WorldSelect_buttons_locked_dialog_click_mission_labels_and_scroll() {
+    public void WorldSelect_buttons_locked_dialog_click_mission_labels_and_scroll() {
       Engine.reset();
       var analytics = new LORVARELAnalytics();
       var worlds = ImmutableArray.Create(world(1, "Jungle", analytics, true), world(2, "Desert", analytics, false));
@@ -221,7 +221,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J27_Settings_restore_only_on_android_with_billing_close_goes_back() {
+    public void Settings_restore_only_on_android_with_billing_close_goes_back() {
       Engine.reset();
       var analytics = new LORVARELAnalytics();
       var sc = controller(new List<ScreenEvent>());
@@ -252,7 +252,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J31_ScreensBinding_hides_every_screen_and_puts_extra_screens_after_the_first() {
+    public void ScreensBinding_hides_every_screen_and_puts_extra_screens_after_the_first() {
       Engine.reset();
       var b = StartScene.build().screens;
       foreach (Transform screen in b.transform) screen.gameObject.SetActive(true);

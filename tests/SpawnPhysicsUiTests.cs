@@ -28,7 +28,7 @@ namespace Tests {
     static string[] names(Transform t) => t.Cast<Transform>().Select(c => c.name).OrderBy(n => n).ToArray();
 
     [Fact]
-    public void J10_Spawning_places_counts_scales_and_parents() {
+    public void Spawning_places_counts_scales_and_parents() {
       Engine.reset();
       var p = new GameObject("P"); var q = new GameObject("Q");
       var s = Kit.make<Spawn>("S").set("toSpawn", p).set("countToSpawnFrom", 3u).set("countToSpawnTo", 1u)
@@ -82,7 +82,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J11_Physics_events_set_types_velocities_and_forces() {
+    public void Physics_events_set_types_velocities_and_forces() {
       Engine.reset();
       var a = body("A", Vector2.zero); var b = body("B", Vector2.zero); var c = body("C", Vector2.zero);
       Kit.make<CodeEventBodyType>().set("body", a).set("type", RigidbodyType2D.Kinematic).onEvent();
@@ -114,7 +114,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J11_RandomForce_uses_assigned_body_else_its_own_else_logs_error_with_path() {
+    public void RandomForce_uses_assigned_body_else_its_own_else_logs_error_with_path() {
       Engine.reset();
       var wheel = new GameObject("Wheel"); wheel.transform.parent = new GameObject("Car").transform;
       var assigned = body("Assigned", Vector2.zero);
@@ -129,7 +129,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J12_EventInOutOfCameraView_fires_when_main_camera_stops_and_starts_drawing() {
+    public void EventInOutOfCameraView_fires_when_main_camera_stops_and_starts_drawing() {
       Engine.reset();
       var main = Kit.make<Camera>("Main"); main.tag = "MainCamera"; main.orthographic = true; main.transform.position = new Vector3(0, 0, -10);
       var other = Kit.make<Camera>("Other"); other.orthographic = true; other.transform.position = new Vector3(100, 0, -10);
@@ -153,7 +153,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J13_Spine_helpers_pick_listed_animation_and_time_scale_on_enable() {
+    public void Spine_helpers_pick_listed_animation_and_time_scale_on_enable() {
       Engine.reset();
       var go = new GameObject("Zombie"); go.SetActive(false);
       var sa = go.AddComponent<SkeletonAnimation>(); sa.skeletonDataAsset = ScriptableObject.CreateInstance<SkeletonDataAsset>();
@@ -168,7 +168,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J14_UI_helpers_scale_colour_emit_and_set_up_reward_side() {
+    public void UI_helpers_scale_colour_emit_and_set_up_reward_side() {
       Engine.reset();
       var panel = new GameObject("Panel", typeof(RectTransform));
       Transform t1 = at(0, 0), t2 = at(0, 0), t3 = at(0, 0);
@@ -212,7 +212,7 @@ namespace Tests {
     }
 
     [Fact]
-    public void J14_Rider_joint_targets_and_camera_chase_then_glide_back() {
+    public void Rider_joint_targets_and_camera_chase_then_glide_back() {
       Engine.reset();
       var torso = body("Torso", Vector2.zero);
       var motor = torso.gameObject.AddComponent<JointMotorTarget>(); motor.joint = torso.gameObject.AddComponent<HingeJoint2D>();

@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests {
   public class StartTests {
     [Fact]
-    public void J24_GameStart_runs_the_init_to_the_start_screen_keeps_its_objects_across_levels_and_reports_the_session() {
+    public void GameStart_runs_the_init_to_the_start_screen_keeps_its_objects_across_levels_and_reports_the_session() {
       Kit.newRun();
       var game = StartScene.build();
       new RaceScene(30, game);
