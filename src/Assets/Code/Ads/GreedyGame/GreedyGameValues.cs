@@ -23,10 +23,11 @@ namespace Assets.Code.Ads.GreedyGame {
     [SerializeField] string[] _coinNativeUnitIds = new string[0];
     [SerializeField] string[] _finishFlagNativeUnitIds = new string[0];
       
-    public string floatUnitIdStart;
-    public string floatUnitIdLevelSelect;
-    public string floatUnitIdCarSelect;
-    public string floatUnitIdFinish;
+    /// <summary>Empty, not null, when unset, as a scene leaves them.</summary>
+    public string floatUnitIdStart = "";
+    public string floatUnitIdLevelSelect = "";
+    public string floatUnitIdCarSelect = "";
+    public string floatUnitIdFinish = "";
 
     /// <summary>
     /// An empty id gives no value, so an unset inspector field means that unit is absent rather
