@@ -85,13 +85,13 @@ namespace Assets.Code.Init {
     /// </summary>
     protected override void initPlay(WorldModel world, LevelId level) {
       var mission = gameData.playerMissions.currentMission(highestLevel(), wModels);
-      var at = new PlayerMissions.WorldLevelId(world.worldNr, (uint) level.value + 1);
+      var at = PlayerMissions.WorldLevelId.convertNrToWorldLevelId(world.worldNr, (uint) level.value);
       raceMission = mission.filter(m => m.isMissionForWorldLevel(at, highestLevel()));
       raceData = world.raceEventData(level.value + 1, raceMission.isSome);
       videoRevives = 0;
       initPlay(world, level, mission, isLevelTestMode);
       analytics.report(new AE_RaceStart(
-        raceData, attempt, Object.FindObjectOfType<EndlessLevel>().gameMode, gameCoins.coins, boostType.value,
+        raceData, attempt, Object.FindObjectOfType<EndlessLevel>()?.gameMode ?? EndlessLevel.GameMode.Normal, gameCoins.coins, boostType.value,
         boostModels[DrasatorPlayUI.BoostType.BOOST].level.value.ToString(), startPage
       ));
     }

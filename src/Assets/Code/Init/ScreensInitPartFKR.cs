@@ -66,7 +66,7 @@ namespace Assets.Code.Init {
       screens.play.init(
         b.carPrefab, F.opt(world.getSortedCarsSkinModels().FirstOrDefault(c => c.isUnlocked.value)).map(c => c.prefab),
         b, world.getLevelLabel(level), level, ads.bannerIsShowing, isTestMode, b.riders, b.drasatorEventClickedSound,
-        mission, new PlayerMissions.WorldLevelId(world.worldNr, (uint) level.value + 1), highestLevel(), gameCoins,
+        mission, PlayerMissions.WorldLevelId.convertNrToWorldLevelId(world.worldNr, (uint) level.value), highestLevel(), gameCoins,
         F.some<System.Act<DrasatorPlayUI.BoostType>>(boost => boostType.value = boost)
       );
     }

@@ -720,7 +720,7 @@ namespace Assets.Code.Screens
                 {
                     endless.startEndless(car);
                 }
-                else if (levelId.value == 6)
+                else if (levelId == EndlessLevel.PUZZLE_LEVEL)
                 {
                     endless.startPuzzleLevel(car);
                 }
