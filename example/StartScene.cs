@@ -103,21 +103,8 @@ public static class StartScene {
     var t = s.transform;
     s.background = node("Menu background", t);
 
-    s.start = screen<StartScreen>("Start", t);
-    var st = s.start.transform;
-    s.start.start = button("Start", st);
-    s.start.set("playButton", node("Play", st)).set("banner", node("Banner", st)).set("vootTv", node("Voot TV", st))
-      .set("logo", add<Image>("Logo", st)).set("ggLogo", add<Image>("Sponsor logo", st))
-      .set("offerwallButton", button("Offerwall", st));
-
-    s.worldSelect = screen<WorldSelectScreen>("World select", t);
-    var wt = s.worldSelect.transform;
-    var template = add<WorldButton>("World", wt);
-    template.worldIcon = node("Icon", template.transform).transform;
-    template.set("index", text("Number", template.transform)).set("worldName", text("Name", template.transform))
-      .set("locked", node("Lock", template.transform)).set("missionLabel", node("Mission", template.transform));
-    s.worldSelect.set("grid", node("Grid", wt)).set("button", template).set("scrollRect", add<ScrollRect>("Scroll", wt))
-      .set("noAdsObjectsToDisable", new[] { node("No ads offer", wt) });
+    s.start = startScreen(t);
+    s.worldSelect = worldSelect(t);
 
     s.carSelect = screen<CarSelectScreenForwarder>("Car select", t);
     var ct = s.carSelect.transform;
@@ -139,26 +126,14 @@ public static class StartScene {
     s.levelSelect.set("worldScreens", new[] { levels });
 
     s.levelFinished = screen<LevelFinishedScreenForwarder>("Level finished", t);
-    var fin = add<LevelFinishedScreenNoCoins>("Finished", assets);
-    var ft = fin.transform;
-    fin.title = text("Title", ft); fin.timeText = text("Time", ft); fin.coinsText = text("Coins", ft); fin.worldUnlockedText = text("World unlocked", ft);
-    fin.buttons = node("Buttons", ft);
-    fin.nextButton = button("Next", fin.buttons.transform).gameObject;
-    fin.restartButton = button("Restart", fin.buttons.transform).gameObject;
-    fin.homeButton = button("Home", fin.buttons.transform).gameObject;
-    s.levelFinished.set("worldScreens", new[] { fin });
+    s.levelFinished.set("worldScreens", new[] { levelFinished(assets) });
 
     s.play = screen<PlayScreen>("Play", t);
     s.play.camera = Camera.main;
     s.loading = screen<LoadingScreen>("Loading", t);
     s.puzzleSolveScreen = screen<PuzzleSolveScreen>("Puzzle", t);
 
-    s.settings = screen<SettingsScreen>("Settings", t);
-    var set = s.settings.transform;
-    s.settings.restorePurchases = button("Restore purchases", set);
-    s.settings.close = button("Close", set);
-    s.settings.redeemField = add<InputField>("Redeem code", set);
-    s.settings.set("redeemCodeLine", s.settings.redeemField.gameObject);
+    s.settings = settings(t);
 
     s.revive = screen<ReviveScreen>("Revive", t);
     s.revive.reviveByAd = button("Revive by ad", s.revive.transform);
@@ -166,6 +141,46 @@ public static class StartScene {
     s.missionPopup = screen<MissionPopup>("Mission popup", t);
     s.missionPopup.text = text("Text", s.missionPopup.transform);
     return s;
+  }
+
+  internal static LevelFinishedScreenNoCoins levelFinished(Transform assets) {
+    var fin = add<LevelFinishedScreenNoCoins>("Finished", assets);
+    var ft = fin.transform;
+    fin.title = text("Title", ft); fin.timeText = text("Time", ft); fin.coinsText = text("Coins", ft); fin.worldUnlockedText = text("World unlocked", ft);
+    fin.buttons = node("Buttons", ft);
+    fin.nextButton = button("Next", fin.buttons.transform).gameObject;
+    fin.restartButton = button("Restart", fin.buttons.transform).gameObject;
+    fin.homeButton = button("Home", fin.buttons.transform).gameObject;
+    return fin;
+  }
+
+  internal static StartScreen startScreen(Transform t) {
+    var start = screen<StartScreen>("Start", t);
+    var st = start.transform;
+    start.start = button("Start", st);
+    return start.set("playButton", node("Play", st)).set("banner", node("Banner", st)).set("vootTv", node("Voot TV", st))
+      .set("logo", add<Image>("Logo", st)).set("ggLogo", add<Image>("Sponsor logo", st))
+      .set("offerwallButton", button("Offerwall", st));
+  }
+
+  internal static WorldSelectScreen worldSelect(Transform t) {
+    var ws = screen<WorldSelectScreen>("World select", t);
+    var wt = ws.transform;
+    var template = add<WorldButton>("World", wt);
+    template.worldIcon = node("Icon", template.transform).transform;
+    template.set("index", text("Number", template.transform)).set("worldName", text("Name", template.transform))
+      .set("locked", node("Lock", template.transform)).set("missionLabel", node("Mission", template.transform));
+    return ws.set("grid", node("Grid", wt)).set("button", template).set("scrollRect", add<ScrollRect>("Scroll", wt))
+      .set("noAdsObjectsToDisable", new[] { node("No ads offer", wt) });
+  }
+
+  internal static SettingsScreen settings(Transform t) {
+    var st = screen<SettingsScreen>("Settings", t);
+    var set = st.transform;
+    st.restorePurchases = button("Restore purchases", set);
+    st.close = button("Close", set);
+    st.redeemField = add<InputField>("Redeem code", set);
+    return st.set("redeemCodeLine", st.redeemField.gameObject);
   }
 
   /// <summary>
@@ -211,7 +226,7 @@ public static class StartScene {
     return new ShopScreen.BuyButton { button = b, price = text("Price", b.transform), amount = text("Amount", b.transform) };
   }
 
-  static DialogBinding dialog(Transform assets) {
+  internal static DialogBinding dialog(Transform assets) {
     var d = add<RectTransform>("Dialog", assets).gameObject.AddComponent<DialogBinding>();
     var t = d.transform;
     var input = add<InputField>("Input", t);

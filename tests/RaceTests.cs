@@ -256,13 +256,7 @@ namespace Tests {
       Assert.False(second.gameObject.activeSelf);
 
       // The finished screen shows its buttons after the star animations on a win, at once on a loss.
-      var go = new GameObject("Finished");
-      var fin = go.AddComponent<LevelFinishedScreenNoCoins>();
-      fin.title = Kit.make<Text>(); fin.timeText = Kit.make<Text>(); fin.coinsText = Kit.make<Text>(); fin.worldUnlockedText = Kit.make<Text>();
-      fin.buttons = RaceScene.at("Buttons", 0, 0, go);
-      fin.nextButton = RaceScene.at("Next", 0, 0, fin.buttons);
-      fin.restartButton = RaceScene.at("Restart", 0, 0, fin.buttons);
-      fin.homeButton = RaceScene.at("Home", 0, 0, fin.buttons);
+      var fin = StartScene.levelFinished(null);
       fin.init(selected.value, sc.eventStream, null, RxRef.a(B.NONE), null);
       LevelCompletedData data(bool won) => new LevelCompletedData(won, 7, 0, 1, 0, 0, 0, 12.5f, 60, F.none<LevelCompletedAdvancedData>(),
         0, F.none<FinishPlace>(), EndlessLevel.GameMode.Normal);

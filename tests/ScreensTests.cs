@@ -29,18 +29,9 @@ using WL = Assets.Code.Endless.PlayerMissions.WorldLevelId;
 namespace Tests {
   public class ScreensTests {
     static GameObject go(string name, GameObject parent = null) => RaceScene.at(name, 0, 0, parent);
-    static C add<C>(string name, GameObject parent) where C : Component => go(name, parent).AddComponent<C>();
-    static UIClickForwarder button(string name, GameObject parent) => add<UIClickForwarder>(name, parent);
     static Text text(GameObject d) => d.GetComponentsInChildren<Text>(true).First(t => t.name == "Text");
 
-    static DialogBinding dialogPrefab() {
-      var d = new GameObject("Dialog", typeof(RectTransform)).AddComponent<DialogBinding>();
-      GameObject btn(string n) { var b = go(n, d.gameObject); add<Text>("Label", b); return b; }
-      var input = add<InputField>("Input", d.gameObject);
-      input.placeholder = add<Text>("Placeholder", input.gameObject);
-      return d.set("text", add<Text>("Text", d.gameObject)).set("closeButton", btn("Close")).set("button1", btn("B1"))
-        .set("button2", btn("B2")).set("_overlay", go("Overlay", d.gameObject)).set("input", input);
-    }
+    static DialogBinding dialogPrefab() => StartScene.dialog(null);
 
     static DialogBinding[] shown() => Object.FindObjectsOfType<DialogBinding>().Where(d => d.name != "Dialog").ToArray();
 
@@ -52,6 +43,7 @@ namespace Tests {
 
     static S bound<S>(S screen, ScreenController sc, LORVARELAnalytics analytics, DialogFactory dialogs = null) where S : Screen {
       screen.bind(sc, RxRef.a<WorldModel>(null), analytics, RxRef.a(DrasatorPlayUI.BoostType.NONE), dialogs, _ => { });
+      screen.gameObject.SetActive(true);
       return screen;
     }
 
@@ -100,21 +92,13 @@ namespace Tests {
       Assert.Empty(shown());
     }
 
-    static StartScreen startScreen(GameObject parent) {
-      var s = add<StartScreen>("Start", parent);
-      s.start = button("Play", s.gameObject);
-      return s.set("playButton", s.start.gameObject).set("banner", go("Banner", s.gameObject)).set("vootTv", go("Voot", s.gameObject))
-        .set("logo", add<Image>("Logo", s.gameObject)).set("ggLogo", add<Image>("GG logo", s.gameObject))
-        .set("offerwallButton", button("Offerwall", s.gameObject));
-    }
-
     [Fact]
     public void StartScreen_reports_home_offerwall_logo_and_back() {
       Engine.reset();
       var events = new List<ScreenEvent>();
       var sc = controller(events);
       var analytics = new LORVARELAnalytics();
-      var start = bound(startScreen(null), sc, analytics, new DialogFactory(dialogPrefab(), go("Dialogs").transform));
+      var start = bound(StartScene.startScreen(null), sc, analytics, new DialogFactory(dialogPrefab(), go("Dialogs").transform));
       var api = new BeltarixApiStandIn { offerwallAvailable = true };
       var coins = new GameCoinsModel(RxRef.a(10));
       start.init(F.none<RateUs>(), Future.unfulfilled<LORVARELConfig>(), F.none<LogoUIBinding>(), null,
@@ -169,23 +153,13 @@ namespace Tests {
       return w;
     }
 
-    static WorldSelectScreen worldSelect(GameObject parent) {
-      var s = add<WorldSelectScreen>("World select", parent);
-      var b = add<WorldButton>("World button", s.gameObject);
-      b.worldIcon = go("Icon", b.gameObject).transform;
-      b.set("index", add<Text>("Index", b.gameObject)).set("worldName", add<Text>("Name", b.gameObject))
-        .set("locked", go("Locked", b.gameObject)).set("missionLabel", go("Mission", b.gameObject));
-      return s.set("grid", go("Grid", s.gameObject)).set("button", b).set("scrollRect", add<ScrollRect>("Scroll", s.gameObject))
-        .set("noAdsObjectsToDisable", new[] { go("No ads", s.gameObject) });
-    }
-
     [Fact]
     public void WorldSelect_buttons_locked_dialog_click_mission_labels_and_scroll() {
       Engine.reset();
       var analytics = new LORVARELAnalytics();
       var worlds = ImmutableArray.Create(world(1, "Jungle", analytics, true), world(2, "Desert", analytics, false));
       var factory = new DialogFactory(dialogPrefab(), go("Dialogs").transform);
-      var screen = bound(worldSelect(null), controller(new List<ScreenEvent>()), analytics);
+      var screen = bound(StartScene.worldSelect(null), controller(new List<ScreenEvent>()), analytics);
       screen.init(worlds, factory);
       var buttons = screen.get<GameObject>("grid").GetComponentsInChildren<WorldButton>();
       Assert.Equal(new[] { "1", "2" }, buttons.Select(b => b.get<Text>("index").text));
@@ -212,14 +186,6 @@ namespace Tests {
       Assert.False(screen.get<GameObject[]>("noAdsObjectsToDisable")[0].activeSelf);
     }
 
-    static SettingsScreen settings(GameObject parent) {
-      var s = add<SettingsScreen>("Settings", parent);
-      s.restorePurchases = button("Restore", s.gameObject);
-      s.close = button("Close", s.gameObject);
-      s.redeemField = add<InputField>("Redeem", s.gameObject);
-      return s.set("redeemCodeLine", go("Redeem line", s.gameObject));
-    }
-
     [Fact]
     public void Settings_restore_only_on_android_with_billing_close_goes_back() {
       Engine.reset();
@@ -227,17 +193,17 @@ namespace Tests {
       var sc = controller(new List<ScreenEvent>());
       BillingStandIn iab(bool ok) => new BillingStandIn(new TLPIAB.InitData(new TLPIAB.AndroidInitData("key")), ok);
       var billing = iab(true);
-      var desktop = bound(settings(null), sc, analytics);
+      var desktop = bound(StartScene.settings(null), sc, analytics);
       desktop.init(F.some<ITLPIAB>(billing));
       Assert.False(desktop.restorePurchases.gameObject.activeSelf);
       Assert.False(desktop.get<GameObject>("redeemCodeLine").activeSelf);
 
       Application.platform = RuntimePlatform.Android;
-      var unsupported = bound(settings(null), sc, analytics);
+      var unsupported = bound(StartScene.settings(null), sc, analytics);
       unsupported.init(F.some<ITLPIAB>(iab(false)));
       Assert.False(unsupported.restorePurchases.gameObject.activeSelf);
 
-      var android = bound(settings(null), sc, analytics);
+      var android = bound(StartScene.settings(null), sc, analytics);
       android.init(F.some<ITLPIAB>(billing));
       Assert.True(android.restorePurchases.gameObject.activeSelf);
       Engine.click(android.restorePurchases.gameObject);
