@@ -269,7 +269,7 @@ public static class StartScene {
   /// <summary>
   /// Sets a serialized field that is private to its class, as the scene file would.
   /// </summary>
-  static T set<T>(this T obj, string field, object value) {
+  internal static T set<T>(this T obj, string field, object value) {
     obj.GetType().getAllFields().First(f => f.Name == field).SetValue(obj, value);
     return obj;
   }

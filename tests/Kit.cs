@@ -1,10 +1,10 @@
 using System.Collections.Immutable;
 using System.Linq;
-using System.Reflection;
 using Assets.Code.Ads.GreedyGame;
 using Assets.modules.code_events.Events;
 using Code.Ads.GreedyGame;
 using com.beltelor.LORVARELLib.Concurrent;
+using com.beltelor.LORVARELLib.Extensions;
 using UnityEngine;
 using Xunit;
 using FloatUnit = Assets.Code.Ads.GreedyGame.GreedyGameLORVARELManager.FloatUnit;
@@ -13,24 +13,9 @@ using FloatUnit = Assets.Code.Ads.GreedyGame.GreedyGameLORVARELManager.FloatUnit
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests {
-  /// <summary>Helpers the tests share: serialized fields set and read as a scene file holds them, a new run, new objects and game types by name, the back key, and checks.</summary>
+  /// <summary>Helpers the tests share: serialized fields read as a scene file holds them, a new run, new objects and game types by name, the back key, and checks.</summary>
   public static class Kit {
-    const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-
-    static FieldInfo field(System.Type t, string name) {
-      for (; t != null; t = t.BaseType) {
-        var f = t.GetField(name, Fields | BindingFlags.DeclaredOnly);
-        if (f != null) return f;
-      }
-      throw new System.MissingFieldException(name);
-    }
-
-    public static A set<A>(this A obj, string name, object value) {
-      field(obj.GetType(), name).SetValue(obj, value);
-      return obj;
-    }
-
-    public static B get<B>(this object obj, string name) => (B) field(obj.GetType(), name).GetValue(obj);
+    public static B get<B>(this object obj, string name) => (B) obj.GetType().getAllFields().First(f => f.Name == name).GetValue(obj);
 
     /// <summary>A new run of the game: the engine reset, no native ad textures, and fresh float unit promises (static: one a run).</summary>
     public static Future<FloatUnit>[] newRun() {
