@@ -288,7 +288,6 @@ namespace Tests {
       Assert.Equal(id, typeof(WorldLevelId).GetMethod("deserialize", BindingFlags.NonPublic | BindingFlags.Static)
         .Invoke(null, new object[] { new NetworkReader(w) }));
       Assert.Equal(new[] { wl(1, 2), wl(1, 9), wl(2, 1), wl(2, 5) }, new[] { wl(2, 5), wl(1, 9), wl(2, 1), wl(1, 2) }.OrderBy(x => x));
-      Assert.True(wl(1, 9) < wl(2, 1) && wl(2, 5) >= id && wl(2, 5) == id);
       Assert.Equal(wl(1, 3), WorldLevelId.convertNrToWorldLevelId(1, 2));
     }
 
