@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace com.beltelor.LORVARELLib.Tween.fun_tween.serialization.tween_callbacks {
   public abstract class SerializedTweenCallback : MonoBehaviour {
-    public enum InvokeOn : byte { Both, Forward }
+    public enum InvokeOn : byte { Both, Forward, Backward }
 
     TweenCallback _callback;
     public TweenCallback callback => _callback ?? (_callback = createCallback());
