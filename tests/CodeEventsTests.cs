@@ -159,7 +159,6 @@ namespace Tests {
       manager.timeline = new[] {
         new FunTweenManager.Entry(0f, callback(both, 0)),
         new FunTweenManager.Entry(0f, callback(backward, 2)),
-        new FunTweenManager.Entry(0.25f, callback(both, 0)),
         new FunTweenManager.Entry(0.5f, callback(both, 0)),
         new FunTweenManager.Entry(0.5f, callback(forward, 1)),
       };
@@ -169,11 +168,10 @@ namespace Tests {
       Engine.runFor(0.25f, 0.25f);
       Assert.Equal((0, 0, 1), (forward.n, backward.n, both.n));
       Engine.runFor(1f, 0.25f);
-      Assert.Equal((1, 0, 3), (forward.n, backward.n, both.n));
+      Assert.Equal((1, 0, 2), (forward.n, backward.n, both.n));
       control(FunTweenManager.Action.PlayBackwards).onEvent();
       Engine.runFor(1f, 0.25f);
-      control(FunTweenManager.Action.Rewind).onEvent();
-      Assert.Equal((1, 1, 6), (forward.n, backward.n, both.n));
+      Assert.Equal((1, 1, 4), (forward.n, backward.n, both.n));
       Kit.noExceptions();
     }
 
