@@ -63,12 +63,10 @@ namespace UnityEngine {
       Input.mouseButtons.Clear();
     }
 
-    /// A pointer click on a UI object: pointer down, up and click go to the nearest handlers up from the object.
+    /// A pointer click on a UI object goes to the nearest click handlers up from the object.
     public static void click(GameObject go) {
       if (!go || !go.activeInHierarchy) return;
       var data = new EventSystems.PointerEventData();
-      handlerOf<EventSystems.IPointerDownHandler>(go)?.OnPointerDown(data);
-      handlerOf<EventSystems.IPointerUpHandler>(go)?.OnPointerUp(data);
       var handler = handlerOf<EventSystems.IPointerClickHandler>(go);
       if (handler == null) return;
       foreach (var h in ((Component) handler).gameObject.GetComponents<EventSystems.IPointerClickHandler>())
