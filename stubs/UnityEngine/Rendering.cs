@@ -48,25 +48,16 @@ namespace UnityEngine {
       return b.max.x >= p.x - half.x && b.min.x <= p.x + half.x && b.max.y >= p.y - half.y && b.min.y <= p.y + half.y;
     }
 
-    /// The render pass of a frame: OnWillRenderObject per camera that draws a renderer, then visibility changes.
+    /// The render pass of a frame: OnWillRenderObject per camera that draws a renderer.
     internal static void renderAll() {
       var renderers = FindObjectsOfType<Renderer>();
-      var seen = new HashSet<Renderer>();
       foreach (var cam in all().ToArray())
         foreach (var r in renderers)
           if (r && r.enabled && r.gameObject.activeInHierarchy && r.drawable && (cam.cullingMask & (1 << r.gameObject.layer)) != 0 && cam.sees(r.bounds)) {
-            seen.Add(r);
             current = cam;
             foreach (var c in r.gameObject.components.ToArray()) Engine.send(c, "OnWillRenderObject");
             current = null;
           }
-      foreach (var r in Engine.objects.ToArray().SelectMany(g => g.GetComponents<Renderer>())) {
-        var visible = seen.Contains(r);
-        if (visible == r.isVisible) continue;
-        r.isVisible = visible;
-        if (r.gameObject.activeInHierarchy)
-          foreach (var c in r.gameObject.components.ToArray()) Engine.send(c, visible ? "OnBecameVisible" : "OnBecameInvisible");
-      }
     }
   }
 
@@ -74,7 +65,6 @@ namespace UnityEngine {
     public bool enabled = true;
     public string sortingLayerName = "Default";
     public Material sharedMaterial;
-    public bool isVisible { get; internal set; }
     internal override bool isEnabled => enabled;
     internal virtual bool drawable => true;
     /// Bounds of the drawn content in local space.
