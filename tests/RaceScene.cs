@@ -9,6 +9,7 @@ using Assets.Code.Screens.Events;
 using Assets.Code.Screens.PlayUI;
 using Assets.modules.module_sounds;
 using com.beltelor.LORVARELGame.Analytics;
+using com.beltelor.LORVARELLib.dispose;
 using com.beltelor.LORVARELLib.Functional;
 using com.beltelor.LORVARELLib.Reactive;
 using Spine.Unity;
@@ -134,7 +135,7 @@ namespace Tests {
         ScriptableObject.CreateInstance<SoundInfo>(), mission, new WorldLevelId(1, 1), new WorldLevelId(1, 1), coins,
         F.none<System.Act<DrasatorPlayUI.BoostType>>()
       );
-      ps.state.subscribe(states.Add);
+      ps.state.subscribe(NeverDisposeDisposableTracker.instance, states.Add);
       ps.finished.subscribe(finished.Add);
       return this;
     }

@@ -9,7 +9,6 @@ using UnityEngine;
 public interface IObservable<A> : System.IObservable<A> {
   ISubscription subscribe(IDisposableTracker tracker, Act<A> onEvent);
   ISubscription subscribe(GameObject gameObject, Act<A> act) => subscribe(GameObjectDisposableTracker.of(gameObject), act);
-  ISubscription subscribe(Act<A> onEvent) => subscribe(NeverDisposeDisposableTracker.instance, onEvent);
 }
 
 namespace com.beltelor.LORVARELLib.Reactive {
@@ -61,7 +60,6 @@ namespace com.beltelor.LORVARELLib.Reactive {
       return sub;
     }
 
-    public ISubscription subscribe(GameObject gameObject, Act<A> act) => subscribe(GameObjectDisposableTracker.of(gameObject), act);
     public ISubscription subscribe(Act<A> onEvent) => subscribe(NeverDisposeDisposableTracker.instance, onEvent);
 
     public IDisposable Subscribe(IObserver<A> observer) =>
@@ -74,11 +72,7 @@ namespace com.beltelor.LORVARELLib.Reactive {
 
   public static class ObservableOps {
     public static ISubscription subscribe<A>(this System.IObservable<A> o, IDisposableTracker tracker, Act<A> onEvent) {
-      if (o is IObservable<A> obs) return obs.subscribe(tracker, onEvent);
-      var d = o.Subscribe(new ActObserver<A>(onEvent));
-      var sub = new Subscription(d.Dispose);
-      tracker.track(sub);
-      return sub;
+      return ((IObservable<A>) o).subscribe(tracker, onEvent);
     }
 
     public static ISubscription subscribe<A>(this System.IObservable<A> o, GameObject gameObject, Act<A> act) =>
@@ -102,14 +96,5 @@ namespace com.beltelor.LORVARELLib.Reactive {
         var s2 = other.subscribe(NeverDisposeDisposableTracker.instance, push);
         return new Subscription(() => { s1.unsubscribe(); s2.unsubscribe(); });
       });
-
-
-    class ActObserver<A> : IObserver<A> {
-      readonly Act<A> act;
-      public ActObserver(Act<A> act) { this.act = act; }
-      public void OnNext(A value) => act(value);
-      public void OnError(Exception error) { }
-      public void OnCompleted() { }
-    }
   }
 }
