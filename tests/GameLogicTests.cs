@@ -401,8 +401,8 @@ namespace Tests {
       Assert.Equal(F.some("exp"), c.analytics.experimentName);
 
       var start = c.general.showOfferwallScreens[ScreensEnum.Start];
-      var game = Either<GameHandledOfferwallFns, SdkHandledOfferwallFns>.Left(new GameHandledOfferwallFns(() => true, () => { }));
-      var sdk = Either<GameHandledOfferwallFns, SdkHandledOfferwallFns>.Right(new SdkHandledOfferwallFns(_ => { }));
+      var game = Either<GameHandledOfferwallFns, SdkHandledOfferwallFns>.Left(new GameHandledOfferwallFns());
+      var sdk = Either<GameHandledOfferwallFns, SdkHandledOfferwallFns>.Right(new SdkHandledOfferwallFns());
       bool show(AdNetwork n, Either<GameHandledOfferwallFns, SdkHandledOfferwallFns> fns) => start.shouldShowOfferwall(new LorvarelOfferwall(n, fns));
       Assert.Equal(new[] { false, true, true, false, false, false },
         new[] { show(AdNetwork.Fyber, game), show(AdNetwork.Fyber, sdk), show(AdNetwork.Beltarix, game),

@@ -15,18 +15,10 @@ namespace com.beltelor.LORVARELGame.AdNetworks {
 
   /// The game shows the offerwall itself.
   public class GameHandledOfferwallFns {
-    public readonly Func<bool> isAvailable;
-    public readonly Action show;
-    public GameHandledOfferwallFns(Func<bool> isAvailable, Action show) {
-      this.isAvailable = isAvailable;
-      this.show = show;
-    }
   }
 
   /// The network's SDK shows the offerwall; the game only allows or forbids it.
   public class SdkHandledOfferwallFns {
-    public readonly Action<bool> setAllowed;
-    public SdkHandledOfferwallFns(Action<bool> setAllowed) { this.setAllowed = setAllowed; }
   }
 
   public class LorvarelOfferwall {
