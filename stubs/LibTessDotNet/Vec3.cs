@@ -3,8 +3,5 @@ namespace LibTessDotNet
 {
     public struct Vec3
     {
-        public float X, Y, Z;
-
-        public override string ToString() => $"{X}, {Y}, {Z}";
     }
 }
