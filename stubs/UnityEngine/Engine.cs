@@ -179,7 +179,7 @@ namespace UnityEngine {
   }
 
   public static class Time {
-    internal static double timeD, unscaledTimeD, fixedTimeD, realtimeD;
+    internal static double timeD, unscaledTimeD, fixedTimeD;
     internal static bool inFixedStep;
     static float dt, unscaledDt;
     public static float timeScale { get; set; } = 1;
@@ -190,7 +190,7 @@ namespace UnityEngine {
     public static float unscaledTime => (float) unscaledTimeD;
     public static float unscaledDeltaTime => unscaledDt;
     public static float fixedTime => (float) fixedTimeD;
-    public static float realtimeSinceStartup => (float) realtimeD;
+    public static float realtimeSinceStartup => (float) unscaledTimeD;
 
     internal static void beginFrame(float delta) {
       frameCount++;
@@ -198,10 +198,9 @@ namespace UnityEngine {
       dt = delta * timeScale;
       timeD += dt;
       unscaledTimeD += delta;
-      realtimeD += delta;
     }
     internal static void reset() {
-      timeD = unscaledTimeD = fixedTimeD = realtimeD = 0;
+      timeD = unscaledTimeD = fixedTimeD = 0;
       dt = unscaledDt = 0;
       frameCount = 0;
       timeScale = 1;
