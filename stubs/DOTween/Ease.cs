@@ -1,35 +1,14 @@
 // Stand-in for DOTween: the ease types and their curves.
-using System;
-
 namespace DG.Tweening {
-	public enum Ease {
-		Unset, Linear,
-		InQuad, OutQuad, InOutQuad,
-		InCubic, OutCubic, InOutCubic,
-		InBounce, OutBounce, InOutBounce
-	}
+	public enum Ease { Linear, OutQuad, OutCubic, OutBounce }
 
 	static class Easing {
-		/// <summary>
-		/// Each family after Linear takes three entries: In, Out, InOut. Out mirrors In, and InOut
-		/// runs In on the first half and Out on the second.
-		/// </summary>
 		public static float evaluate(Ease ease, float t) {
-			if (ease <= Ease.Linear) return t;
-			var index = (int) ease - (int) Ease.InQuad;
-			Func<float, float> easeIn = familyIn(index / 3);
-			switch (index % 3) {
-				case 0: return easeIn(t);
-				case 1: return 1 - easeIn(1 - t);
-				default: return t < 0.5f ? easeIn(t * 2) / 2 : 1 - easeIn((1 - t) * 2) / 2;
-			}
-		}
-
-		static Func<float, float> familyIn(int family) {
-			switch (family) {
-				case 0: return t => t * t;
-				case 1: return t => t * t * t;
-				default: return t => 1 - bounceOut(1 - t);
+			switch (ease) {
+				case Ease.OutQuad: return 1 - (1 - t) * (1 - t);
+				case Ease.OutCubic: return 1 - (1 - t) * (1 - t) * (1 - t);
+				case Ease.OutBounce: return bounceOut(t);
+				default: return t;
 			}
 		}
 
