@@ -21,14 +21,12 @@ namespace Spine {
 	public class Skin {
 		public string Name { get; }
 		public Skin(string name) { Name = name; }
-		public override string ToString() => Name;
 	}
 
 	public class Animation {
 		public string Name { get; }
 		public float Duration { get; }
 		public Animation(string name, float duration) { Name = name; Duration = duration; }
-		public override string ToString() => Name;
 	}
 
 	/// <summary>

@@ -25,7 +25,6 @@ namespace UnityEngine {
     public bool Equals(Vector2 o) => x == o.x && y == o.y;
     public override bool Equals(object o) => o is Vector2 v && Equals(v);
     public override int GetHashCode() => HashCode.Combine(x, y);
-    public override string ToString() => $"({x:F1}, {y:F1})";
   }
 
   [Serializable]
@@ -123,7 +122,6 @@ namespace UnityEngine {
     public bool Equals(Quaternion o) => x == o.x && y == o.y && z == o.z && w == o.w;
     public override bool Equals(object o) => o is Quaternion q && Equals(q);
     public override int GetHashCode() => HashCode.Combine(x, y, z, w);
-    public override string ToString() => $"({x:F1}, {y:F1}, {z:F1}, {w:F1})";
   }
 
   [Serializable]
@@ -141,7 +139,6 @@ namespace UnityEngine {
     public bool Equals(Color o) => r == o.r && g == o.g && b == o.b && a == o.a;
     public override bool Equals(object o) => o is Color c && Equals(c);
     public override int GetHashCode() => HashCode.Combine(r, g, b, a);
-    public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
   }
 
   [Serializable]
@@ -151,7 +148,6 @@ namespace UnityEngine {
     public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
     public Vector2 position { get => new Vector2(x, y); set { x = value.x; y = value.y; } }
     public Vector2 size { get => new Vector2(width, height); set { width = value.x; height = value.y; } }
-    public override string ToString() => $"(x:{x:F2}, y:{y:F2}, width:{width:F2}, height:{height:F2})";
   }
 
   [Serializable]
@@ -161,7 +157,6 @@ namespace UnityEngine {
     public Vector3 size { get => extents * 2; set => extents = value / 2; }
     public Vector3 min => center - extents;
     public Vector3 max => center + extents;
-    public override string ToString() => $"Center: {center}, Extents: {extents}";
   }
 
   public struct LayerMask {

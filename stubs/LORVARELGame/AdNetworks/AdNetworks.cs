@@ -28,7 +28,6 @@ namespace com.beltelor.LORVARELGame.AdNetworks {
       this.network = network;
       this.fns = fns;
     }
-    public override string ToString() => $"LorvarelOfferwall[{network}, {fns}]";
   }
 
   /// Where the offerwall button may be placed on screen.

@@ -40,7 +40,6 @@ namespace com.beltelor.LORVARELGame.Analytics {
 
     public IDictionary<string, string> flurryParams() => parameters;
     public static IDictionary<string, string> createEmptyParams() => new Dictionary<string, string>();
-    public override string ToString() => $"FlurryEvent[{eventName}]";
   }
 
   public static class FirebaseEvent {

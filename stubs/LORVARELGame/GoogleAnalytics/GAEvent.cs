@@ -6,6 +6,5 @@ namespace com.beltelor.GoogleAnalytics {
       this.category = category;
       this.action = action;
     }
-    public override string ToString() => $"GAEvent[{category}, {action}]";
   }
 }

@@ -42,7 +42,5 @@ namespace com.beltelor.LORVARELGame.Purchases {
     }
 
     public Price price(StoreKind kind) => new Price(kind == StoreKind.AppStore ? appStoreCents : googlePlayCents);
-
-    public override string ToString() => $"IAP[{uniqueId}, {type}]";
   }
 }

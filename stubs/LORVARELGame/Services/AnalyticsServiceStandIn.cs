@@ -10,8 +10,6 @@ namespace com.beltelor.LORVARELGame.Services {
       this.name = name;
       this.parameters = parameters;
     }
-    public override string ToString() =>
-      $"{name}({string.Join(", ", parameters.Select(kv => $"{kv.Key}={kv.Value}"))})";
   }
 
   public class AnalyticsServiceStandIn<P> {

@@ -22,7 +22,6 @@ namespace com.beltelor.LORVARELGame.beltarix {
       this.eventName = eventName;
       this.beltarixParams = beltarixParams;
     }
-    public override string ToString() => $"BeltarixTDEvent[{eventName}]";
   }
 
   public struct OfferwallCoins {

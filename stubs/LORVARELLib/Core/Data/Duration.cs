@@ -2,7 +2,7 @@
 using System;
 
 namespace com.beltelor.LORVARELLib.Data {
-  public struct Duration : IEquatable<Duration>, IComparable<Duration> {
+  public struct Duration {
     public readonly int millis;
     public Duration(int millis) { this.millis = millis; }
 
@@ -14,10 +14,6 @@ namespace com.beltelor.LORVARELLib.Data {
     public static Duration operator *(Duration a, float m) => new Duration((int) Math.Round(a.millis * m));
     public static Duration operator *(float m, Duration a) => a * m;
 
-    public bool Equals(Duration other) => millis == other.millis;
-    public override bool Equals(object obj) => obj is Duration d && Equals(d);
-    public override int GetHashCode() => millis;
-    public int CompareTo(Duration other) => millis.CompareTo(other.millis);
     public override string ToString() => $"{seconds}s";
   }
 

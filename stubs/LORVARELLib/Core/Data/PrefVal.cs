@@ -25,8 +25,6 @@ namespace com.beltelor.LORVARELLib.Data {
         base.value = value;
       }
     }
-
-    public override string ToString() => $"PrefVal({key}: {value})";
   }
 
   public class PrefValStorage {

@@ -26,7 +26,6 @@ namespace com.beltelor.LORVARELLib.Functional {
     public bool isSuccess => exception == null;
     public Option<A> value => isSuccess ? new Option<A>(_value) : Option<A>.None;
     public A getOrThrow => isSuccess ? _value : throw exception;
-    public override string ToString() => isSuccess ? $"Success({_value})" : $"Error({exception})";
   }
 
   public struct OneOf<A, B, C> {
@@ -38,7 +37,6 @@ namespace com.beltelor.LORVARELLib.Functional {
     public OneOf(C c) { _a = default; _b = default; _c = c; whichOne = Choice.C; }
     public R fold<R>(Fn<A, R> onA, Fn<B, R> onB, Fn<C, R> onC) =>
       whichOne == Choice.A ? onA(_a) : whichOne == Choice.B ? onB(_b) : onC(_c);
-    public override string ToString() => fold(a => $"A({a})", b => $"B({b})", c => $"C({c})");
   }
 
   public struct These<A, B> {
@@ -47,6 +45,5 @@ namespace com.beltelor.LORVARELLib.Functional {
     public These(A a) { this.a = a; b = Option<B>.None; }
     public These(A a, B b) { this.a = a; this.b = new Option<B>(b); }
     public Tpl<A, Option<B>> asTuple() => F.t(a, b);
-    public override string ToString() => $"These({a},{b})";
   }
 }

@@ -20,23 +20,14 @@ namespace com.beltelor.LORVARELLib.Functional {
     }
   }
 
-  public class Tpl<P1, P2> : IEquatable<Tpl<P1, P2>> {
+  public class Tpl<P1, P2> {
     public readonly P1 _1; public readonly P2 _2;
     public Tpl(P1 p1, P2 p2) { _1 = p1; _2 = p2; }
-    public bool Equals(Tpl<P1, P2> o) => o != null && Equals(_1, o._1) && Equals(_2, o._2);
-    public override bool Equals(object obj) => Equals(obj as Tpl<P1, P2>);
-    public override int GetHashCode() => HashCode.Combine(_1, _2);
-    public override string ToString() => $"({_1},{_2})";
   }
 
-  public class Tpl<P1, P2, P3, P4> : IEquatable<Tpl<P1, P2, P3, P4>> {
+  public class Tpl<P1, P2, P3, P4> {
     public readonly P1 _1; public readonly P2 _2; public readonly P3 _3; public readonly P4 _4;
     public Tpl(P1 p1, P2 p2, P3 p3, P4 p4) { _1 = p1; _2 = p2; _3 = p3; _4 = p4; }
-    public bool Equals(Tpl<P1, P2, P3, P4> o) =>
-      o != null && Equals(_1, o._1) && Equals(_2, o._2) && Equals(_3, o._3) && Equals(_4, o._4);
-    public override bool Equals(object obj) => Equals(obj as Tpl<P1, P2, P3, P4>);
-    public override int GetHashCode() => HashCode.Combine(_1, _2, _3, _4);
-    public override string ToString() => $"({_1},{_2},{_3},{_4})";
   }
 
   public class Ref<A> {

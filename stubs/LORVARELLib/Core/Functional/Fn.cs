@@ -9,12 +9,8 @@ namespace System {
 }
 
 namespace com.beltelor.LORVARELLib.Functional {
-  public struct Unit : System.IEquatable<Unit> {
+  public struct Unit {
     public static readonly Unit instance = new Unit();
-    public bool Equals(Unit other) => true;
-    public override bool Equals(object obj) => obj is Unit;
-    public override int GetHashCode() => 0;
-    public override string ToString() => "()";
   }
 
   public static class Fn {

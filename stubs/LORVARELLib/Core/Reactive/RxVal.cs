@@ -32,8 +32,6 @@ namespace com.beltelor.LORVARELLib.Reactive {
       onEvent(_value);
       return sub;
     }
-
-    public override string ToString() => $"RxRef({_value})";
   }
 
   public static class RxRef {
@@ -68,8 +66,6 @@ namespace com.beltelor.LORVARELLib.Reactive {
       onEvent(value);
       return sub;
     }
-
-    public override string ToString() => $"RxVal({value})";
   }
 
   public static class RxVal {

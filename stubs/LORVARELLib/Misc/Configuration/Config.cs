@@ -128,8 +128,6 @@ namespace com.beltelor.LORVARELLib.Configuration {
     public List<A> getList<A>(string key, Parser<A> parser) => get(key, listParser(parser));
     public Dictionary<K, V> getDict<K, V>(string key, Parser<K> keyParser, Parser<V> valueParser) =>
       get(key, dictParser(keyParser, valueParser));
-
-    public override string ToString() => $"Config({scope})";
   }
 
   public static class ConfigParserExts {

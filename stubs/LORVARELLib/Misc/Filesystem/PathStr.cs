@@ -4,7 +4,5 @@ namespace com.beltelor.LORVARELLib.Filesystem {
     public readonly string path;
 
     public PathStr(string path) { this.path = path.Replace('\\', '/'); }
-
-    public override string ToString() => path;
   }
 }
