@@ -33,8 +33,6 @@ namespace com.beltelor.LORVARELLib.Functional {
     readonly A _a; readonly B _b; readonly C _c;
     public readonly Choice whichOne;
     public OneOf(A a) { _a = a; _b = default; _c = default; whichOne = Choice.A; }
-    public OneOf(B b) { _a = default; _b = b; _c = default; whichOne = Choice.B; }
-    public OneOf(C c) { _a = default; _b = default; _c = c; whichOne = Choice.C; }
     public R fold<R>(Fn<A, R> onA, Fn<B, R> onB, Fn<C, R> onC) =>
       whichOne == Choice.A ? onA(_a) : whichOne == Choice.B ? onB(_b) : onC(_c);
   }
