@@ -38,7 +38,7 @@ namespace Tests {
 
     public static GameObject at(string name, float x, float y = 0, GameObject parent = null) {
       var go = new GameObject(name);
-      if (parent) go.transform.SetParent(parent.transform);
+      if (parent) go.transform.SetParent(parent.transform, true);
       go.transform.position = new Vector3(x, y, 0);
       return go;
     }

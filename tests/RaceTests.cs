@@ -318,7 +318,7 @@ namespace Tests {
       var f = one.init();
       Assert.True(one.tutorials.gameObject.activeSelf);
       Assert.Equal("New power up unlocked!", one.tutorials.GetComponentInChildren<LoadingScreenBinding>().title.text);
-      Assert.False(f.isCompleted);
+      Assert.False(f.value.isSome);
       Engine.click(one.tutorials.gameObject);
       Assert.Equal(B.BOOST, f.value.get.type);
       Assert.True(one.models[B.BOOST].tutorialShown.value);
@@ -348,7 +348,7 @@ namespace Tests {
       Engine.click(several.tutorials.gameObject);
       Assert.False(boost.gameObject.activeSelf);
       Engine.runFor(0.5f);
-      Assert.False(f.isCompleted);
+      Assert.False(f.value.isSome);
       Engine.runFor(0.6f);
       Assert.Equal(B.ROCKET, f.value.get.type);
       Assert.Equal(300, rocket.transform.position.x, 1);
@@ -361,7 +361,7 @@ namespace Tests {
       var none = new Popup((B.BOOST, false, false), (B.NONE, true, true));
       f = none.init();
       Engine.runFor(1);
-      Assert.False(f.isCompleted);
+      Assert.False(f.value.isSome);
       Assert.Empty(none.grid.GetComponentsInChildren<BoostIconBinding>());
 
       // A race with none unlocked (a new player's first) leaves the popup hidden.

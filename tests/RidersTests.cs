@@ -48,13 +48,13 @@ namespace Tests {
       RaceScene.runUntil(() => ev.canAdvance);
       Engine.frame();
       Assert.Equal(12, r.car.body.position.x, 0.001);
-      Assert.Equal(new Vector3(14, 0), fensania.position);
-      Assert.Equal(new Vector3(16, 0), GameObject.Find("Patlu(Clone)").transform.position);
+      Assert.Equal(new Vector3(14, 0, 0), fensania.position);
+      Assert.Equal(new Vector3(16, 0, 0), GameObject.Find("Patlu(Clone)").transform.position);
       Assert.True(r.ui.actionButton.activeSelf);
       Assert.Equal(1, Time.timeScale);
 
       Engine.runFor(2);
-      Assert.Equal(new Vector3(14, 0), fensania.position);
+      Assert.Equal(new Vector3(14, 0, 0), fensania.position);
       Engine.click(r.ui.actionButton);
       RaceScene.runUntil(() => fensania.position.x > 17.9f);
       Assert.Equal(0, coins);

@@ -28,10 +28,10 @@ namespace Tests {
       var rot = Kit.make<ChangeRotation>();
       rot.x = 10; rot.y = 20; rot.z = 30;
       rot.ChangeRotationOfThisObject();
-      Assert.True(rot.transform.rotation == Quaternion.Euler(10, 20, 30));
+      Assert.True(rot.transform.rotation.Equals(Quaternion.Euler(10, 20, 30)));
       rot.transform.rotation = Quaternion.identity;
       rot.ChangeRotationR();
-      Assert.True(rot.transform.rotation == Quaternion.Euler(10, 20, 30));
+      Assert.True(rot.transform.rotation.Equals(Quaternion.Euler(10, 20, 30)));
 
       var parent = new GameObject("parent");
       parent.transform.position = new Vector3(5, 1, 0);
@@ -44,7 +44,7 @@ namespace Tests {
 
       var toggle = Kit.make<ToggleAnimation>();
       toggle.ToggleX();
-      Kit.near(Vector3.back, toggle.transform.rotation * Vector3.forward);
+      Kit.near(new Vector3(0, 0, -1), toggle.transform.rotation * Vector3.forward);
       toggle.ToggleX(); toggle.ToggleY();
       Kit.near(Vector3.down, toggle.transform.rotation * Vector3.up);
       Kit.near(Vector3.right, toggle.transform.rotation * Vector3.right);
@@ -83,7 +83,7 @@ namespace Tests {
 
       var copy = Kit.make<SpriteAToOtherSprites>();
       var other = Kit.make<SpriteRenderer>();
-      other.color = Color.red;
+      other.color = new Color(1, 0, 0);
       copy.sprites = new[] { other };
       copy.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0.25f);
       Engine.frame();
@@ -122,12 +122,12 @@ namespace Tests {
     public void EditFogColor_sets_colour_on_trigger_and_global_fog() {
       Engine.reset();
       var fog = trigger(Vector3.zero).AddComponent<EditFogColor>();
-      fog.color = Color.green;
+      fog.color = new Color(0, 1, 0);
       fog.fogMode = FogMode.Linear; fog.fogDensity = 0.3f; fog.startFog = 4; fog.endFog = 40;
       var mode = RenderSettings.fogMode;
       body(new Vector3(0.5f, 0, 0), 0);
       Engine.frame(0.02f);
-      Assert.Equal(Color.green, RenderSettings.fogColor);
+      Assert.Equal(new Color(0, 1, 0), RenderSettings.fogColor);
       Assert.Equal(mode, RenderSettings.fogMode);
       fog.SetGlobalFog();
       Assert.Equal((FogMode.Linear, 0.3f, 4f, 40f),
@@ -270,7 +270,7 @@ namespace Tests {
       whileGo.transform.position = new Vector3(-20, 0, 0);
       whileGo.SetActive(false);
       whileGo.AddComponent<BoxCollider2D>();
-      whileGo.AddComponent<UnityEventWhileColliding>().set("layerMask", (LayerMask) SRLayerMask.Terrain)
+      whileGo.AddComponent<UnityEventWhileColliding>().set("layerMask", new LayerMask { value = SRLayerMask.Terrain })
         .set("durationInFrames", 2).set("startCollidingUnityEvent", count(() => start++))
         .set("whileCollidingUnityEvent", count(() => during++)).set("endCollidingUnityEvent", count(() => end++));
       whileGo.GetComponent<Rigidbody2D>().gravityScale = 0;
@@ -287,7 +287,7 @@ namespace Tests {
 
       int exits = 0;
       var exit = trigger(new Vector3(0, 30, 0)).AddComponent<UnityEventOnTriggerExitLayer>()
-        .set("layers", (LayerMask) SRLayerMask.Body);
+        .set("layers", new LayerMask { value = SRLayerMask.Body });
       exit.get<UnityEvent>("unityEvent").AddListener(() => exits++);
       var leaving = body(new Vector3(0, 30, 0), (int) SRLayers.Body);
       var other = body(new Vector3(0, 30, 0), (int) SRLayers.Prop);

@@ -40,7 +40,7 @@ namespace Tests {
       Assert.Equal(3, s.transform.childCount);
       foreach (Transform c in s.transform) {
         Assert.InRange(c.position.x, 4f, 6f); Assert.InRange(c.position.y, -1f, 1f);
-        Assert.True(c.localScale == Vector3.one * 2 && c.rotation == s.transform.rotation);
+        Assert.True(c.localScale == Vector3.one * 2 && c.rotation.Equals(s.transform.rotation));
       }
 
       var rs = Kit.add<CodeEvent>(new GameObject("RS"), EV + "RandomSpawn")
@@ -54,26 +54,26 @@ namespace Tests {
           rec(info, "inObject", true, "scaleObject", true, "scale", 3f, "position", at(1, 1))));
       once.onEvent();
       Assert.Equal(new[] { "P(Clone)", "Q(Clone)" }, names(once.transform));
-      Assert.All(once.transform.Cast<Transform>(), c => Assert.True(c.position == new Vector3(1, 1) && c.localScale == Vector3.one * 3));
+      Assert.All(once.transform.Cast<Transform>(), c => Assert.True(c.position == new Vector3(1, 1, 0) && c.localScale == Vector3.one * 3));
 
       const string so = EV + "RandomSpawnSpecific+SpecifiedObject";
       var spec = Kit.add<CodeEvent>(new GameObject("Spec"), EV + "RandomSpawnSpecific").set("objects", arr(so,
         rec(so, "toSpawn", new[] { q }, "counToSpawnFrom", 2, "counToSpawnTo", 2, "inObject", true, "position", at(0, 4))));
       spec.onEvent();
       Assert.Equal(new[] { "Q(Clone)", "Q(Clone)" }, names(spec.transform));
-      Assert.True(spec.transform.GetChild(1).position == new Vector3(0, 4));
+      Assert.True(spec.transform.GetChild(1).position == new Vector3(0, 4, 0));
 
       var launch = at(0, 3); launch.rotation = Quaternion.Euler(0, 0, 90);
       var launched = body("B", Vector2.zero);
       Kit.add<CodeEvent>(new GameObject("SB"), EV + "SpawnBodyWithForce").set("go", launched).set("position", launch)
         .set("forceMode", ForceMode2D.Impulse).set("forceFrom", 4f).set("forceTo", 4f).set("inheritRotation", true).onEvent();
       var clone = GameObject.Find("B(Clone)").GetComponent<Rigidbody2D>();
-      Assert.True(clone.velocity == new Vector2(0, 4) && clone.position == new Vector2(0, 3) && clone.transform.rotation == launch.rotation);
+      Assert.True(clone.velocity == new Vector2(0, 4) && clone.position == new Vector2(0, 3) && clone.transform.rotation.Equals(launch.rotation));
 
-      var hit = Kit.make<BoxCollider2D>("Hit"); hit.size = new Vector2(2, 2); hit.transform.position = new Vector3(10, 0);
+      var hit = Kit.make<BoxCollider2D>("Hit"); hit.size = new Vector2(2, 2); hit.transform.position = new Vector3(10, 0, 0);
       var gs = Kit.add<CodeEventGameObject>(new GameObject("GS"), "Assets.modules.code_events.EventsGameObject.Spawn")
         .set("toSpawn", p).set("inCollidingObject", true).set("parentCollidingObject", true);
-      gs.transform.position = new Vector3(0, -7);
+      gs.transform.position = new Vector3(0, -7, 0);
       gs.onEvent(hit.gameObject);
       gs.onEvent(q);
       var inHit = hit.transform.GetChild(0).position;
@@ -98,7 +98,7 @@ namespace Tests {
       Assert.True(to.velocity == new Vector2(1, 2));
 
       var push = Kit.make<ForceToCollidingRigidbody2D>().set("randomForceToApply", new FRange(10, 10)).set("forceMode", ForceMode2D.Impulse);
-      var g = body("G", new Vector2(5, 5)); g.transform.position = new Vector3(3, 4);
+      var g = body("G", new Vector2(5, 5)); g.transform.position = new Vector3(3, 4, 0);
       push.onEvent(g.gameObject);
       Assert.True(g.velocity == new Vector2(6, 8));
       push.set("forceDirection", new UnityOptionVector2(F.some(new Vector2(0, 3)))).onEvent(g.gameObject);
@@ -143,7 +143,7 @@ namespace Tests {
       zombie.SetActive(true);
       Engine.frames(2); Assert.False(flag.activeSelf);
       Engine.frame(); Assert.True(flag.activeSelf);
-      zombie.transform.position = new Vector3(100, 0);
+      zombie.transform.position = new Vector3(100, 0, 0);
       Engine.frames(3); Assert.False(flag.activeSelf);
       Kit.noExceptions();
       var empty = Kit.make<EventInOutOfCameraView>();
@@ -170,7 +170,7 @@ namespace Tests {
     [Fact]
     public void UI_helpers_scale_colour_emit_and_set_up_reward_side() {
       Engine.reset();
-      var panel = new GameObject("Panel", typeof(RectTransform));
+      var panel = new GameObject("Panel"); panel.AddComponent<RectTransform>();
       Transform t1 = at(0, 0), t2 = at(0, 0), t3 = at(0, 0);
       panel.AddComponent<AspectRatioScaler>().set("target", t1).set("scaleFactor", .5f).set("minWidth", 100f).set("maxWidth", 200f);
       panel.AddComponent<AspectRatioScalerArray>().set("target", new[] { t2, t3 }).set("scaleFactor", .5f).set("minWidth", 100f).set("maxWidth", 200f);
@@ -179,12 +179,12 @@ namespace Tests {
 
       var seg = new GameObject("Segment"); var image = seg.AddComponent<Image>(); var grad = seg.AddComponent<GradientSimple>();
       const string gi = "Assets.Code.Bindings.BlockBarElementWithGradientAndState+GradientInfo";
-      object info(Color c) => rec(gi, "topColor", c, "bottomColor", c * .5f);
+      object info(Color c) => rec(gi, "topColor", c, "bottomColor", new Color(c.r * .5f, c.g * .5f, c.b * .5f, c.a * .5f));
       var el = seg.AddComponent<BlockBarElementWithGradientAndState>().set("gradient", grad)
-        .set("active", info(Color.green)).set("disabled", info(Color.gray)).set("unfilled", info(Color.black));
+        .set("active", info(new Color(0, 1, 0))).set("disabled", info(new Color(0.5f, 0.5f, 0.5f))).set("unfilled", info(Color.black));
       el.setState(true); Assert.Equal(Color.black, grad.topColor);
-      el.setOn(true); Assert.Equal(Color.green * .5f, grad.bottomColor);
-      el.setState(false); Assert.Equal(Color.gray, grad.topColor);
+      el.setOn(true); Assert.Equal(new Color(0, .5f, 0, .5f), grad.bottomColor);
+      el.setState(false); Assert.Equal(new Color(0.5f, 0.5f, 0.5f), grad.topColor);
       el.setOn(false); Assert.Equal(Color.black, grad.topColor);
       Assert.Equal(4, image.verticesDirtied);
 
@@ -228,12 +228,12 @@ namespace Tests {
       chase.chase(target, .1f, -8);
       var cam = new Vector3(0, 0, -10);
       for (var i = 0; i < 120; i++) { Engine.frame(); cam = chase.getCameraPos(cam, Vector3.zero); }
-      Assert.True(Vector3.Distance(cam, new Vector3(4, 2, -8)) < .01f);
+      Assert.True((cam - new Vector3(4, 2, -8)).magnitude < .01f);
       Time.timeScale = 0;
       var home = new Vector3(0, 0, -10);
       chase.resetChase(1, cam);
       Engine.runFor(.5f);
-      Assert.True(Vector3.Distance(chase.getCameraPos(cam, home), new Vector3(2, 1, -9)) < .05f);
+      Assert.True((chase.getCameraPos(cam, home) - new Vector3(2, 1, -9)).magnitude < .05f);
       Engine.runFor(.6f);
       Assert.True(chase.getCameraPos(cam, home) == home);
       Assert.Equal(CameraChaseController.ChaseState.None, chase.state);

@@ -172,7 +172,6 @@ namespace UnityEngine {
       if (register) Engine.objects.Add(this);
     }
     public GameObject(string name) : this(name, true) { }
-    public GameObject(string name, params Type[] components) : this(name) { foreach (var t in components) AddComponent(t); }
 
     public bool activeSelf => activeSelfRaw;
     public bool activeInHierarchy => !destroyed && activeSelfRaw && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);

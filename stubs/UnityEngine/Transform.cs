@@ -37,7 +37,6 @@ namespace UnityEngine {
     public Transform GetChild(int index) => children[index];
     public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
-    public void SetParent(Transform p) => SetParent(p, true);
     public void SetParent(Transform p, bool worldPositionStays) {
       var wasActive = gameObject.activeInHierarchy;
       Vector3 pos = position, scale = lossyScale;

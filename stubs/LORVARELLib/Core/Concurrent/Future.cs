@@ -12,7 +12,6 @@ namespace com.beltelor.LORVARELLib.Concurrent {
     internal Future() { }
 
     public Option<A> value => _value;
-    public bool isCompleted => _value.isSome;
 
     internal bool tryComplete(A a) {
       if (_value.isSome) return false;
