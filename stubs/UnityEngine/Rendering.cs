@@ -136,7 +136,8 @@ namespace UnityEngine {
   }
 
   public sealed class AudioClip : Object {
-    public float length { get; private set; }
+    /// The length in seconds the clip's asset holds, set as scene data.
+    public float length;
   }
 
   /// Plays clips in time: isPlaying until the clip's length has passed (or forever when looping).
